@@ -1,0 +1,94 @@
+using System;
+using System.Windows.Threading;
+
+namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.Services
+{
+    /// <summary>
+    /// Timer service.
+    /// </summary>
+    /// <remarks>
+    /// This service assumes that all callers execute on the UI thread.
+    /// </remarks>
+    [WebModuleRegisteredService(typeof(ITimerService))]
+    public class TimerService : ITimerService
+    {
+        private bool active = false;
+        private bool firstTick = false;
+        private uint period;
+        private DispatcherTimer timer;
+        private object userData;
+        public bool Active
+        {
+            get { return active; }
+        }
+        public event TimerCallbackEventHandler TimerCallback;
+        /// <summary>
+        /// The handler stays subscribed after firing; calling this again adds it a second time.
+        /// </summary>
+        public void StartDelayTimer(TimerCallbackEventHandler callback, object userData, uint delay)
+        {
+            this.TimerCallback += callback;
+            this.StartDelayTimer(userData, delay);
+            this.active = true;
+        }
+        public void StartDelayTimer(object userData, uint delay)
+        {
+            // This callback runs on a thread-pool thread, not the UI thread, despite the class
+            // remark; the timer is not stored, so Stop cannot cancel it.
+            new System.Threading.Timer(callback, userData, delay, System.Threading.Timeout.Infinite);
+            this.active = true;
+        }
+        public void StartPeriodicTimer(TimerCallbackEventHandler callback, object userData, uint initialDelay, uint period)
+        {
+            this.TimerCallback += callback;
+            this.StartPeriodicTimer(userData, initialDelay, period);
+        }
+        public void StartPeriodicTimer(object userData, uint initialDelay, uint period)
+        {
+            // The first tick uses initialDelay, after which the interval switches to period, e.g.
+            // 500 then 1000 gives ticks at 500, 1500, 2500 ms.
+            this.firstTick = true;
+            this.period = period;
+            this.userData = userData;
+            // A previous periodic timer is not stopped before being replaced, so it keeps ticking.
+            this.timer = new DispatcherTimer
+            {
+                Interval = TimeSpan.FromMilliseconds(initialDelay),
+            };
+            this.timer.Tick += timer_Tick;
+            this.timer.Start();
+            this.active = true;
+        }
+        public void Stop()
+        {
+            if (this.timer != null)
+            {
+                this.timer.Stop();
+            }
+            this.active = false;
+        }
+        private void callback(object theUserData)
+        {
+            if (this.TimerCallback != null)
+            {
+                var eventArgs = new TimerCallbackEventArgs
+                {
+                    userData = theUserData
+                };
+                this.TimerCallback(this, eventArgs);
+            }
+            // Each periodic tick also sets this, so Active reads false after the first tick
+            // although the timer keeps running.
+            this.active = false;
+        }
+        private void timer_Tick(object sender, EventArgs e)
+        {
+            if (firstTick)
+            {
+                this.timer.Interval = TimeSpan.FromMilliseconds(period);
+                this.firstTick = false;
+            }
+            this.callback(this.userData);
+        }
+    }
+}

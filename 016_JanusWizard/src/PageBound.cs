@@ -1,0 +1,12 @@
+namespace JanusWizard
+{
+    /// <summary>
+    /// Where a page sits in the registration order.
+    /// </summary>
+    public enum PageBound
+    {
+        FirstPage,
+        Intermediate,
+        LastPage
+    }
+}

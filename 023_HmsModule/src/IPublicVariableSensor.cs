@@ -1,0 +1,8 @@
+namespace HmsModule
+{
+    using HealthMonitoringService;
+    public interface IPublicVariableSensor : IRmsSensorParam
+    {
+        string VarName { get; set; }
+    }
+}

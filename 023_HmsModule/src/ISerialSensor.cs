@@ -1,0 +1,7 @@
+namespace HmsModule
+{
+    public interface ISerialSensor : IRmsSensorParam
+    {
+        string CmdName { get; set; }
+    }
+}

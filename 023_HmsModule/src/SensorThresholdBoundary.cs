@@ -1,0 +1,9 @@
+namespace HmsModule
+{
+    public enum SensorThresholdBoundary
+    {
+        Over,
+        Under,
+        Both
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using System.IO;
+using System.Net;
+using System.Windows.Media.Imaging;
+using CALLABEX.IS.Janus.WebConfigServiceConsumer;
+
+namespace JanusViewModels
+{
+    [WebModuleRegisteredService(typeof(IHttpImageService))]
+    public class HttpImageService : IHttpImageService
+    {
+        private Uri _uri;
+        #region IImageService Members
+
+        public void RetrieveImage(Uri uri)
+        {
+            // Only the last requested Uri is kept, so if a second retrieve starts before the first
+            // completes, both events report the second Uri.
+            _uri = uri;
+            WebClient webClient = new WebClient();
+            webClient.OpenReadCompleted += new OpenReadCompletedEventHandler(webClient_OpenReadCompleted);
+            webClient.OpenReadAsync(uri);
+        }
+
+        void webClient_OpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
+        {
+            // Completion arrives off the UI thread, and BitmapImage must be created and used on
+            // the UI thread, so all work is marshalled through the dispatcher.
+            UIThread.Dispatcher.BeginInvoke(() =>
+                {
+                    try
+                    {
+                        // Reading e.Result rethrows any download error, so network failures and
+                        // bad image data both end up in RetrieveFailed.
+                        Stream stream = e.Result;
+                        BitmapImage image = new BitmapImage();
+                        image.SetSource(stream);
+
+                        if (RetrieveComplete != null)
+                            RetrieveComplete(this, new RetrieveCompleteEventArgs { Uri = _uri, Image = image });
+                    }
+                    catch (Exception ex)
+                    {
+                        if (RetrieveFailed != null)
+                            RetrieveFailed(this, new RetrieveFailedEventArgs { Uri = _uri, Exception = ex });
+                    }
+                });
+        }
+
+        public event RetrieveCompleteEventHandler RetrieveComplete;
+        public event RetrieveFailedEventHandler RetrieveFailed;
+        #endregion
+    }
+
+    public class RetrieveCompleteEventArgs : EventArgs
+    {
+        public Uri Uri { get; set; }
+        public BitmapImage Image { get; set; }
+    }
+
+    public class RetrieveFailedEventArgs : EventArgs
+    {
+        public Uri Uri { get; set; }
+        public Exception Exception { get; set; }
+    }
+}

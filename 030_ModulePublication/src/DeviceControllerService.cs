@@ -1,0 +1,21 @@
+namespace ModulePublication
+{
+    using System.Threading;
+    using CALLABEX.IS.Janus;
+    using CALLABEX.IS.Janus.Attributes;
+    using CALLABEX.IS.Janus.Interfaces;
+    using CALLABEX.IS.Janus.ConfigModuleInterfaces;
+    using Timer = System.Timers.Timer;
+
+    using ConfigModuleUtilsLibrary;
+    using AudioConfigModuleLibrary;
+    
+    /// <summary>
+    /// Registers this class as the shared IDeviceController. Everything comes from
+    /// DeviceController, so device behaviour changes belong there, not here.
+    /// </summary>
+    [RegisteredService(typeof(IDeviceController))]
+    public class DeviceControllerService : DeviceController
+    {
+    }
+}

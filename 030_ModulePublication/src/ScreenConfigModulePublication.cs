@@ -1,0 +1,29 @@
+namespace ModulePublication
+{
+    using System.Web;
+    using System.Timers;
+    using CALLABEX.IS.Janus;
+    using CALLABEX.IS.Janus.Core;
+    using CALLABEX.IS.Janus.Interfaces;
+    using CALLABEX.IS.Janus.ConfigModuleInterfaces;
+    using ConfigModuleUtilsLibrary;
+    using ScreenConfigModuleLibrary;
+    using NetLinxConfigModuleLibrary;
+    using CALLABEX.IS.Janus.Attributes;
+
+    /// <summary>
+    /// Publishes the display screen under the name "ScreenConfig". All behaviour comes from
+    /// ScreenConfigModule.
+    /// </summary>
+    [ConfigModule("ScreenConfig")]
+    public class ScreenConfigModulePublication : ScreenConfigModule
+    {
+        /// <summary>
+        /// Parameterless and empty.
+        /// </summary>
+        public ScreenConfigModulePublication()
+            : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace ModulePublication
+{
+    using System.Web;
+    using System.Timers;
+    using CALLABEX.IS.Janus;
+    using CALLABEX.IS.Janus.Core;
+    using CALLABEX.IS.Janus.Interfaces;
+    using CALLABEX.IS.Janus.ConfigModuleInterfaces;
+    using ConfigModuleUtilsLibrary;
+    using TilingConfigModuleLibrary;
+
+    /// <summary>
+    /// Publishes the tiling screen under the name "TilingConfig". Changing the string changes its
+    /// fixed name.
+    /// </summary>
+    [ConfigModule("TilingConfig")]
+    public class TilingConfigModulePublication : TilingConfigModule
+    {
+        /// <summary>
+        /// Only forwards to the base constructor.
+        /// </summary>
+        public TilingConfigModulePublication()
+            : base()
+        {
+        }
+    }
+}

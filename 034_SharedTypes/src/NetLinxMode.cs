@@ -1,0 +1,11 @@
+namespace SharedTypes
+{
+    /// <summary>
+    /// Connection mode; explicit values keep stored numbers stable.
+    /// </summary>
+    public enum NetLinxMode
+    {
+        Listen=0,
+        URL=1
+    }
+}

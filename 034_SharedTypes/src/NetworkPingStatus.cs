@@ -1,0 +1,23 @@
+namespace SharedTypes
+{
+    /// <summary>
+    /// Ping lifecycle: Unknown, then Pinging, then one of the success or failure outcomes.
+    /// </summary>
+    public enum NetworkPingStatus
+    {
+        // Nothing has happened yet.
+        Unknown,
+
+        // We're attempting to ping an IP address
+        Pinging,
+
+        // Ping was successful.
+        Success,
+
+        // The host name could not be resolved.
+        FailureToResolveHost,
+
+        // The host was found, but the ping failed to reach the host. 
+        FailureToPing
+    }
+}

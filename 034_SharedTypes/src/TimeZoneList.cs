@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace SharedTypes
+{
+    public class TimeZoneList : List<TimeZoneItem>
+    {
+
+    }
+}

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Collections.ObjectModel;
+using Microsoft.Practices.Unity;
+
+namespace SilverlightCoreClasses {
+	public class SelectableCollection<T> : CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels.AuthenticatableObject,ISelectableCollection<T>
+		where T : ISelectable
+	{
+		public delegate void OnUpdateIndex();
+		private int electedIndex;
+		private ObservableCollection<T> items;
+		public OnUpdateIndex executeOnUpdate;
+
+		/// <summary>
+		/// When a container is given, every added or replaced item is built up through it.
+		/// </summary>
+		public SelectableCollection(IUnityContainer unity, IEnumerable<T> items) {
+			UnityContainer = unity;
+			Initialize(items);
+		}
+
+		public SelectableCollection(IEnumerable<T> items)
+		{
+			Initialize(items);
+		}
+
+		/// <summary>
+		/// A null sequence leaves the collection empty with nothing selected; a non-null one
+		/// selects index 0, even when empty.
+		/// </summary>
+		private void Initialize(IEnumerable<T> items) {
+			this.items = new ObservableCollection<T>();
+			this.items.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(Items_CollectionChanged);
+			if (items != null) {
+				foreach (var item in items)
+				{
+					this.items.Add(item);
+				}
+				SelectedIndex = 0;
+			}
+			else
+			{
+				SelectedIndex = -1;
+			}
+
+		}
+
+		/// <summary>
+		/// Keeps a single selection: when one item turns selected, every other item is deselected.
+		/// </summary>
+		void SelectableCollection_OnSelected(ISelectable obj)
+		{
+			if (obj.Selected)
+			{
+				foreach (var it in Items)
+				{
+					var its = it as ISelectable;
+					if (its != obj)
+						its.Selected = false;
+				}
+				SelectedItem = (T)obj;
+			}
+		}
+
+		/// <summary>
+		/// Only Add and Replace hook items; removed items stay subscribed to OnSelected.
+		/// </summary>
+		private void Items_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+		{
+			if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
+			{
+				foreach (var newitem in e.NewItems)
+				{
+					InitItem(newitem as ISelectable);
+				}
+			}
+
+			if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Replace)
+			{
+				foreach (var newitem in e.NewItems)
+				{
+					InitItem(newitem as ISelectable);
+				}
+			}
+		}
+
+		private void InitItem(ISelectable item)
+		{
+			item.OnSelected += new Action<ISelectable>(SelectableCollection_OnSelected);
+			item.OwnerList = this;
+			if (this.UnityContainer != null)
+            UnityContainer.BuildUp(item);			
+		}
+
+		/// <summary>
+		/// Returns a fresh array copy on every read, so index lookups copy the list each time.
+		/// </summary>
+		public T[] Items
+		{
+			get { return items.ToArray(); }
+		}
+
+		public int SelectedIndex
+		{
+			get
+			{
+				return electedIndex;
+			}
+			set
+			{
+				// Values outside -1..Count-1, or equal to the current index, are ignored with no
+				// notification.
+				if (electedIndex != value && value >= -1 && value < Items.Length)
+				{
+					electedIndex = value;
+					if (value > -1)
+						Items[electedIndex].Selected = true;
+					NotifyPropertyChanged("SelectedIndex");
+
+					if (executeOnUpdate != null)
+						executeOnUpdate();
+				}
+			}
+		}
+
+		public T SelectedItem
+		{
+			get
+			{
+				if (electedIndex == -1)
+					return default(T);
+				else
+					return Items[electedIndex];
+			}
+			set
+			{
+				if (value == null)
+					electedIndex = -1;
+				else
+				{
+					// Gives -1 when the item is not in the list.
+					electedIndex = Array.IndexOf(Items, value);
+					value.Selected = true;
+				}
+				NotifyPropertyChanged("SelectedItem");
+				NotifyPropertyChanged("SelectedIndex");
+			}
+		}
+
+		#region ISelectableCollection<T> Members
+
+		public void Insert(int index, T item)
+		{
+			items.Insert(index, item);
+			// Moving up then back down re-raises the notifications, since a direct set to the same
+			// value would be ignored.
+			if (SelectedIndex >= index)
+			{
+				SelectedIndex++;
+				SelectedIndex--;
+			}
+			NotifyPropertyChanged("Items");
+		}
+
+		public void Remove(T item)
+		{
+			// Evaluated before removal, because SelectedItem reads by index from the current list.
+			bool reselect = item.Equals(SelectedItem);
+			items.Remove(item);
+			if (reselect)
+			{
+				// The next selection is the last item when the old index now overruns the list,
+				// otherwise index 0.
+				if (items.Count == 0)
+					SelectedIndex = -1;
+				else if (SelectedIndex >= items.Count)
+					SelectedIndex = items.Count - 1;
+				else
+					SelectedIndex = 0;
+			}
+			NotifyPropertyChanged("Items");
+		}
+
+		#endregion
+
+		#region ISelectableCollection<T> Members
+
+		public void Replace(T oldItem, T newItem)
+		{
+			int index = items.IndexOf(oldItem);
+			// Assigning through the indexer raises Replace, which hooks the new item.
+			items[index] = newItem;
+			NotifyPropertyChanged("Items");
+			if (index == SelectedIndex)
+				NotifyPropertyChanged("SelectedItem");
+		}
+
+		#endregion
+
+	}
+}

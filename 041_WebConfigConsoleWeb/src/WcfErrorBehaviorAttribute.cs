@@ -1,0 +1,10 @@
+namespace WebConfigConsole.Web
+{
+    public sealed class WcfErrorBehaviorAttribute : WcfBehaviorAttributeBase
+    {
+        public WcfErrorBehaviorAttribute()
+            : base(typeof(WcfErrorBehavior))
+        {
+        }
+    }
+}

@@ -98,7 +98,7 @@ namespace CALLABEX.EDID.ServiceReg
       bool foundPreferredTiming = false;
       // Four 18-byte descriptors at offsets 54, 72, 90 and 108 end at 126, just before the
       // extension count.
-      for(int block=54; block<128; block += 18)
+      for(int block=54; block<126; block += 18)
       {
         // A nonzero pixel clock marks a timing descriptor; 0 marks a text or other display
         // descriptor.

@@ -9,7 +9,8 @@ using System.Reflection;
 
 using ConfigModuleUtilsLibrary;
 using CALLABEX.IS.Janus.XMLHandling;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 
 #endregion
 

@@ -5,7 +5,8 @@ using System.Reflection;
 
 using CALLABEX.IS.Janus.XMLHandling;
 using ConfigModuleUtilsLibrary;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Injection;
 
 #endregion
 

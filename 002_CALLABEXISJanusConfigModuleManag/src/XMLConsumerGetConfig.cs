@@ -7,7 +7,7 @@ using System.Text;
 using System.Xml;
 
 using CALLABEX.IS.Janus.XMLHandling;
-using Microsoft.Practices.Unity;
+using Unity;
 
 #endregion
 

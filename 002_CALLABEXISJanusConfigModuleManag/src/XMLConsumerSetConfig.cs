@@ -6,7 +6,7 @@ using System.IO;
 using System.Xml.Serialization;
 
 using CALLABEX.IS.Janus.XMLHandling;
-using Microsoft.Practices.Unity;
+using Unity;
 
 #endregion
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Xml;
 
 using CALLABEX.IS.Janus.XMLHandling;
-using Microsoft.Practices.Unity;
+using Unity;
 
 #endregion
 
@@ -168,7 +168,8 @@ namespace CALLABEX.IS.Janus.ConfigModuleManager
 
         private void AddConfigResponsesFromAllModules()
         {
-            // Allow one level of request about all registered modules
+            // Allow one level of request about all registered modules, loading them first
+            _moduleManager.RefreshLoadedModules();
             IEnumerable<string> moduleNames = _moduleManager.LoadedModuleNames;
             foreach (string moduleName in moduleNames)
             {

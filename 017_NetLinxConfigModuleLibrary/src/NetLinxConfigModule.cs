@@ -1,5 +1,5 @@
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using ConfigModuleUtilsLibrary.Registry;
 using Microsoft.Win32;
 

@@ -4,9 +4,6 @@ namespace ModulePublication
     using System.Web;
     using Timer = System.Timers.Timer;
     using CALLABEX.IS.Janus;
-    using CALLABEX.IS.Janus.Core;
-    using CALLABEX.IS.Janus.Interfaces;
-    using CALLABEX.IS.Janus.ConfigModuleInterfaces;
     using ConfigModuleUtilsLibrary;
     using AudioConfigModuleLibrary;
     using NetLinxConfigModuleLibrary;

@@ -3,9 +3,6 @@ namespace ModulePublication
     using System.Threading;
 
     using CALLABEX.IS.Janus;
-    using CALLABEX.IS.Janus.Attributes;
-    using CALLABEX.IS.Janus.Interfaces;
-    using CALLABEX.IS.Janus.ConfigModuleInterfaces;
     
     using Timer = System.Timers.Timer;
     using ConfigModuleUtilsLibrary;

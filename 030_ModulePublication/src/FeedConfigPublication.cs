@@ -1,7 +1,5 @@
 using CALLABEX.IS.Janus;
-using CALLABEX.IS.Janus.ConfigModuleInterfaces;
 using FeedConfigModule;
-using CALLABEX.IS.Janus.Attributes;
 
 namespace ModulePublication
 {

@@ -1,9 +1,7 @@
 namespace ModulePublication
 {
     using CALLABEX.IS.Janus;
-    using CALLABEX.IS.Janus.ConfigModuleInterfaces;
     using PublicVariablesModuleLibrary;
-    using CALLABEX.IS.Janus.Attributes;
 
     /// <summary>
     /// Published as "PublicVariablesConfig", which differs from the class name. Keep the string as

@@ -1,9 +1,6 @@
 using System.Web;
 using System.Timers;
 using CALLABEX.IS.Janus;
-using CALLABEX.IS.Janus.Core;
-using CALLABEX.IS.Janus.Interfaces;
-using CALLABEX.IS.Janus.ConfigModuleInterfaces;
 using ConfigModuleUtilsLibrary;
 using Rs232ControlModuleLibrary;
 using NetLinxConfigModuleLibrary;

@@ -3,13 +3,9 @@ namespace ModulePublication
     using System.Web;
     using System.Timers;
     using CALLABEX.IS.Janus;
-    using CALLABEX.IS.Janus.Core;
-    using CALLABEX.IS.Janus.Interfaces;
-    using CALLABEX.IS.Janus.ConfigModuleInterfaces;
     using ConfigModuleUtilsLibrary;
     using ScreenConfigModuleLibrary;
     using NetLinxConfigModuleLibrary;
-    using CALLABEX.IS.Janus.Attributes;
 
     /// <summary>
     /// Publishes the display screen under the name "ScreenConfig". All behaviour comes from

@@ -1,8 +1,5 @@
 using System.Web;
 using CALLABEX.IS.Janus;
-using CALLABEX.IS.Janus.Core;
-using CALLABEX.IS.Janus.Interfaces;
-using CALLABEX.IS.Janus.ConfigModuleInterfaces;
 using ConfigModuleUtilsLibrary;
 using SerialControlModuleLibrary;
 using System.Timers;

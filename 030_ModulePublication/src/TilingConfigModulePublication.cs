@@ -3,9 +3,6 @@ namespace ModulePublication
     using System.Web;
     using System.Timers;
     using CALLABEX.IS.Janus;
-    using CALLABEX.IS.Janus.Core;
-    using CALLABEX.IS.Janus.Interfaces;
-    using CALLABEX.IS.Janus.ConfigModuleInterfaces;
     using ConfigModuleUtilsLibrary;
     using TilingConfigModuleLibrary;
 

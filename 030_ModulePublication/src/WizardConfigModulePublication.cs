@@ -1,11 +1,7 @@
 using System.Web;
 using CALLABEX.IS.Janus;
-using CALLABEX.IS.Janus.Core;
-using CALLABEX.IS.Janus.Interfaces;
-using CALLABEX.IS.Janus.ConfigModuleInterfaces;
 using ConfigModuleUtilsLibrary;
 using WizardConfigModuleLibrary;
-using CALLABEX.IS.Janus.Attributes;
 
 namespace ModulePublication
 {

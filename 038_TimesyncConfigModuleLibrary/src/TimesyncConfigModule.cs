@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using ConfigModuleUtilsLibrary;
 using ConfigModuleUtilsLibrary.Registry;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 
 namespace TimesyncConfigModuleLibrary

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.ServiceModel;
+using System.ServiceModel.Configuration;
+using System.Text;
+using CALLABEX.IS.Janus.ConfigModuleManager;
+using CALLABEX.IS.Janus.WinConfigService;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Janus.Tests
+{
+    [CollectionDefinition("player")]
+    public class PlayerCollection : ICollectionFixture<PlayerFixture> { }
+
+    /// <summary>
+    /// A log file of the LogRetriever's naming, in a folder that the registry names.
+    /// </summary>
+    public static class Logs
+    {
+        public const string Content = "<events><event>started</event></events>";
+
+        public static void Write()
+        {
+            string folder = Programs.TempFolder();
+            File.WriteAllText(Path.Combine(folder, "TestApp-Default-Events-2026-12-01.xml"), Content);
+            // Flushed at once, so that the service process reads it too.
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Inspiration Matters\NordaVo\TestApp\Default\Paths"))
+            {
+                key.SetValue("Logs", folder);
+                key.Flush();
+            }
+        }
+
+        public static string Unzip(byte[] data)
+        {
+            using (var zip = new GZipStream(new MemoryStream(data), CompressionMode.Decompress))
+            using (var reader = new StreamReader(zip))
+                return reader.ReadToEnd();
+        }
+    }
+
+    [Collection("player")]
+    public class ModuleManagerTests
+    {
+        readonly string registry = Programs.Registry;
+        readonly ModuleManager manager = new ModuleManager();
+
+        [Fact]
+        public void ModulePropertiesAreWrittenAndReadAsText()
+        {
+            object timesync = manager.GetModuleByNameLoadIfRequired("TimesyncConfig");
+            manager.SetModulePropertyValueFromText(timesync, "Location", "Lobby");
+            manager.SetModulePropertyValueFromText(timesync, "Enabled", "True");
+
+            object again = new ModuleManager().GetModuleByNameLoadIfRequired("TimesyncConfig");
+            Assert.Equal("Lobby", manager.GetModulePropertyValueText(again, "Location"));
+            Assert.Equal("True", manager.GetModulePropertyValueText(again, "Enabled"));
+            Assert.Contains("IDFilter", manager.GetAllPropertyNames(again));
+            Assert.DoesNotContain("Registry", manager.GetAllPropertyNames(again));
+        }
+
+        [Fact]
+        public void EachExecuteShapeReachesTheModule()
+        {
+            Logs.Write();
+            byte[] data = null;
+            object logs = manager.GetModuleByNameLoadIfRequired("LogRetriever");
+            Assert.EndsWith("bytes returned", manager.PerformExecuteSingleFunction(logs, "GetLogs", "TestApp,Events,2026-12-01", ref data));
+            Assert.Equal(Logs.Content, Logs.Unzip(data));
+
+            Assert.Contains("<timesyncstatus", manager.PerformExecuteSingleFunction("TimesyncConfig", "GetStatus", ""));
+            Assert.Equal(string.Empty, manager.PerformExecuteSingleFunction(logs, "Upload", new byte[] { 1 }, ref data));
+            Assert.Equal("Function is not available : Missing",
+                Assert.Throws<Exception>(() => manager.PerformExecuteSingleFunction(logs, "Missing", "x", ref data)).Message);
+        }
+
+        [Fact]
+        public void XmlDialectSetsGetsAndExecutes()
+        {
+            manager.PerformSetConfig("<modules><module name=\"NetLinxConfig\"><param name=\"IP\">127.0.0.2</param></module></modules>");
+
+            string named = new ModuleManager().PerformGetConfig("<modules><module name=\"NetLinxConfig\"><param name=\"IP\"></param></module></modules>");
+            Assert.Contains("<param name=\"IP\">127.0.0.2</param>", named);
+
+            string all = new ModuleManager().PerformGetConfig("<modules/>");
+            Assert.Contains("<module name=\"NetLinxConfig\">", all);
+            Assert.Contains("<module name=\"TimesyncConfig\">", all);
+
+            string executed = new ModuleManager().PerformExecute("<modules><module name=\"TimesyncConfig\"><param name=\"GetStatus\">x</param></module></modules>");
+            Assert.Contains("<param name=\"GetStatus\"><timesyncstatus", executed);
+        }
+
+        [Fact]
+        public void UnknownModulesAndPropertiesAreRefused()
+        {
+            Assert.Null(manager.GetModuleByNameLoadIfRequired("NoSuchModule"));
+            Assert.Contains("Module not available",
+                Assert.Throws<Exception>(() => manager.PerformGetConfig("<modules><module name=\"NoSuchModule\"></module></modules>")).Message);
+
+            object netlinx = manager.GetModuleByNameLoadIfRequired("NetLinxConfig");
+            Assert.Equal(string.Empty, manager.GetModulePropertyValueText(netlinx, "NoSuchProperty"));
+            Assert.Throws<Exception>(() => manager.SetModulePropertyValueFromText(netlinx, "NoSuchProperty", "1"));
+        }
+    }
+
+    /// <summary>
+    /// The WinConfig service started under mono-service from its own build folder.
+    /// </summary>
+    public class WinConfigServiceFixture : IDisposable
+    {
+        public readonly string Folder = Path.GetFullPath(Path.Combine(Programs.BinFolder, "..", "..", "..", "..",
+            "021_CALLABEXISJanusWinConfigService", "bin", Path.GetFileName(Programs.BinFolder)));
+        public const string Exe = "CALLABEX.IS.Janus.WinConfigService.exe";
+        readonly Process service;
+
+        public WinConfigServiceFixture()
+        {
+            string work = Programs.TempFolder();
+            service = Programs.Start("mono-service", "--debug -l:" + Path.Combine(work, "lock") + " -d:" + work + " " + Path.Combine(Folder, Exe), 8733, work);
+        }
+
+        public void Dispose()
+        {
+            service.Kill();
+        }
+    }
+
+    [Collection("player")]
+    public class WinConfigServiceTests : IClassFixture<WinConfigServiceFixture>
+    {
+        readonly IWinConfig client;
+
+        public WinConfigServiceTests(WinConfigServiceFixture fixture)
+        {
+            // The endpoint and binding of the service's own config file.
+            var config = ConfigurationManager.OpenMappedExeConfiguration(
+                new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(fixture.Folder, WinConfigServiceFixture.Exe + ".config") }, ConfigurationUserLevel.None);
+            var serviceModel = ServiceModelSectionGroup.GetSectionGroup(config);
+            var endpoint = serviceModel.Services.Services[0].Endpoints[0];
+            var binding = new BasicHttpBinding();
+            serviceModel.Bindings.BasicHttpBinding.Bindings[endpoint.BindingConfiguration].ApplyConfiguration(binding);
+            client = new ChannelFactory<IWinConfig>(binding, new EndpointAddress(endpoint.Address)).CreateChannel();
+        }
+
+        [Fact]
+        public void ConfigurationJobsRunInTheService()
+        {
+            Assert.True(client.TestConnection());
+
+            var set = client.SetConfig(new List<ConfigModuleParameters> { new ConfigModuleParameters {
+                ModuleName = "TimesyncConfig", ParamValues = new Dictionary<string, string> { { "ID", "player-7" }, { "Nope", "1" } } } });
+            Assert.Equal("True", set[0].ParamValues["ID"]);
+            Assert.Equal("Property not known for the module", set[0].ParamValues["Nope"]);
+
+            var named = client.GetConfig(new List<ConfigModuleRequestParameters> { new ConfigModuleRequestParameters { ModuleName = "TimesyncConfig", Params = new List<string> { "ID" } } });
+            Assert.Equal("player-7", named[0].ParamValues["ID"]);
+            var all = client.GetConfig(new List<ConfigModuleRequestParameters> { new ConfigModuleRequestParameters { ModuleName = "TimesyncConfig" } });
+            Assert.True(all[0].ParamValues.ContainsKey("LocationFilter"));
+
+            Assert.Contains("<timesyncstatus", client.Execute("TimesyncConfig", "GetStatus", "", "t").Result);
+            Assert.Contains("<module name=\"TimesyncConfig\">", client.XmlDirectGetConfig("<modules/>"));
+            Assert.Equal("True", client.XmlDirectSetConfig("<modules><module name=\"TimesyncConfig\"><param name=\"IDFilter\">p*</param></module></modules>"));
+            Assert.Contains("GetStatus", client.XmlDirectExecute("<modules><module name=\"TimesyncConfig\"><param name=\"GetStatus\">x</param></module></modules>"));
+        }
+
+        [Fact]
+        public void ExecuteReturnsBinaryResultsAndRefusesUnknownModules()
+        {
+            Logs.Write();
+            var result = client.Execute("LogRetriever", "GetLogs", "TestApp,Events,2026-12-01", "t");
+            Assert.Equal(Logs.Content, Logs.Unzip(result.DataStreamWin));
+            Assert.Equal(string.Empty, client.ExecuteUpload("LogRetriever", "Upload", new byte[] { 1 }, "t").Result);
+            Assert.Throws<FaultException>(() => client.Execute("NoSuchModule", "Run", "", "t"));
+        }
+    }
+}

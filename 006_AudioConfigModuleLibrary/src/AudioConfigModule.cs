@@ -1,7 +1,7 @@
 using System;
 using ConfigModuleUtilsLibrary;
 using ConfigModuleUtilsLibrary.Registry;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace AudioConfigModuleLibrary
 {

@@ -6,7 +6,7 @@ using System.Text;
 using System.Threading;
 using System.Xml.Linq;
 using ConfigModuleUtilsLibrary.Registry;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace AudioConfigModuleLibrary
 {

@@ -12,7 +12,7 @@ namespace FeedConfigModule
     using Altova.AltovaXML;
     using ConfigModuleUtilsLibrary;
     using ConfigModuleUtilsLibrary.Registry;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Win32;
 
     [ConfigModule("FeedConfig")]

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using ConfigModuleUtilsLibrary.Registry;
 using CALLABEX.EDID.ServiceReg;
@@ -15,7 +15,7 @@ namespace ScreenConfigModuleLibrary
 		/// Unity injects this after construction, so it must be set before any setting property is
 		/// used.
 		/// </summary>
-		[Microsoft.Practices.Unity.Dependency]
+		[Unity.Dependency]
 		public RegistryParseDecorator Registry { get; set; }
 		private const RegistryHive Hive = RegistryHive.LocalMachine;
 		/// <summary>

@@ -7,7 +7,7 @@ using CALLABEX.IS.Janus.WebConfigServiceConsumer;
 using Caliburn.Core;
 using Caliburn.Core.IoC;
 using Caliburn.PresentationFramework;
-using Microsoft.Practices.Unity;
+using Unity;
 
 
 

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Navigation;
 using JanusWizard;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 using JanusViews;
 using System.Windows.Media;

@@ -7,7 +7,7 @@ using JanusWizard;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer;
 using SilverlightCoreClasses;
 using JanusViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 using CALLABEX.IS.Janus.WebConfigConsole.Views;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels;
 using CALLABEX.IS.Janus.WebConfigConsole.App_Code;

@@ -1,5 +1,5 @@
 using ConfigModuleUtilsLibrary;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 
 namespace OverlayControlModuleLibrary

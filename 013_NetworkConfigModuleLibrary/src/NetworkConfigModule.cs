@@ -3,7 +3,7 @@ using System.Net;
 using ConfigModuleUtilsLibrary;
 using SharedTypes;
 using CALLABEX.IS.Janus;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace NetworkConfigModuleLibrary
 {

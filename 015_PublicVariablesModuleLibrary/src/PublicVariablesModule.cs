@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Xml.Linq;
 
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Web;
 
 using ConfigModuleUtilsLibrary;

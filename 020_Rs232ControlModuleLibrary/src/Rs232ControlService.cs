@@ -10,7 +10,7 @@ using System.Xml.Linq;
 using CALLABEX.IS.Janus;
 using ConfigModuleUtilsLibrary;
 using ConfigModuleUtilsLibrary.Registry;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using SharedTypes;
 

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using log4net;
-using Microsoft.Practices.Unity;
+using Unity;
 using RMSClient.XMLStructs;
 
 namespace HmsModule

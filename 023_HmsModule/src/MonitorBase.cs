@@ -1,6 +1,6 @@
 using System.Linq;
 using System.Xml;
-using Microsoft.Practices.Unity;
+using Unity;
 using RMSClient;
 using log4net;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using HmsModule;
-using Microsoft.Practices.Unity;
+using Unity;
 
 using RMSClient;
 using RMSClient.XMLStructs;

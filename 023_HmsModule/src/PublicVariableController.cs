@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
-using Microsoft.Practices.Unity;
+using Unity;
 using RMSClient;
 using RMSClient.XMLStructs;
 using HealthMonitoringService.Properties;

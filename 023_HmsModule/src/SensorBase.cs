@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using Microsoft.Practices.Unity;
+using Unity;
 using RMSClient;
 using log4net;
 

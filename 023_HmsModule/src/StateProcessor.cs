@@ -1,6 +1,6 @@
 using HmsModule;
 using log4net;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.Linq;

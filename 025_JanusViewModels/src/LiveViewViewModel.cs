@@ -7,7 +7,7 @@ using CALLABEX.IS.Janus.WebConfigServiceConsumer;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.Services;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace JanusViewModels
 {

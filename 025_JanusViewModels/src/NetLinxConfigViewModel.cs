@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 using SharedTypes;
 
 namespace JanusViewModels

@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using CALLABEX.HardwareDetectionCOMLib;
 using CALLABEX.IS.Janus;
 using ConfigModuleUtilsLibrary.Registry;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using SharedTypes;
 

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using ConfigModuleUtilsLibrary;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace LiveViewModuleLibrary
 {

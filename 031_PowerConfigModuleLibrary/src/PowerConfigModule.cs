@@ -1,7 +1,7 @@
 using ConfigModuleUtilsLibrary;
 using ConfigModuleUtilsLibrary.Logging;
 using ConfigModuleUtilsLibrary.Registry;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using SharedTypes;
 using System;

@@ -1,6 +1,6 @@
 namespace RMSClient
 {
-    using Microsoft.Practices.Unity;
+    using Unity;
     using RMSClient.XMLStructs;
 
     internal class AssetLocationChangeCmd : MsgCommandBase

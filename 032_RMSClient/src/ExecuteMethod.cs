@@ -1,5 +1,5 @@
 namespace RMSClient {
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using RMSClient.XMLStructs;
     using log4net;

@@ -2,7 +2,7 @@ namespace RMSClient
 {
     using System;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using RMSClient.XMLStructs;
     using log4net;

@@ -1,7 +1,7 @@
 namespace RMSClient
 {
     using RMSClient.XMLStructs;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     internal class LocationChange : MsgCommandBase
     {

@@ -1,7 +1,7 @@
 namespace RMSClient
 {
     using RMSClient.XMLStructs;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// A command with no override does nothing, so an unhandled command name is silently accepted.

@@ -3,7 +3,7 @@ namespace RMSClient
     using log4net;
     using System;
     using RMSClient.XMLStructs;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using System.Collections.Generic;
 
     /// <summary>

@@ -3,7 +3,7 @@ namespace RMSClient
     using System.Collections.Generic;
     using System.Linq;
     using log4net;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using RMSClient.XMLStructs;
     using System;
 

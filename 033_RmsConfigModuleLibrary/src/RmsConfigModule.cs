@@ -3,7 +3,7 @@ using System.IO;
 using System.Net;
 using System.Configuration;
 using System.Xml;
-using Microsoft.Practices.Unity;
+using Unity;
 using ConfigModuleUtilsLibrary;
 
 namespace RmsConfigModuleLibrary

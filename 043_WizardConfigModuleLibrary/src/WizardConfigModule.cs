@@ -6,7 +6,7 @@ using System.Xml;
 using ConfigModuleUtilsLibrary;
 using ConfigModuleUtilsLibrary.Config;
 using ConfigModuleUtilsLibrary.Registry;
-using Microsoft.Practices.Unity;
+using Unity;
 using WebConfigConsole.Web;
 
 namespace WizardConfigModuleLibrary

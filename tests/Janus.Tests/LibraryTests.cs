@@ -100,7 +100,7 @@ namespace Janus.Tests
 
     public class EDIDDataTests
     {
-        static byte[] Block()
+        internal static byte[] Block()
         {
             var data = new byte[128];
             new byte[] { 0x00, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x00 }.CopyTo(data, 0);

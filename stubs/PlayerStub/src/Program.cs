@@ -1,6 +1,7 @@
 // Stand-in for the signage player's local HTTP API (the player itself is not part of this suite).
 // It serves the endpoints the configuration modules and the health monitoring service call on the
-// player URL and keeps what is set: public variables, the diagnostics overlay and the last alert.
+// player URL and keeps what is set: public variables, the diagnostics overlay (diagnostics with no action
+// answers its state) and the last alert.
 // Usage: mono PlayerStub.exe [prefix], default prefix http://127.0.0.1:25050/
 using System;
 using System.Collections.Generic;
@@ -50,8 +51,11 @@ namespace PlayerStub
                 switch (page)
                 {
                     case "diagnostics":
-                        overlay = query["action"] == "show";
-                        Text(context, "OK");
+                        if (query["action"] != null)
+                        {
+                            overlay = query["action"] == "show";
+                        }
+                        Text(context, overlay ? "show" : "hide");
                         break;
                     case "screenshot.jpg":
                         Write(context, "image/jpeg", Screenshot());

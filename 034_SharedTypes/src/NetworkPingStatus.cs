@@ -18,6 +18,12 @@ namespace SharedTypes
         FailureToResolveHost,
 
         // The host was found, but the ping failed to reach the host. 
-        FailureToPing
+        FailureToPing,
+
+        // The ping timed out or the host could not be reached.
+        Unreachable,
+
+        // The address was empty, or the ping failed in another way.
+        Error
     }
 }

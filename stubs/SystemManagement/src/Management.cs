@@ -1,0 +1,186 @@
+// Stand-in for WMI (System.Management), which Mono ships only as throwing stubs. It answers the classes the suite
+// queries from this machine's own figures (network interfaces, host name, /sys board name) and records the methods
+// called on them in memory, applying them to its own state only: nothing on the machine is changed.
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+
+namespace System.Management
+{
+    public class ManagementBaseObject
+    {
+        internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+        public object this[string propertyName]
+        {
+            get { return GetPropertyValue(propertyName); }
+        }
+
+        public object GetPropertyValue(string propertyName)
+        {
+            object value;
+            return Properties.TryGetValue(propertyName, out value) ? value : null;
+        }
+    }
+
+    public class ManagementObject : ManagementBaseObject
+    {
+        /// <summary>
+        /// Every method called, as "Class.Method(arguments)", in order.
+        /// </summary>
+        public static readonly List<string> Calls = new List<string>();
+
+        internal string ClassName;
+
+        public object InvokeMethod(string methodName, object[] args)
+        {
+            lock (Calls)
+            {
+                Calls.Add(ClassName + "." + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(Text)) + ")");
+                Machine.Apply(this, methodName, args ?? new object[0]);
+            }
+            return 0u;
+        }
+
+        static string Text(object arg)
+        {
+            var list = arg as IEnumerable;
+            return arg is string || list == null ? Convert.ToString(arg) : "[" + string.Join(" ", list.Cast<object>()) + "]";
+        }
+    }
+
+    public class ManagementObjectCollection : IEnumerable, IDisposable
+    {
+        readonly List<ManagementObject> objects;
+
+        internal ManagementObjectCollection(List<ManagementObject> objects)
+        {
+            this.objects = objects;
+        }
+
+        public int Count
+        {
+            get { return objects.Count; }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return objects.GetEnumerator();
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class ManagementObjectSearcher : IDisposable
+    {
+        readonly string query;
+
+        public ManagementObjectSearcher(string queryString)
+        {
+            query = queryString;
+        }
+
+        /// <summary>
+        /// The instances of the class named after FROM.
+        /// </summary>
+        public ManagementObjectCollection Get()
+        {
+            string[] words = query.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            int from = Array.FindIndex(words, w => w.Equals("FROM", StringComparison.OrdinalIgnoreCase));
+            return new ManagementObjectCollection(Machine.Instances(words[from + 1]));
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>
+    /// This machine as WMI shows it, with what the recorded methods set.
+    /// </summary>
+    static class Machine
+    {
+        static ManagementObject adapter;
+        static ManagementObject computer;
+
+        internal static List<ManagementObject> Instances(string className)
+        {
+            lock (ManagementObject.Calls)
+            {
+                switch (className.ToLowerInvariant())
+                {
+                    case "win32_networkadapterconfiguration":
+                        adapter = adapter ?? Adapter();
+                        return new List<ManagementObject> { adapter };
+                    case "win32_computersystem":
+                        computer = computer ?? new ManagementObject { ClassName = "Win32_ComputerSystem" };
+                        computer.Properties["Name"] = computer.GetPropertyValue("Name") ?? Dns.GetHostName();
+                        return new List<ManagementObject> { computer };
+                    case "win32_baseboard":
+                        var board = new ManagementObject { ClassName = "Win32_BaseBoard" };
+                        board.Properties["Product"] = File.Exists("/sys/class/dmi/id/board_name") ? File.ReadAllText("/sys/class/dmi/id/board_name").Trim() : string.Empty;
+                        return new List<ManagementObject> { board };
+                    default:
+                        return new List<ManagementObject>();
+                }
+            }
+        }
+
+        static ManagementObject Adapter()
+        {
+            NetworkInterface nic = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(n =>
+                n.NetworkInterfaceType != NetworkInterfaceType.Loopback && n.OperationalStatus == OperationalStatus.Up
+                && n.GetIPProperties().UnicastAddresses.Any(a => a.Address.AddressFamily == AddressFamily.InterNetwork));
+            var result = new ManagementObject { ClassName = "Win32_NetworkAdapterConfiguration" };
+            if (nic == null)
+            {
+                return result;
+            }
+            IPInterfaceProperties ip = nic.GetIPProperties();
+            UnicastIPAddressInformation address = ip.UnicastAddresses.First(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
+            result.Properties["MACAddress"] = string.Join(":", nic.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
+            result.Properties["IPAddress"] = new[] { address.Address.ToString() };
+            result.Properties["IPSubnet"] = new[] { address.IPv4Mask == null ? "0.0.0.0" : address.IPv4Mask.ToString() };
+            result.Properties["DefaultIPGateway"] = ip.GatewayAddresses.Select(g => g.Address.ToString()).ToArray();
+            result.Properties["DNSServerSearchOrder"] = ip.DnsAddresses.Where(d => d.AddressFamily == AddressFamily.InterNetwork).Select(d => d.ToString()).ToArray();
+            result.Properties["DHCPEnabled"] = false;
+            result.Properties["DNSHostName"] = Dns.GetHostName();
+            return result;
+        }
+
+        internal static void Apply(ManagementObject target, string method, object[] args)
+        {
+            var properties = target.Properties;
+            switch (method)
+            {
+                case "EnableStatic":
+                    properties["IPAddress"] = args[0];
+                    properties["IPSubnet"] = args[1];
+                    properties["DHCPEnabled"] = false;
+                    break;
+                case "EnableDHCP":
+                    properties["DHCPEnabled"] = true;
+                    break;
+                case "SetGateways":
+                    properties["DefaultIPGateway"] = args[0];
+                    break;
+                case "SetDNSServerSearchOrder":
+                    properties["DNSServerSearchOrder"] = args[0];
+                    break;
+                case "Rename":
+                    properties["Name"] = args[0];
+                    if (adapter != null)
+                    {
+                        adapter.Properties["DNSHostName"] = args[0];
+                    }
+                    break;
+            }
+        }
+    }
+}

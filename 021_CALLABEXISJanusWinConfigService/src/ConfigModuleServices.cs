@@ -42,6 +42,9 @@ namespace CALLABEX.IS.Janus.WinConfigService
         [OperationContract]
         [FaultContract(typeof(ExceptionDetail))]
         string XmlDirectExecute(string xmlRequest);
+
+        [OperationContract]
+        string[] GetInstalledModules();
     }
 
     #endregion
@@ -206,6 +209,13 @@ namespace CALLABEX.IS.Janus.WinConfigService
         public bool TestConnection()
         {
             return true;
+        }
+
+        public string[] GetInstalledModules()
+        {
+            ModuleManager modManager = new ModuleManager();
+            modManager.LoadAllModules();
+            return modManager.LoadedModuleNames.ToArray();
         }
 
         #endregion

@@ -179,9 +179,8 @@ namespace WebConfigConsole.Web
         {
             if (this.ConfigType == ConfigFileType.AppConfig)
             {
-                // # get the file name of the current assembly
-                this.docName = Assembly.GetEntryAssembly().GetName().Name;
-                this.docName += ".exe.config";
+                // # the config file of the running program (a service host such as mono-service is not the entry assembly)
+                this.docName = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
             }
             else
             {

@@ -101,6 +101,7 @@ namespace WebConfigConsole.Web
                 switch (operationType)
                 {
                     case XmlDialogAction.GetModules:
+                        Response.Write(string.Join(",", client.GetInstalledModules()));
                         break;
 
                     case XmlDialogAction.GetConfig:

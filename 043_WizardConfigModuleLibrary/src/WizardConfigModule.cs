@@ -87,9 +87,10 @@ namespace WizardConfigModuleLibrary
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 // A missing file leaves PackageVersion empty rather than throwing.
-                if (File.Exists(@"C:\CALLABEX.VersionInfo.xml") == true)
+                string versionInfoFile = new ConfigurationManagerService().AppSettings["VersionInfoFile"] ?? @"C:\CALLABEX.VersionInfo.xml";
+                if (File.Exists(versionInfoFile) == true)
                 {
-                    xmlDoc.Load(@"C:\CALLABEX.VersionInfo.xml");
+                    xmlDoc.Load(versionInfoFile);
                     XmlElement rootElm = xmlDoc.DocumentElement;
 
                     if (rootElm != null)

@@ -56,15 +56,43 @@ namespace Janus.Tests
     }
 
     /// <summary>
-    /// The player stand-in on the player URL the modules use by default.
+    /// The programs as the README starts them: the player stand-in, the WinConfig service under mono-service and the web
+    /// console on a copy of its web folder.
     /// </summary>
-    public class PlayerFixture : IDisposable
+    public class ServicesFixture : IDisposable
     {
-        readonly Process player = Programs.Start("mono", "PlayerStub.exe", 25050);
+        public const string ServiceExe = "CALLABEX.IS.Janus.WinConfigService.exe";
+        public static readonly string ServiceFolder = Part("021_CALLABEXISJanusWinConfigService", "bin", Path.GetFileName(Programs.BinFolder));
+        public readonly string WebFolder = Programs.TempFolder();
+        readonly Process[] programs;
+
+        public static string Part(params string[] path)
+        {
+            return Path.GetFullPath(Path.Combine(Programs.BinFolder, "..", "..", "..", "..", Path.Combine(path)));
+        }
+
+        public ServicesFixture()
+        {
+            string work = Programs.TempFolder();
+            string web = Part("041_WebConfigConsoleWeb");
+            foreach (string file in Directory.GetFiles(web, "*", SearchOption.AllDirectories))
+            {
+                string relative = file.Substring(web.Length + 1);
+                if (relative.StartsWith("src") || relative.StartsWith("obj")) continue;
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(WebFolder, relative)));
+                File.Copy(file, Path.Combine(WebFolder, relative));
+            }
+            programs = new[]
+            {
+                Programs.Start("mono", "PlayerStub.exe", 25050),
+                Programs.Start("mono-service", "--debug -l:" + Path.Combine(work, "lock") + " -d:" + ServiceFolder + " " + Path.Combine(ServiceFolder, ServiceExe), 8733, ServiceFolder),
+                Programs.Start("mono", Path.Combine(Programs.BinFolder, "AspNetHost.exe") + " .", 8080, WebFolder)
+            };
+        }
 
         public void Dispose()
         {
-            player.Kill();
+            foreach (Process program in programs) program.Kill();
         }
     }
 }

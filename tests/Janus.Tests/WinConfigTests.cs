@@ -16,7 +16,7 @@ using Xunit;
 namespace Janus.Tests
 {
     [CollectionDefinition("player")]
-    public class PlayerCollection : ICollectionFixture<PlayerFixture> { }
+    public class PlayerCollection : ICollectionFixture<ServicesFixture> { }
 
     /// <summary>
     /// A log file of the LogRetriever's naming, in a folder that the registry names.
@@ -109,38 +109,16 @@ namespace Janus.Tests
         }
     }
 
-    /// <summary>
-    /// The WinConfig service started under mono-service from its own build folder.
-    /// </summary>
-    public class WinConfigServiceFixture : IDisposable
-    {
-        public readonly string Folder = Path.GetFullPath(Path.Combine(Programs.BinFolder, "..", "..", "..", "..",
-            "021_CALLABEXISJanusWinConfigService", "bin", Path.GetFileName(Programs.BinFolder)));
-        public const string Exe = "CALLABEX.IS.Janus.WinConfigService.exe";
-        readonly Process service;
-
-        public WinConfigServiceFixture()
-        {
-            string work = Programs.TempFolder();
-            service = Programs.Start("mono-service", "--debug -l:" + Path.Combine(work, "lock") + " -d:" + work + " " + Path.Combine(Folder, Exe), 8733, work);
-        }
-
-        public void Dispose()
-        {
-            service.Kill();
-        }
-    }
-
     [Collection("player")]
-    public class WinConfigServiceTests : IClassFixture<WinConfigServiceFixture>
+    public class WinConfigServiceTests
     {
         readonly IWinConfig client;
 
-        public WinConfigServiceTests(WinConfigServiceFixture fixture)
+        public WinConfigServiceTests()
         {
             // The endpoint and binding of the service's own config file.
             var config = ConfigurationManager.OpenMappedExeConfiguration(
-                new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(fixture.Folder, WinConfigServiceFixture.Exe + ".config") }, ConfigurationUserLevel.None);
+                new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(ServicesFixture.ServiceFolder, ServicesFixture.ServiceExe + ".config") }, ConfigurationUserLevel.None);
             var serviceModel = ServiceModelSectionGroup.GetSectionGroup(config);
             var endpoint = serviceModel.Services.Services[0].Endpoints[0];
             var binding = new BasicHttpBinding();
@@ -167,6 +145,17 @@ namespace Janus.Tests
             Assert.Contains("<module name=\"TimesyncConfig\">", client.XmlDirectGetConfig("<modules/>"));
             Assert.Equal("True", client.XmlDirectSetConfig("<modules><module name=\"TimesyncConfig\"><param name=\"IDFilter\">p*</param></module></modules>"));
             Assert.Contains("GetStatus", client.XmlDirectExecute("<modules><module name=\"TimesyncConfig\"><param name=\"GetStatus\">x</param></module></modules>"));
+        }
+
+        [Fact]
+        public void WizardConfigReadsTheVersionFileAndKeepsTheWizardFlag()
+        {
+            Assert.Equal("True", client.Execute("WizardConfig", "ResetWizardAlreadyRunFlag", "", "t").Result);
+            var wizard = client.GetConfig(new List<ConfigModuleRequestParameters> { new ConfigModuleRequestParameters {
+                ModuleName = "WizardConfig", Params = new List<string> { "HasWizardAlreadyRun", "PackageVersion", "UseRebootLogging" } } })[0].ParamValues;
+            Assert.Equal("True", wizard["HasWizardAlreadyRun"]);
+            Assert.Equal("1.0.0", wizard["PackageVersion"]);
+            Assert.Equal("True", wizard["UseRebootLogging"]);
         }
 
         [Fact]

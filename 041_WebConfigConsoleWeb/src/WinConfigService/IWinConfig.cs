@@ -40,5 +40,8 @@ namespace WebConfigConsole.Web.WinConfigService
         [OperationContractAttribute(Action="http://tempuri.org/IWinConfig/XmlDirectExecute", ReplyAction="http://tempuri.org/IWinConfig/XmlDirectExecuteResponse")]
         [FaultContractAttribute(typeof(System.ServiceModel.ExceptionDetail), Action="http://tempuri.org/IWinConfig/XmlDirectExecuteExceptionDetailFault", Name="ExceptionDetail", Namespace="http://schemas.datacontract.org/2004/07/System.ServiceModel")]
         string XmlDirectExecute(string xmlRequest);
+
+        [OperationContractAttribute(Action="http://tempuri.org/IWinConfig/GetInstalledModules", ReplyAction="http://tempuri.org/IWinConfig/GetInstalledModulesResponse")]
+        string[] GetInstalledModules();
     }
 }

@@ -222,5 +222,9 @@ namespace WebConfigConsole.Web.WinConfigService {
         public string XmlDirectExecute(string xmlRequest) {
             return base.Channel.XmlDirectExecute(xmlRequest);
         }
+        
+        public string[] GetInstalledModules() {
+            return base.Channel.GetInstalledModules();
+        }
     }
 }

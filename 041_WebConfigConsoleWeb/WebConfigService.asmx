@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="src/WebConfigService.asmx.cs" Class="WebConfigConsole.Web.WebConfigService" %>

@@ -18,7 +18,7 @@ namespace AudioConfigModuleLibrary
     {
         private const string RealtekHdAudio = "Realtek HD Audio";
         private const string SoundMapperPath = @"SOFTWARE\Microsoft\Multimedia\Sound Mapper";
-        private const string LocalUserInfoPath = @"C:\Data\LocalUserInfo";
+        private static readonly string LocalUserInfoPath = new ConfigModuleUtilsLibrary.ConfigurationManagerService().AppSettings["LocalUserInfoPath"] ?? @"C:\Data\LocalUserInfo";
 
         private readonly List<string> deviceNames = new List<string>();
         private string defaultDevice;
@@ -134,14 +134,15 @@ namespace AudioConfigModuleLibrary
 
         private static string ConnectToLocalUserInfo(string xml)
         {
+            // The answer to an earlier request is removed first, so that only this request's answer is read.
+            File.Delete(Path.Combine(LocalUserInfoPath, "LocalUserInfoResponse.xml"));
             using (var localUserInfoRequestFile = new StreamWriter(Path.Combine(LocalUserInfoPath, "LocalUserInfoRequest.xml")))
             {
                 localUserInfoRequestFile.Write(xml);
             }
 
             // Polls every 50 ms with no timeout, so this blocks forever if no response file
-            // appears. A response file left over from an earlier request would be read
-            // immediately.
+            // appears.
             while (!File.Exists(Path.Combine(LocalUserInfoPath, "LocalUserInfoResponse.xml")))
             {
                 Thread.Sleep(50);

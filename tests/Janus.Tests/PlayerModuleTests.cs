@@ -9,30 +9,36 @@ using Xunit;
 namespace Janus.Tests
 {
     /// <summary>
-    /// The modules of the player, the registry and files, called as the WinConfig service calls them.
+    /// Calls modules as the WinConfig service calls them, through a ModuleManager on the built module DLLs.
     /// </summary>
-    [Collection("player")]
-    public class PlayerModuleTests
+    public abstract class ModuleCalls
     {
-        readonly string registry = Programs.Registry;
-        readonly ModuleManager manager = new ModuleManager();
+        protected readonly string registry = Programs.Registry;
+        protected readonly ModuleManager manager = new ModuleManager();
 
-        string Get(string module, string property)
+        protected string Get(string module, string property)
         {
             return manager.GetModulePropertyValueText(manager.GetModuleByNameLoadIfRequired(module), property);
         }
 
-        void Set(string module, string property, string value)
+        protected void Set(string module, string property, string value)
         {
             manager.SetModulePropertyValueFromText(manager.GetModuleByNameLoadIfRequired(module), property, value);
         }
 
-        string Execute(string module, string function, string argument)
+        protected string Execute(string module, string function, string argument)
         {
             byte[] data = null;
             return manager.PerformExecuteSingleFunction(manager.GetModuleByNameLoadIfRequired(module), function, argument, ref data);
         }
+    }
 
+    /// <summary>
+    /// The modules of the player, the registry and files, called as the WinConfig service calls them.
+    /// </summary>
+    [Collection("player")]
+    public class PlayerModuleTests : ModuleCalls
+    {
         static string Player(string page)
         {
             using (var client = new WebClient()) return client.DownloadString("http://127.0.0.1:25050/" + page);

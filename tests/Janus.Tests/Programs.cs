@@ -34,7 +34,10 @@ namespace Janus.Tests
             var start = new ProcessStartInfo(program, arguments) { UseShellExecute = false, WorkingDirectory = workFolder ?? BinFolder };
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Registry;
             Process process = Process.Start(start);
-            WaitForPort(port);
+            if (port != 0)
+            {
+                WaitForPort(port);
+            }
             return process;
         }
 
@@ -56,14 +59,18 @@ namespace Janus.Tests
     }
 
     /// <summary>
-    /// The programs as the README starts them: the player stand-in, the WinConfig service under mono-service and the web
-    /// console on a copy of its web folder.
+    /// The programs as the README starts them: the player, machine-manager and LocalUserInfo agent stand-ins, the
+    /// WinConfig service under mono-service and the web console on a copy of its web folder.
     /// </summary>
     public class ServicesFixture : IDisposable
     {
         public const string ServiceExe = "CALLABEX.IS.Janus.WinConfigService.exe";
         public static readonly string ServiceFolder = Part("021_CALLABEXISJanusWinConfigService", "bin", Path.GetFileName(Programs.BinFolder));
         public readonly string WebFolder = Programs.TempFolder();
+        /// <summary>
+        /// The LocalUserInfo agent's folder, as the service's App.config names it.
+        /// </summary>
+        public const string LocalUserInfo = "/tmp/LocalUserInfo";
         readonly Process[] programs;
 
         public static string Part(params string[] path)
@@ -85,6 +92,8 @@ namespace Janus.Tests
             programs = new[]
             {
                 Programs.Start("mono", "PlayerStub.exe", 25050),
+                Programs.Start("mono", "MachineManagerStub.exe", 25002),
+                Programs.Start("mono", "LocalUserInfoAgent.exe " + Directory.CreateDirectory(LocalUserInfo).FullName, 0),
                 Programs.Start("mono-service", "--debug -l:" + Path.Combine(work, "lock") + " -d:" + ServiceFolder + " " + Path.Combine(ServiceFolder, ServiceExe), 8733, ServiceFolder),
                 Programs.Start("mono", Path.Combine(Programs.BinFolder, "AspNetHost.exe") + " .", 8080, WebFolder)
             };

@@ -116,14 +116,21 @@ namespace Janus.Tests
 
         public WinConfigServiceTests()
         {
-            // The endpoint and binding of the service's own config file.
+            client = Client();
+        }
+
+        /// <summary>
+        /// A client on the endpoint and binding of the service's own config file.
+        /// </summary>
+        public static IWinConfig Client()
+        {
             var config = ConfigurationManager.OpenMappedExeConfiguration(
                 new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(ServicesFixture.ServiceFolder, ServicesFixture.ServiceExe + ".config") }, ConfigurationUserLevel.None);
             var serviceModel = ServiceModelSectionGroup.GetSectionGroup(config);
             var endpoint = serviceModel.Services.Services[0].Endpoints[0];
             var binding = new BasicHttpBinding();
             serviceModel.Bindings.BasicHttpBinding.Bindings[endpoint.BindingConfiguration].ApplyConfiguration(binding);
-            client = new ChannelFactory<IWinConfig>(binding, new EndpointAddress(endpoint.Address)).CreateChannel();
+            return new ChannelFactory<IWinConfig>(binding, new EndpointAddress(endpoint.Address)).CreateChannel();
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
 
@@ -72,6 +73,7 @@ namespace Janus.Tests
         /// </summary>
         public const string LocalUserInfo = "/tmp/LocalUserInfo";
         readonly Process[] programs;
+        readonly string serviceLock = Path.Combine(Programs.TempFolder(), "lock");
 
         public static string Part(params string[] path)
         {
@@ -80,7 +82,6 @@ namespace Janus.Tests
 
         public ServicesFixture()
         {
-            string work = Programs.TempFolder();
             string web = Part("041_WebConfigConsoleWeb");
             foreach (string file in Directory.GetFiles(web, "*", SearchOption.AllDirectories))
             {
@@ -94,14 +95,19 @@ namespace Janus.Tests
                 Programs.Start("mono", "PlayerStub.exe", 25050),
                 Programs.Start("mono", "MachineManagerStub.exe", 25002),
                 Programs.Start("mono", "LocalUserInfoAgent.exe " + Directory.CreateDirectory(LocalUserInfo).FullName, 0),
-                Programs.Start("mono-service", "--debug -l:" + Path.Combine(work, "lock") + " -d:" + ServiceFolder + " " + Path.Combine(ServiceFolder, ServiceExe), 8733, ServiceFolder),
+                Programs.Start("mono-service", "--debug -l:" + serviceLock + " -d:" + ServiceFolder + " " + Path.Combine(ServiceFolder, ServiceExe), 8733, ServiceFolder),
                 Programs.Start("mono", Path.Combine(Programs.BinFolder, "AspNetHost.exe") + " .", 8080, WebFolder)
             };
         }
 
         public void Dispose()
         {
-            foreach (Process program in programs) program.Kill();
+            // The service is stopped as the README stops it, through its lock file.
+            Process.Start("kill", File.ReadAllText(serviceLock).Trim()).WaitForExit();
+            foreach (Process program in programs.Where(p => !p.HasExited))
+            {
+                program.Kill();
+            }
         }
     }
 }

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using SharedTypes;
+using Xunit;
+
+namespace Janus.Tests
+{
+    public class LanguageTimeTests : ModuleCalls
+    {
+        [Fact]
+        public void LanguagesAreListedAsTheClientReadsThemAndTheSelectionIsKept()
+        {
+            var languages = (LanguageList)new XmlSerializer(typeof(LanguageList)).Deserialize(new StringReader(Get("LanguageConfig", "AllLanguagesAsXML")));
+            Assert.Contains(languages, l => l.LCID == "1031" && l.Name == "de-DE");
+            Set("LanguageConfig", "SelectedLanguageId", "1031");
+            Assert.Equal("1031", Get("LanguageConfig", "SelectedLanguageId"));
+        }
+
+        [Fact]
+        public void ClockAndZoneAreSetAndTimesConvertedBetweenZones()
+        {
+            var zones = (TimeZoneList)new XmlSerializer(typeof(TimeZoneList)).Deserialize(new StringReader(Get("TimeConfig", "AllTimeZonesAsXML")));
+            Assert.Equal(-60, zones.Single(z => z.Id == "Europe/Berlin").Bias);
+
+            Set("TimeConfig", "SelectedTimeZoneId", "Europe/Berlin");
+            Assert.Equal("Europe/Berlin", Get("TimeConfig", "SelectedTimeZoneId"));
+            Assert.Throws<System.Reflection.TargetInvocationException>(() => Set("TimeConfig", "SelectedTimeZoneId", "Nowhere/Else"));
+
+            Execute("TimeConfig", "SetDateTime", "2030|1|2|3|4|5");
+            Assert.StartsWith("2030-01-02T03:04", Get("TimeConfig", "CurrentDateString"));
+            Assert.True(DateTime.Now.Year < 2030);
+
+            Assert.Equal("2026|6|1|14|0|0", Execute("TimeConfig", "GetLocalTime", "2026|6|1|12|0|0~UTC~Europe/Berlin"));
+            Assert.Equal("2026|1|1|6|0|0", Execute("TimeConfig", "GetLocalTime", "2026|1|1|12|0|0~~America/New_York"));
+        }
+    }
+}

@@ -619,7 +619,7 @@ namespace FeedConfigModule
 
         private static string GetIsXportFromReg()
         {
-            var preview = @"C:\Resources\UseXport.config";
+            var preview = XportSetter.PathUseXport;
             if (File.Exists(preview) == false)
             {
                 return false.ToString();

@@ -12,7 +12,7 @@ namespace FeedConfigModule
     // i.e. instance in dormouse in xmlconverter tests.
     static public class XportSetter
     {
-        public const string PathUseXport = @"C:\Resources\UseXport.config";
+        public static readonly string PathUseXport = new ConfigModuleUtilsLibrary.ConfigurationManagerService().AppSettings["UseXportFile"] ?? @"C:\Resources\UseXport.config";
         public const string RegDataSrcDir = @"\SOFTWARE\Inspiration Matters\NordaVo\Babel\Default\Paths\DataSourceDir";
         public const string RegXportAddress = @"\SOFTWARE\Inspiration Matters\NordaVo\Babel\Default\WebServices\XportServer";
         private const string Player_NUC_MotherBoard = "D33217GKE";

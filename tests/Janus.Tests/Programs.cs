@@ -60,7 +60,7 @@ namespace Janus.Tests
     }
 
     /// <summary>
-    /// The programs as the README starts them: the player, machine-manager and LocalUserInfo agent stand-ins, the
+    /// The programs as the README starts them: the player, machine-manager, retriever service and LocalUserInfo agent stand-ins, the
     /// WinConfig service under mono-service and the web console on a copy of its web folder.
     /// </summary>
     public class ServicesFixture : IDisposable
@@ -94,6 +94,7 @@ namespace Janus.Tests
             {
                 Programs.Start("mono", "PlayerStub.exe", 25050),
                 Programs.Start("mono", "MachineManagerStub.exe", 25002),
+                Programs.Start("mono", "RetrieverService.exe", 8734),
                 Programs.Start("mono", "LocalUserInfoAgent.exe " + Directory.CreateDirectory(LocalUserInfo).FullName, 0),
                 Programs.Start("mono-service", "--debug -l:" + serviceLock + " -d:" + ServiceFolder + " " + Path.Combine(ServiceFolder, ServiceExe), 8733, ServiceFolder),
                 Programs.Start("mono", Path.Combine(Programs.BinFolder, "AspNetHost.exe") + " .", 8080, WebFolder)

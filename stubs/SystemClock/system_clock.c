@@ -1,9 +1,10 @@
 /*
  * Stand-in for the operating system's clock and time zone as kernel32.dll/advapi32.dll show them to TimeConfig.
  * Mono maps those DLL names to this library (TimeConfigModuleLibrary.dll.config). Setting the clock keeps the
- * difference from this machine's real local time, and setting the time zone keeps the zone given; both last for the
- * life of the process. This machine's clock and zone are never changed.
+ * difference from this machine's real time, and setting the time zone keeps the zone given, whose bias then makes the
+ * local time; both last for the life of the process. This machine's clock and zone are never changed.
  */
+#define _DEFAULT_SOURCE
 #include <errno.h>
 #include <stdint.h>
 #include <string.h>
@@ -28,11 +29,17 @@ typedef struct {
 static time_t offset;
 static DYNAMIC_TIME_ZONE_INFORMATION zone;
 
+/* Local time as UTC plus the kept zone's bias, or the machine's local time while no zone was set. */
 void GetLocalTime(SYSTEMTIME *out)
 {
     time_t now = time(NULL) + offset;
     struct tm local;
-    localtime_r(&now, &local);
+    if (zone.TimeZoneKeyName[0]) {
+        now -= (time_t)zone.Bias * 60;
+        gmtime_r(&now, &local);
+    } else {
+        localtime_r(&now, &local);
+    }
     out->wYear = (uint16_t)(local.tm_year + 1900);
     out->wMonth = (uint16_t)(local.tm_mon + 1);
     out->wDayOfWeek = (uint16_t)local.tm_wday;
@@ -53,7 +60,7 @@ int SetLocalTime(const SYSTEMTIME *in)
     local.tm_min = in->wMinute;
     local.tm_sec = in->wSecond;
     local.tm_isdst = -1;
-    time_t wanted = mktime(&local);
+    time_t wanted = zone.TimeZoneKeyName[0] ? timegm(&local) + (time_t)zone.Bias * 60 : mktime(&local);
     if (wanted == (time_t)-1) {
         errno = 87; /* ERROR_INVALID_PARAMETER */
         return 0;

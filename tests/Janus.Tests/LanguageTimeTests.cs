@@ -24,8 +24,9 @@ namespace Janus.Tests
             var zones = (TimeZoneList)new XmlSerializer(typeof(TimeZoneList)).Deserialize(new StringReader(Get("TimeConfig", "AllTimeZonesAsXML")));
             Assert.Equal(-60, zones.Single(z => z.Id == "Europe/Berlin").Bias);
 
-            Set("TimeConfig", "SelectedTimeZoneId", "Europe/Berlin");
-            Assert.Equal("Europe/Berlin", Get("TimeConfig", "SelectedTimeZoneId"));
+            Set("TimeConfig", "SelectedTimeZoneId", "Asia/Tokyo");
+            Assert.Equal("Asia/Tokyo", Get("TimeConfig", "SelectedTimeZoneId"));
+            Assert.InRange((DateTime.Parse(Get("TimeConfig", "CurrentTimeString")) - DateTime.UtcNow).TotalHours, 8.9, 9.1);
             Assert.Throws<System.Reflection.TargetInvocationException>(() => Set("TimeConfig", "SelectedTimeZoneId", "Nowhere/Else"));
 
             Execute("TimeConfig", "SetDateTime", "2030|1|2|3|4|5");
@@ -33,7 +34,8 @@ namespace Janus.Tests
             Assert.True(DateTime.Now.Year < 2030);
 
             Assert.Equal("2026|6|1|14|0|0", Execute("TimeConfig", "GetLocalTime", "2026|6|1|12|0|0~UTC~Europe/Berlin"));
-            Assert.Equal("2026|1|1|6|0|0", Execute("TimeConfig", "GetLocalTime", "2026|1|1|12|0|0~~America/New_York"));
+            // An empty old zone is the selected one (Tokyo).
+            Assert.Equal("2025|12|31|22|0|0", Execute("TimeConfig", "GetLocalTime", "2026|1|1|12|0|0~~America/New_York"));
         }
     }
 }

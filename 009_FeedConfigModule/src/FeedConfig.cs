@@ -15,7 +15,6 @@ namespace FeedConfigModule
     using Unity;
     using Microsoft.Win32;
 
-    [ConfigModule("FeedConfig")]
     [RegisteredService(typeof(IFeedConfig))]
     public class FeedConfig : IConfigModule, IFeedConfig
     {

@@ -34,6 +34,8 @@ namespace Janus.Tests
         {
             var start = new ProcessStartInfo(program, arguments) { UseShellExecute = false, WorkingDirectory = workFolder ?? BinFolder };
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Registry;
+            // FeedConfig looks for the forms of the current culture's language.
+            start.EnvironmentVariables["LANG"] = "en_US.UTF-8";
             Process process = Process.Start(start);
             if (port != 0)
             {
@@ -60,7 +62,7 @@ namespace Janus.Tests
     }
 
     /// <summary>
-    /// The programs as the README starts them: the player, machine-manager, retriever service and LocalUserInfo agent stand-ins, the
+    /// The programs as the README starts them: the player, machine-manager, retriever service, Xport server and LocalUserInfo agent stand-ins, the
     /// WinConfig service under mono-service and the web console on a copy of its web folder.
     /// </summary>
     public class ServicesFixture : IDisposable
@@ -74,6 +76,17 @@ namespace Janus.Tests
         public const string LocalUserInfo = "/tmp/LocalUserInfo";
         readonly Process[] programs;
         readonly string serviceLock = Path.Combine(Programs.TempFolder(), "lock");
+
+        /// <summary>
+        /// The Xport server's feeds: one, "weather".
+        /// </summary>
+        static string XportFeeds()
+        {
+            string folder = Programs.TempFolder();
+            File.WriteAllText(Path.Combine(folder, "weather.xml"),
+                "<rss><title>Weather</title><item><title>Today</title><description>Sunny, 21 degrees</description></item></rss>");
+            return folder;
+        }
 
         public static string Part(params string[] path)
         {
@@ -95,6 +108,7 @@ namespace Janus.Tests
                 Programs.Start("mono", "PlayerStub.exe", 25050),
                 Programs.Start("mono", "MachineManagerStub.exe", 25002),
                 Programs.Start("mono", "RetrieverService.exe", 8734),
+                Programs.Start("mono", "XportServer.exe " + XportFeeds(), 25080),
                 Programs.Start("mono", "LocalUserInfoAgent.exe " + Directory.CreateDirectory(LocalUserInfo).FullName, 0),
                 Programs.Start("mono-service", "--debug -l:" + serviceLock + " -d:" + ServiceFolder + " " + Path.Combine(ServiceFolder, ServiceExe), 8733, ServiceFolder),
                 Programs.Start("mono", Path.Combine(Programs.BinFolder, "AspNetHost.exe") + " .", 8080, WebFolder)

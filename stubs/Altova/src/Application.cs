@@ -41,8 +41,12 @@ namespace Altova.AltovaXML
             return result.ToString();
         }
 
+        /// <summary>
+        /// Writes the result to the file, creating its folder.
+        /// </summary>
         public void Execute(string outputFileName)
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(outputFileName)));
             using (var result = new StreamWriter(outputFileName))
             {
                 Transform(result);

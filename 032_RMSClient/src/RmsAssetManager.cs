@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using RMSClient.XMLStructs;
-using RMSClient.XMLStructs.Enumerations;
 
 namespace RMSClient
 {

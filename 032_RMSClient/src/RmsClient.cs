@@ -4,6 +4,7 @@ namespace RMSClient
     using System;
     using RMSClient.XMLStructs;
     using Unity;
+    using Unity.Lifetime;
     using System.Collections.Generic;
 
     /// <summary>
@@ -113,12 +114,12 @@ namespace RMSClient
         }
         private void DependencyInject()
         {
-            // BuildUp injects into existing objects instead of constructing new ones, so every
-            // component shares these exact instances.
-            UnityContainer.BuildUp(CommsManager);
-            UnityContainer.BuildUp(StateMachine);
-            UnityContainer.BuildUp(HeartbeatManager);
-            UnityContainer.BuildUp(AssetManager);
+            // The injection method is called directly: Unity 5 hands back a registered instance from
+            // BuildUp without running its injection methods.
+            CommsManager.Init(UnityContainer);
+            StateMachine.Init(UnityContainer);
+            HeartbeatManager.Init(UnityContainer);
+            AssetManager.Init(UnityContainer);
         }
 
         #endregion

@@ -128,7 +128,7 @@ namespace RMSClient
 
         private static NetworkInterface FirstNetworkInterface()
         {
-            return NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault();
+            return NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
         }
 
 		public static string Gateway()

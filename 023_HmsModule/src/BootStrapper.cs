@@ -1,5 +1,6 @@
 using log4net;
 using Unity;
+using Unity.Lifetime;
 using System.Threading.Tasks;
 
 namespace HmsModule

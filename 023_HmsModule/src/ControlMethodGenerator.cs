@@ -38,7 +38,7 @@ namespace HmsModule
                 Ordinal = VariableConsts.VariableNameOrdinal
             };
 
-            if (methodSignature.ParameterDatatype() == ParameterDataType.levelrange && methodSignature.Leveldata.HasValue)
+            if (methodSignature.ParameterDatatype() == ParameterDataType.Level && methodSignature.Leveldata.HasValue)
             {
                 variable.Max = methodSignature.Leveldata.Max;
                 variable.Min = methodSignature.Leveldata.Min;
@@ -47,7 +47,7 @@ namespace HmsModule
 
             // CurrentEnumList is read here, not GetEnumList(), so the list captured when the setup
             // was constructed is the one advertised.
-            if (methodSignature.ParameterDatatype() == ParameterDataType.enumeration)
+            if (methodSignature.ParameterDatatype() == ParameterDataType.Enumeration)
             {
                 var enumList = methodSignature.CurrentEnumList;
                 if (enumList != null)
@@ -79,7 +79,7 @@ namespace HmsModule
             {
                 var value = new Argument
                 {
-                    DataType = ParameterDataType.text,
+                    DataType = ParameterDataType.String,
                     DefaultValue = string.Empty,
                     Description = "The Public Variables Value",
                     Name = "Variable Value",

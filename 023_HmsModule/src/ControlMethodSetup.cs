@@ -56,7 +56,7 @@ namespace HmsModule
 
         public virtual ParameterDataType ParameterDatatype()
         {
-            return ParameterDataType.enumeration;
+            return ParameterDataType.Enumeration;
         }
 
         public ControlMethodSetup(ILog logger)

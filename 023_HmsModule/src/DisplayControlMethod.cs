@@ -51,7 +51,7 @@ namespace HmsModule
 
         public override ParameterDataType ParameterDatatype()
         {
-            return ParameterDataType.enumeration;
+            return ParameterDataType.Enumeration;
         }
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace HmsModule
             // Case-insensitive parse; unknown or empty types fall back to StringBasic.
             if (Enum.TryParse(rmsUnit, true, out param))
                 return param;
-            return ParameterType.StringBasic;
+            return ParameterType.None;
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace HmsModule
                 {
                     StockParameter = "false",
                     DataType = ParameterDataType.Enumeration,
-                    ParameterType = ParameterType.PowerStatus,
+                    ParameterType = ParameterType.Asset_Power,
                     Enumeration = "OFF|ON",
                     Value = powerStatus,
                     Key = "ASSET.POWER",
@@ -126,7 +126,7 @@ namespace HmsModule
                         {
                             StockParameter = "false",
                             DataType = ParameterDataType.Enumeration,
-                            ParameterType = ParameterType.SystemOnline,
+                            ParameterType = ParameterType.System_Online,
                             Enumeration = "Offline|Online",
                             Value = "Online",
                             Key = "SYSTEM.ONLINE",
@@ -140,7 +140,7 @@ namespace HmsModule
                     {
                         StockParameter = "false",
                         DataType = ParameterDataType.Enumeration,
-                        ParameterType = ParameterType.AssetOnline,
+                        ParameterType = ParameterType.Asset_Online,
                         Enumeration = "Offline|Online",
                         Value = "Online",
                         Key = "ASSET.ONLINE",
@@ -161,7 +161,7 @@ namespace HmsModule
                         {
                             Name = "Offline",
                             Enabled = "true",
-                            CompareOperator = ParameterThresholdCompareOperator.Equal,
+                            CompareOperator = ParameterThresholdCompareOperator.Equal_To,
                             Value = "Offline",
                             StatusTypeKey = basestatustrip,
                             Delayed = "false",
@@ -197,15 +197,15 @@ namespace HmsModule
             // "Unknown" is always appended, so the enumeration is never empty.
             inputDiscovered += "Unknown";
             
-            AddParamToResults(result, dismon, "Input", ParameterType.CustomEnumeration, ParameterDataType.Enumeration, inputDiscovered);
+            AddParamToResults(result, dismon, "Input", ParameterType.Source_State, ParameterDataType.Enumeration, inputDiscovered);
                         
-            var newType = ParameterType.DaysUsed;
+            var newType = ParameterType.Display_Usage;
             // Projectors report usage as time; other displays as days used.
             if (displayType.SameString("VIDEO PROJECTOR"))
             {
-                newType = ParameterType.Time;
+                newType = ParameterType.Lamp_Usage;
             }
-            AddParamToResults(result, dismon, "Usage", newType, ParameterDataType.Numeric, string.Empty);
+            AddParamToResults(result, dismon, "Usage", newType, ParameterDataType.Number, string.Empty);
 
             var powerSensor = GetSensorFromMonitor(dismon, "Power");
 

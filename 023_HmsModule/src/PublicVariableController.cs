@@ -7,7 +7,6 @@ using RMSClient;
 using RMSClient.XMLStructs;
 using HealthMonitoringService.Properties;
 using System.Threading;
-using HealthMonitoringService.Interfaces;
 using System.Xml;
 
 
@@ -65,7 +64,7 @@ namespace HmsModule
 
             foreach (ControlMethodSetup controlMethod in KeyRegister)
             {
-                if (controlMethod.ParameterDatatype() == ParameterDataType.Enum)
+                if (controlMethod.ParameterDatatype() == ParameterDataType.Enumeration)
                 {
                     templist = controlMethod.GetEnumList();
 

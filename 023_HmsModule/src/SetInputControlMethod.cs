@@ -67,7 +67,7 @@ namespace HmsModule
 
         public override ParameterDataType ParameterDatatype()
         {
-            return ParameterDataType.enumeration;
+            return ParameterDataType.Enumeration;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using HmsModule;
 using log4net;
 using Unity;
+using Unity.Lifetime;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -309,7 +310,7 @@ namespace HmsModule
             {
                 return;
             }
-            feedback f;
+            Parameters f;
             foreach (Parameter pm in DisplayParameters.ParameterList)
             {
                 Parameters p = new Parameters();
@@ -325,7 +326,7 @@ namespace HmsModule
 
         private void RegisterPlayerParams()
         {
-            feedback f;
+            Parameters f;
             foreach (Parameter pm in SensorParameters.ParameterList)
             {
                 Parameters p = new Parameters();

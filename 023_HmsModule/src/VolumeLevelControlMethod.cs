@@ -48,7 +48,7 @@ namespace HmsModule
 
         public override ParameterDataType ParameterDatatype()
         {
-            return ParameterDataType.levelrange;
+            return ParameterDataType.Level;
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace HmsModule
 
         public override ParameterDataType ParameterDatatype()
         {
-            return ParameterDataType.checkbox;
+            return ParameterDataType.Boolean;
         }
 
         public override void Set(MethodExecuteResult methodExecuteResult)

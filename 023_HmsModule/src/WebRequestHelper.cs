@@ -8,7 +8,7 @@ namespace HmsModule
 {
     public static class WebRequestHelper
     {
-        public static string GetUrl(string url, string error, ILog logger, int timeoutSec = 0)
+        public static string GetUrl(string url, string error, ILog logger = null, int timeoutSec = 0)
         {
             WebRequest request = WebRequest.Create(HttpUtility.UrlPathEncode(url));
             WebResponse rv = null;

@@ -1,7 +1,7 @@
 // Stand-in for the machine-manager program (the display "device driver") and its local HTTP server, which drives the
 // serial port and the display. It keeps the serial settings and the active protocol that the Rs232Control module sets
-// (configcommand.html?Key[=value], protocol.html?name) and answers them back; the display commands of the health
-// monitoring service (command?...) are answered in Command().
+// (configcommand.html?Key[=value], protocol.html?name) and the display state the health monitoring service sets and
+// reads (command?...: power, input, volume, mute, alert, the display's description and inputs).
 // Usage: mono MachineManagerStub.exe [prefix], default prefix http://127.0.0.1:25002/
 using System;
 using System.Collections.Generic;
@@ -19,6 +19,11 @@ namespace MachineManagerStub
             { "Parity", "None" }, { "StopBits", "1" }, { "TimeOut", "1000" }
         };
         static string protocol = string.Empty;
+        static readonly Dictionary<string, string> display = new Dictionary<string, string>
+        {
+            { "power", "ON" }, { "input", "HDMI1" }, { "volume", "50" }, { "mute", "OFF" }, { "alert", "false" }
+        };
+        static readonly DateTime installed = DateTime.Now.AddDays(-120);
 
         public static void Main(string[] args)
         {
@@ -72,11 +77,41 @@ namespace MachineManagerStub
         }
 
         /// <summary>
-        /// The display commands; none is served yet.
+        /// The display commands of the health monitoring service (command?name[=value]); the state they set reads back.
         /// </summary>
         static string Command(string name, string value)
         {
-            return null;
+            switch (name.ToLowerInvariant())
+            {
+                case "displayinfo":
+                    return "<display><type>LCD</type><name>Lobby display</name><manufacturer>Generic</manufacturer><model>LCD 55</model>"
+                        + "<serialNumber>SN0001</serialNumber><volume min=\"0\" max=\"100\" step=\"1\" /></display>";
+                case "inputs":
+                    return "SourceSelect.setInput-HDMI1;SourceSelect.setInput-HDMI2;SourceSelect.setInput-VGA";
+                case "usage":
+                    return ((int)(DateTime.Now - installed).TotalDays).ToString();
+                case "poweron":
+                case "poweroff":
+                    display["power"] = name.Substring(5).ToUpperInvariant();
+                    return "true";
+                case "setvolumemuteon":
+                case "setvolumemuteoff":
+                    display["mute"] = name.Substring(13).ToUpperInvariant();
+                    return "true";
+                case "setinput":
+                    display["input"] = value;
+                    return "true";
+                case "setvolume":
+                    display["volume"] = value;
+                    return "true";
+                case "startalert":
+                case "endalert":
+                    display["alert"] = name.Equals("startalert", StringComparison.OrdinalIgnoreCase).ToString().ToLowerInvariant();
+                    return "true";
+                default:
+                    string state;
+                    return display.TryGetValue(name.ToLowerInvariant(), out state) ? state : null;
+            }
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the signage player's local HTTP API (the player itself is not part of this suite).
 // It serves the endpoints the configuration modules and the health monitoring service call on the
 // player URL and keeps what is set: public variables, the diagnostics overlay (diagnostics with no action
-// answers its state) and the last alert.
+// answers its state) and the last alert (alert.html with no query answers it).
 // Usage: mono PlayerStub.exe [prefix], default prefix http://127.0.0.1:25050/
 using System;
 using System.Collections.Generic;
@@ -72,7 +72,7 @@ namespace PlayerStub
                         {
                             variables[name] = query[name];
                         }
-                        Text(context, "OK");
+                        Text(context, "Public Variable Set");
                         break;
                     case "getpublicvariable.xml":
                         string value;
@@ -84,8 +84,11 @@ namespace PlayerStub
                         Text(context, "OK");
                         break;
                     case "alert.html":
-                        alert = context.Request.Url.Query.TrimStart('?');
-                        Text(context, "OK");
+                        if (context.Request.Url.Query.Length > 1)
+                        {
+                            alert = Uri.UnescapeDataString(context.Request.Url.Query.TrimStart('?'));
+                        }
+                        Text(context, alert);
                         break;
                     default:
                         context.Response.StatusCode = 404;

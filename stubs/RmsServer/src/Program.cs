@@ -36,9 +36,18 @@ namespace RmsServer
                 HttpListenerContext context = listener.GetContext();
                 string body = new StreamReader(context.Request.InputStream).ReadToEnd();
                 string reply;
-                lock (queue)
+                try
                 {
-                    reply = Answer(context.Request.HttpMethod, context.Request.Url.AbsolutePath.TrimEnd('/'), body);
+                    lock (queue)
+                    {
+                        reply = Answer(context.Request.HttpMethod, context.Request.Url.AbsolutePath.TrimEnd('/'), body);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex);
+                    context.Response.StatusCode = 500;
+                    reply = string.Empty;
                 }
                 if (reply == null)
                 {
@@ -76,8 +85,9 @@ namespace RmsServer
                     return message.ToString();
                 case "GET state":
                     return State().ToString();
+                case "GET api/server":
                 case "GET api/v1/server":
-                    return new RmsServerInfo { ApplicationVersion = "4.0", DatabaseVersion = "4.0", RfidEnabled = "false", SmtpEnabled = "false", TimesyncEnabled = "false", MinPollTime = "30", MaxPollTime = "300" }.ToString();
+                    return new RmsServerInfo { ApplicationVersion = "4.2.0", DatabaseVersion = "4.2.0", RfidEnabled = "false", SmtpEnabled = "false", TimesyncEnabled = "false", MinPollTime = "30", MaxPollTime = "300" }.ToString();
                 case "PUT api/v1/clients/*":
                     var gateway = Load<ClientGateway>(body);
                     gateway.Id = clients.ContainsKey(p[3]) ? clients[p[3]].Id : NewId();
@@ -101,6 +111,7 @@ namespace RmsServer
                     Asset known = assets.Values.FirstOrDefault(a => a.GlobalKey == p[4]);
                     asset.Id = known != null ? known.Id : NewId();
                     asset.GlobalKey = p[4];
+                    asset.Location = "1";
                     assets[asset.Id] = asset;
                     return asset.ToString();
                 case "POST api/v1/assets/*/metadata":
@@ -108,7 +119,14 @@ namespace RmsServer
                     return body;
                 case "POST api/v1/assets/*/params":
                     var registered = Load<Parameters>(body);
-                    parameters[p[3]] = registered.ParameterList.ToDictionary(x => x.Key);
+                    if (!parameters.ContainsKey(p[3]))
+                    {
+                        parameters[p[3]] = new Dictionary<string, Parameter>();
+                    }
+                    foreach (Parameter parameter in registered.ParameterList)
+                    {
+                        parameters[p[3]][parameter.Key ?? parameter.Name] = parameter;
+                    }
                     return registered.ToString();
                 case "POST api/v1/assets/*/params/values":
                     var values = Load<ParameterValues>(body);
@@ -123,7 +141,15 @@ namespace RmsServer
                     value.Key = p[6];
                     return SetValue(p[3], value).ToString();
                 case "POST api/v1/assets/*/methods":
-                    methods[p[3]] = Load<Methods>(body).AssetMethods;
+                    if (!methods.ContainsKey(p[3]))
+                    {
+                        methods[p[3]] = new List<Method>();
+                    }
+                    foreach (Method added in Load<Methods>(body).AssetMethods)
+                    {
+                        methods[p[3]].RemoveAll(m => m.Key == added.Key);
+                        methods[p[3]].Add(added);
+                    }
                     return body;
                 default:
                     return null;
@@ -147,7 +173,7 @@ namespace RmsServer
                 new XElement("assets", assets.Values.Select(a => new XElement("asset",
                     new XAttribute("id", a.Id), new XAttribute("globalKey", a.GlobalKey), new XAttribute("name", a.Name ?? string.Empty),
                     (metadata.ContainsKey(a.Id) ? metadata[a.Id] : new List<MetadataValue>()).Select(m => new XElement("metadata", new XAttribute("key", m.Key ?? string.Empty), m.Value)),
-                    (parameters.ContainsKey(a.Id) ? parameters[a.Id].Values : Enumerable.Empty<Parameter>()).Select(x => new XElement("parameter", new XAttribute("key", x.Key), x.Value)),
+                    (parameters.ContainsKey(a.Id) ? parameters[a.Id].Values : Enumerable.Empty<Parameter>()).Select(x => new XElement("parameter", new XAttribute("key", x.Key ?? x.Name), x.Value)),
                     (methods.ContainsKey(a.Id) ? methods[a.Id] : new List<Method>()).Select(m => new XElement("method", new XAttribute("key", m.Key ?? string.Empty)))))),
                 new XElement("queued", queue.Select(m => new XElement("message", new XAttribute("id", m.Id), m.Command))),
                 new XElement("carriedOut", carriedOut.Select(id => new XElement("message", new XAttribute("id", id)))));

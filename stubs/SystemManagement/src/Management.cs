@@ -1,5 +1,5 @@
 // Stand-in for WMI (System.Management), which Mono ships only as throwing stubs. It answers the classes the suite
-// queries from this machine's own figures (network interfaces, host name, /sys board name) and records the methods
+// queries from this machine's own figures (network interfaces, host name, memory, root file system, /sys board name) and records the methods
 // called on them in memory, applying them to its own state only: nothing on the machine is changed.
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ namespace System.Management
 {
     public class ManagementBaseObject
     {
-        internal readonly Dictionary<string, object> Properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        internal readonly Dictionary<string, object> Values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
         public object this[string propertyName]
         {
@@ -23,8 +23,33 @@ namespace System.Management
         public object GetPropertyValue(string propertyName)
         {
             object value;
-            return Properties.TryGetValue(propertyName, out value) ? value : null;
+            return Values.TryGetValue(propertyName, out value) ? value : null;
         }
+
+        public PropertyDataCollection Properties
+        {
+            get { return new PropertyDataCollection(this); }
+        }
+    }
+
+    public class PropertyDataCollection
+    {
+        readonly ManagementBaseObject owner;
+
+        internal PropertyDataCollection(ManagementBaseObject owner)
+        {
+            this.owner = owner;
+        }
+
+        public PropertyData this[string propertyName]
+        {
+            get { return new PropertyData { Value = owner.GetPropertyValue(propertyName) }; }
+        }
+    }
+
+    public class PropertyData
+    {
+        public object Value { get; internal set; }
     }
 
     public class ManagementObject : ManagementBaseObject
@@ -35,6 +60,30 @@ namespace System.Management
         public static readonly List<string> Calls = new List<string>();
 
         internal string ClassName;
+
+        public ManagementObject()
+        {
+        }
+
+        /// <summary>
+        /// The instance of a path such as win32_logicaldisk.deviceid="c:"; Get fills it.
+        /// </summary>
+        public ManagementObject(string path)
+        {
+            ClassName = path.Split('.')[0];
+        }
+
+        public void Get()
+        {
+            ManagementObject instance = Machine.Instances(ClassName).FirstOrDefault();
+            if (instance != null)
+            {
+                foreach (var property in instance.Values)
+                {
+                    Values[property.Key] = property.Value;
+                }
+            }
+        }
 
         public object InvokeMethod(string methodName, object[] args)
         {
@@ -120,16 +169,32 @@ namespace System.Management
                         return new List<ManagementObject> { adapter };
                     case "win32_computersystem":
                         computer = computer ?? new ManagementObject { ClassName = "Win32_ComputerSystem" };
-                        computer.Properties["Name"] = computer.GetPropertyValue("Name") ?? Dns.GetHostName();
+                        computer.Values["Name"] = computer.GetPropertyValue("Name") ?? Dns.GetHostName();
+                        computer.Values["TotalPhysicalMemory"] = MemoryBytes();
                         return new List<ManagementObject> { computer };
+                    case "win32_logicaldisk":
+                        // The system drive is this machine's root file system.
+                        var root = new DriveInfo("/");
+                        var disk = new ManagementObject { ClassName = "Win32_LogicalDisk" };
+                        disk.Values["DeviceID"] = "C:";
+                        disk.Values["Size"] = (ulong)root.TotalSize;
+                        disk.Values["FreeSpace"] = (ulong)root.AvailableFreeSpace;
+                        return new List<ManagementObject> { disk };
                     case "win32_baseboard":
                         var board = new ManagementObject { ClassName = "Win32_BaseBoard" };
-                        board.Properties["Product"] = File.Exists("/sys/class/dmi/id/board_name") ? File.ReadAllText("/sys/class/dmi/id/board_name").Trim() : string.Empty;
+                        board.Values["Product"] = File.Exists("/sys/class/dmi/id/board_name") ? File.ReadAllText("/sys/class/dmi/id/board_name").Trim() : string.Empty;
                         return new List<ManagementObject> { board };
                     default:
                         return new List<ManagementObject>();
                 }
             }
+        }
+
+        static ulong MemoryBytes()
+        {
+            const string memInfo = "/proc/meminfo";
+            string total = File.Exists(memInfo) ? File.ReadAllLines(memInfo).FirstOrDefault(l => l.StartsWith("MemTotal:")) : null;
+            return total == null ? 0 : ulong.Parse(total.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1]) * 1024;
         }
 
         static ManagementObject Adapter()
@@ -144,19 +209,19 @@ namespace System.Management
             }
             IPInterfaceProperties ip = nic.GetIPProperties();
             UnicastIPAddressInformation address = ip.UnicastAddresses.First(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
-            result.Properties["MACAddress"] = string.Join(":", nic.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
-            result.Properties["IPAddress"] = new[] { address.Address.ToString() };
-            result.Properties["IPSubnet"] = new[] { address.IPv4Mask == null ? "0.0.0.0" : address.IPv4Mask.ToString() };
-            result.Properties["DefaultIPGateway"] = ip.GatewayAddresses.Select(g => g.Address.ToString()).ToArray();
-            result.Properties["DNSServerSearchOrder"] = ip.DnsAddresses.Where(d => d.AddressFamily == AddressFamily.InterNetwork).Select(d => d.ToString()).ToArray();
-            result.Properties["DHCPEnabled"] = false;
-            result.Properties["DNSHostName"] = Dns.GetHostName();
+            result.Values["MACAddress"] = string.Join(":", nic.GetPhysicalAddress().GetAddressBytes().Select(b => b.ToString("X2")));
+            result.Values["IPAddress"] = new[] { address.Address.ToString() };
+            result.Values["IPSubnet"] = new[] { address.IPv4Mask == null ? "0.0.0.0" : address.IPv4Mask.ToString() };
+            result.Values["DefaultIPGateway"] = ip.GatewayAddresses.Select(g => g.Address.ToString()).ToArray();
+            result.Values["DNSServerSearchOrder"] = ip.DnsAddresses.Where(d => d.AddressFamily == AddressFamily.InterNetwork).Select(d => d.ToString()).ToArray();
+            result.Values["DHCPEnabled"] = false;
+            result.Values["DNSHostName"] = Dns.GetHostName();
             return result;
         }
 
         internal static void Apply(ManagementObject target, string method, object[] args)
         {
-            var properties = target.Properties;
+            var properties = target.Values;
             switch (method)
             {
                 case "EnableStatic":
@@ -177,7 +242,7 @@ namespace System.Management
                     properties["Name"] = args[0];
                     if (adapter != null)
                     {
-                        adapter.Properties["DNSHostName"] = args[0];
+                        adapter.Values["DNSHostName"] = args[0];
                     }
                     break;
             }

@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using ISPlayerAppCaretaker;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Janus.Tests
+{
+    public class CaretakerTests
+    {
+        const string Player = @"SOFTWARE\Contoso Media\Vivid Screens\Player\Default";
+        readonly string registry = Programs.Registry;
+
+        [Fact]
+        public void PlayerSettingsHaveDefaultsAndAnnounceChanges()
+        {
+            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(Player, false);
+            var settings = new PlayerRegistry();
+            Assert.Equal(16, settings.Settings.AspectX);
+            Assert.Equal(9, settings.Settings.AspectY);
+            Assert.True(settings.Settings.Fullscreen);
+            Assert.False(new Caretaker().IsLicensed);
+
+            var changed = new ManualResetEvent(false);
+            settings.RegistryChangedEvent += (sender, e) => changed.Set();
+            using (RegistryKey screen = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(Player + @"\Screen"))
+            {
+                screen.SetValue("AspectX", 4, RegistryValueKind.DWord);
+                screen.SetValue("AspectY", 3, RegistryValueKind.DWord);
+            }
+            Assert.True(changed.WaitOne(5000));
+            Assert.Equal(4, settings.Settings.AspectX);
+        }
+
+        [Fact]
+        public void ImagesFollowTheAspectRatio()
+        {
+            Assert.Equal(new Size(1024, 768), Images.GetUnlicensedImage(4, 3).Size);
+            Assert.Equal(new Size(1080, 1920), Images.GetUnlicensedImage(9, 16).Size);
+            Assert.Equal(new Size(768, 1024), Images.GetBackImage(3, 4).Size);
+            Assert.Equal(new Size(1920, 1080), Images.GetBackImage(5, 4).Size);
+        }
+
+        [Fact]
+        public void WindowComesUpUnlicensedAtTheTopRight()
+        {
+            using (RegistryKey options = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(Player + @"\Options"))
+            {
+                options.SetValue("FullScreen", 0, RegistryValueKind.DWord);
+                options.Flush();
+            }
+            string exe = ServicesFixture.Part("024_ISPlayerAppCaretaker", "bin", Path.GetFileName(Programs.BinFolder), "ISPlayerAppCaretaker.exe");
+            var start = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x800x24\" sh -c 'mono \"" + exe + "\" & sleep 8; xwininfo -name Caretaker; kill $!'")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            start.EnvironmentVariables["MONO_REGISTRY_PATH"] = Programs.Registry;
+            using (Process run = Process.Start(start))
+            {
+                string window = run.StandardOutput.ReadToEnd();
+                run.WaitForExit();
+                Assert.Contains("Map State: IsViewable", window);
+                Assert.Contains("Absolute upper-left Y:  0", window);
+            }
+        }
+    }
+}

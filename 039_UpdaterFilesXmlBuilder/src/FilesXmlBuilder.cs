@@ -25,8 +25,10 @@ namespace Updater.FilesXmlBuilder
     {
         public void Run()
         {
-            BuildFilesXml();
+            // The register lists come first: they read the temporary copy manifest, which the
+            // files manifest deletes.
             BuildRegXml();
+            BuildFilesXml();
         }
 
         private static void BuildFilesXml()
@@ -54,7 +56,7 @@ namespace Updater.FilesXmlBuilder
 
                     var patch = new XElement("Patch",
                         new XAttribute("Source", fileInfo.FullName),
-                        new XAttribute("Destination", GetDestination(appPath, fileInfo.FullName)),
+                        new XAttribute("Destination", GetDestination(appPath, fileInfo.FullName).Replace('/', '\\')),
                          new XAttribute("UTCDateTime", fileInfo.LastWriteTimeUtc.ToString("u")),
                         new XAttribute("Size", fileInfo.Length.ToString()),
                     new XAttribute("CRCChecksum", Utils.GetCrcChecksum(File.ReadAllBytes(fileInfo.FullName)).ToString("X").PadLeft(8, '0'))
@@ -152,7 +154,7 @@ namespace Updater.FilesXmlBuilder
                             {
 
                                 var patch = new XElement("Patch",
-                                    new XAttribute("FileName", Path.Combine(GetDestination(appPath, fileInfo.FullName), fileInfo.Name)));
+                                    new XAttribute("FileName", Path.Combine(GetDestination(appPath, fileInfo.FullName), fileInfo.Name).Replace('/', '\\')));
                                 patches.Add(patch);
                             }
                             // The handle is freed on every path that loaded it. Any exception
@@ -188,7 +190,7 @@ namespace Updater.FilesXmlBuilder
 
             // The path is reduced relative to the app folder, with the copy folder name removed,
             // before it is matched against each Source.
-            fullName = fullName.Replace(appPath, string.Empty);
+            fullName = fullName.Replace(appPath, string.Empty).Replace('/', '\\');
             fullName = fullName.Replace(UpdaterInternalFolders.IndividualFileCopy, string.Empty);
 
             foreach (var item in doc.DocumentElement.ChildNodes)
@@ -214,7 +216,7 @@ namespace Updater.FilesXmlBuilder
             {
                 return GetIndividualFilePath(fullName, appPath);
             }
-            fullName = fullName.Replace(appPath, string.Empty);
+            fullName = fullName.Replace(appPath, string.Empty).Replace('/', '\\');
             var splits = fullName.Split(new string[] { "\\" }, StringSplitOptions.RemoveEmptyEntries);
 
             // The first folder under the app path picks the destination. splits[0] throws if

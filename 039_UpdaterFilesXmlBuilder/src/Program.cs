@@ -6,7 +6,6 @@ namespace Updater.FilesXmlBuilder
     {
         public static void Main(string[] args)
         {
-            // Files manifest is built first, then the register lists.
             new FilesXmlBuilder().Run();
         }
     }

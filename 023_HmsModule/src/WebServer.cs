@@ -58,7 +58,8 @@ namespace HmsModule
         /// </summary>
         public void ClientListener()
         {
-            while (true)
+            // The loop ends when Stop closes the listener.
+            while (listener.IsListening)
             {
                 try
                 {

@@ -1,11 +1,19 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace Updater.Utilities
 {
     public static class Utils
     {
+        /// <summary>
+        /// The environment variable that holds the pass phrase for Encrypt; the key is never
+        /// kept in the code.
+        /// </summary>
+        public const string KeyVariable = "UPDATER_ENCRYPTION_KEY";
+
         private static readonly uint[] CrcTable = MakeCrcTable();
 
         /// <summary>
@@ -14,6 +22,31 @@ namespace Updater.Utilities
         public static string AppPath()
         {
             return Path.GetDirectoryName((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location);
+        }
+
+        /// <summary>
+        /// Encrypts the UTF-8 text with AES-256-CBC and returns it in Base64. Key and IV are
+        /// derived (PBKDF2) from the pass phrase in the UPDATER_ENCRYPTION_KEY environment
+        /// variable, so the same text and phrase always give the same result.
+        /// </summary>
+        public static string Encrypt(string text)
+        {
+            string phrase = Environment.GetEnvironmentVariable(KeyVariable);
+            if (string.IsNullOrEmpty(phrase))
+            {
+                throw new InvalidOperationException("No encryption key: set " + KeyVariable + ".");
+            }
+            using (var derive = new Rfc2898DeriveBytes(phrase, Encoding.UTF8.GetBytes("Updater.Utilities"), 10000))
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = derive.GetBytes(32);
+                aes.IV = derive.GetBytes(16);
+                byte[] plain = Encoding.UTF8.GetBytes(text);
+                using (ICryptoTransform encryptor = aes.CreateEncryptor())
+                {
+                    return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
+                }
+            }
         }
 
         /// <summary>

@@ -13,7 +13,10 @@ namespace Updater.PsUtils.AddCallabexLog
     [Cmdlet(VerbsCommon.Add, "CallabexLog")]
     public class AddCallabexLogCommand : Cmdlet
     {
-        private const string LogFolder = @"C:\Data\Updater\Logs";
+        // With no drive letters (Linux) the folder is kept under the home folder.
+        private static readonly string LogFolder = Path.DirectorySeparatorChar == '/'
+            ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Data/Updater/Logs")
+            : @"C:\Data\Updater\Logs";
         private string logPath;
         private object resultObject;
         private XmlDocument xmlDoc;
@@ -86,7 +89,7 @@ namespace Updater.PsUtils.AddCallabexLog
 
         protected override void ProcessRecord()
         {
-            logPath = @"C:\Data\Updater\Logs\" + UpdateId + "-" + IpAddress + ".xml";
+            logPath = Path.Combine(LogFolder, UpdateId + "-" + IpAddress + ".xml");
 
             CheckLogFolder();
 

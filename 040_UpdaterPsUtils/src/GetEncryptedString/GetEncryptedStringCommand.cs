@@ -1,6 +1,5 @@
 using System.Management.Automation;
 using System.Security.Cryptography;
-using Microsoft.PowerShell.Commands;
 using Updater.Utilities;
 
 namespace Updater.PsUtils.GetEncryptedString
@@ -10,7 +9,7 @@ namespace Updater.PsUtils.GetEncryptedString
     /// handling live in Utils, not in this cmdlet.
     /// </summary>
     [Cmdlet(VerbsCommon.Get, "EncryptedString", DefaultParameterSetName = "Text", SupportsTransactions = true)]  
-    public class GetEncryptedStringCommand:ContentCommandBase
+    public class GetEncryptedStringCommand:PSCmdlet
     {
         private string text;
 

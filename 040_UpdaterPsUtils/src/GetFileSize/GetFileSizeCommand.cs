@@ -1,5 +1,4 @@
 using System.Management.Automation;
-using Microsoft.PowerShell.Commands;
 using System.IO;
 
 namespace Updater.PsUtils.GetFileSize
@@ -8,7 +7,7 @@ namespace Updater.PsUtils.GetFileSize
     /// Writes the byte length of each named file in the order given, one value per name.
     /// </summary>
     [Cmdlet(VerbsCommon.Get, "FileSize", DefaultParameterSetName = "FileName", SupportsTransactions = true)]  
-    public class GetFileSizeCommand:ContentCommandBase
+    public class GetFileSizeCommand:PSCmdlet
     {
         private string[] fileNames;
 

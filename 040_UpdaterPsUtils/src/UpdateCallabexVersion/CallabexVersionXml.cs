@@ -354,6 +354,11 @@ namespace Updater.PsUtils.UpdateCallabexVersion
                 return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),
                     @"CALLABEX.VersionInfo.xml");
             }
+            // With no drive letters (Linux) the file is kept in the home folder.
+            if (Path.DirectorySeparatorChar == '/')
+            {
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "CALLABEX.VersionInfo.xml");
+            }
             return @"C:\CALLABEX.VersionInfo.xml";
         }
     }

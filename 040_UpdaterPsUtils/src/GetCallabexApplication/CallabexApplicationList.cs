@@ -12,11 +12,6 @@ namespace Updater.PsUtils.GetCallabexApplication
     {
         public CallabexApplicationType ApplicationType { get; set; }
         public string ProcessName { get; set; }
-
-        public override string ToString()
-        {
-            return ApplicationType + " - " + ProcessName;
-        }
     }
 
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace SilverlightCoreClasses {
 	public class SelectableCollection<T> : CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels.AuthenticatableObject,ISelectableCollection<T>

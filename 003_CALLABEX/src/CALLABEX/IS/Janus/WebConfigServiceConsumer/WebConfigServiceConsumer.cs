@@ -26,11 +26,11 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer
         
         /// <summary>
         /// Computed once, on first use of the type, from the address the application was loaded
-        /// from; it needs Application.Current to be set by then.
+        /// from; the host must have set SilverlightHost.Current.Source by then.
         /// </summary>
-        private static readonly bool UseHttps = string.Equals(System.Windows.Application.Current.Host.Source.Scheme, Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase);
+        private static readonly bool UseHttps = string.Equals(System.Windows.Interop.SilverlightHost.Current.Source.Scheme, Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase);
 
-        private static readonly string WebServiceUrl = string.Format("{0}://{1}:{2}/WebConfigService.asmx", UseHttps ? "https" : "http", System.Windows.Application.Current.Host.Source.Host, System.Windows.Application.Current.Host.Source.Port);
+        private static readonly string WebServiceUrl = string.Format("{0}://{1}:{2}/WebConfigService.asmx", UseHttps ? "https" : "http", System.Windows.Interop.SilverlightHost.Current.Source.Host, System.Windows.Interop.SilverlightHost.Current.Source.Port);
 
         public void ChangeLoginDetails(string user, string userOldMd5, string passwordOldMd5, string userNewMd5, string passwordNewMd5)
         {
@@ -279,7 +279,7 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer
                 var svr = getClient();
                 if (TestWinConnectionCompleted != null)
                 {
-                    svr.TestWebConnectionCompleted +=
+                    svr.TestWinConnectionCompleted +=
                         delegate(object sender, wsWebConfigService.TestWebConnectionCompletedEventArgs e)
                             {
                                 if (TestWinConnectionCompleted != null) TestWinConnectionCompleted(sender, e);

@@ -26,7 +26,7 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels
         /// Built once per application from the host the client was served from, so the connectivity
         /// probe always targets that same server and port.
         /// </summary>
-        private static readonly string WebServiceUrl = string.Format("http://{0}:{1}/Default.aspx", Application.Current.Host.Source.Host, Application.Current.Host.Source.Port);
+        private static readonly string WebServiceUrl = string.Format("http://{0}:{1}/Default.aspx", System.Windows.Interop.SilverlightHost.Current.Source.Host, System.Windows.Interop.SilverlightHost.Current.Source.Port);
         private string iconUri;
         private bool isNetworkAvailable;
         private bool isWizard;
@@ -559,7 +559,7 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels
             }
         }
 
-        protected void RequestExecuteOnServer(string moduleName, string methodName, string param, string tag, EventHandler<ExecuteCompletedEventArgs> completion)
+        protected void RequestExecuteOnServer(string moduleName, string methodName, string param, string tag, EventHandler<ExecuteCompletedEventArgs> completion = null)
         {
             if (IsNetworkAvailable)
             {

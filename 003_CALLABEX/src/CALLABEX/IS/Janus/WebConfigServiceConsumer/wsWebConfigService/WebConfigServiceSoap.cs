@@ -4,36 +4,35 @@ using System.Windows;
 using System.Collections.ObjectModel;
 using System.ServiceModel;
 using System.Windows.Browser;
-using System.Windows.Messaging;
 using System.Xml.Serialization;
-using Microsoft.Practices.Unity;
+using Unity;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.Services;
 
 namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService
 {
     [GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [ServiceContractAttribute(ConfigurationName = "wsWebConfigService.WebConfigServiceSoap", Namespace = "http://service.example/signage/")]
+    [ServiceContractAttribute(ConfigurationName = "wsWebConfigService.WebConfigServiceSoap", Namespace = "http://signage-config.example/signage/")]
     public interface WebConfigServiceSoap
     {
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/Login", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/Login", ReplyAction = "*")]
         IAsyncResult BeginLogin(LoginRequest request, AsyncCallback callback, object asyncState);
 
         LoginResponse EndLogin(IAsyncResult result);
 
         // CODEGEN: Generating message contract since the operation Logout is neither RPC nor document wrapped.
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/Logout", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/Logout", ReplyAction = "*")]
         IAsyncResult BeginLogout(LogoutRequest request, AsyncCallback callback, object asyncState);
 
         LogoutResponse EndLogout(IAsyncResult result);
 
         // CODEGEN: Generating message contract since the operation ChangeLoginDetails is neither RPC nor document wrapped.
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/ChangeLoginDetails", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/ChangeLoginDetails", ReplyAction = "*")]
         IAsyncResult BeginChangeLoginDetails(ChangeLoginDetailsRequest request, AsyncCallback callback, object asyncState);
 
         ChangeLoginDetailsResponse EndChangeLoginDetails(IAsyncResult result);
 
         // CODEGEN: Generating message contract since the operation ExecuteUpload is neither RPC nor document wrapped.
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/ExecuteUpload", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/ExecuteUpload", ReplyAction = "*")]
         [ServiceKnownTypeAttribute(typeof(wsWebConfigService.MenuEntry))]
         [ServiceKnownTypeAttribute(typeof(System.Collections.ObjectModel.ObservableCollection<wsWebConfigService.WebServiceConfigModuleParamValue>))]
         [ServiceKnownTypeAttribute(typeof(System.Collections.ObjectModel.ObservableCollection<wsWebConfigService.WebServiceConfigModuleParameters>))]
@@ -50,40 +49,40 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService
         ExecuteUploadResponse EndExecuteUpload(IAsyncResult result);
 
         // CODEGEN: Generating message contract since the operation Execute is neither RPC nor document wrapped.
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/Execute", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/Execute", ReplyAction = "*")]
         IAsyncResult BeginExecute(ExecuteRequest request, AsyncCallback callback, object asyncState);
 
         ExecuteResponse EndExecute(IAsyncResult result);
 
         // CODEGEN: Generating message contract since the operation GetConfig is neither RPC nor document wrapped.
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/GetConfig", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/GetConfig", ReplyAction = "*")]
         IAsyncResult BeginGetConfig(GetConfigRequest request, AsyncCallback callback, object asyncState);
 
         GetConfigResponse EndGetConfig(IAsyncResult result);
 
         // CODEGEN: Generating message contract since the operation GetMenu is neither RPC nor document wrapped.
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/GetMenu", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/GetMenu", ReplyAction = "*")]
         IAsyncResult BeginGetMenu(GetMenuRequest request, AsyncCallback callback, object asyncState);
 
         GetMenuResponse EndGetMenu(IAsyncResult result);
 
         // CODEGEN: Generating message contract since the operation SetConfig is neither RPC nor document wrapped.
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/SetConfig", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/SetConfig", ReplyAction = "*")]
         IAsyncResult BeginSetConfig(SetConfigRequest request, AsyncCallback callback, object asyncState);
 
         SetConfigResponse EndSetConfig(IAsyncResult result);
 
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/Log", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/Log", ReplyAction = "*")]
         IAsyncResult BeginLog(LogRequest request, AsyncCallback callback, object asyncState);
 
         LogResponse EndLog(IAsyncResult result);
 
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/TestWebConnection", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/TestWebConnection", ReplyAction = "*")]
         IAsyncResult BeginTestWebConnection(AsyncCallback callback, object asyncState);
 
         bool EndTestWebConnection(IAsyncResult result);
 
-        [OperationContractAttribute(AsyncPattern = true, Action = "http://service.example/signage/TestWinConnection", ReplyAction = "*")]
+        [OperationContractAttribute(AsyncPattern = true, Action = "http://signage-config.example/signage/TestWinConnection", ReplyAction = "*")]
         IAsyncResult BeginTestWinConnection(AsyncCallback callback, object asyncState);
 
         bool EndTestWinConnection(IAsyncResult result);

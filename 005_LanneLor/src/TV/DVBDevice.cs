@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using DirectShowLib;
 using DirectShowLib.BDA;
 
-using LanneLor.TV.Channels;
 using LanneLor.TV.DBA;
 
 namespace LanneLor.TV

@@ -51,9 +51,9 @@ namespace LanneLor.TV
         public int BufferCB(double SampleTime, IntPtr pBuffer, int BufferLen)
         {
             //read packets
-            int ptr = (int)pBuffer;
+            long ptr = (long)pBuffer;
             // Assumes the buffer holds whole 188-byte packets that start on a packet boundary.
-            for (int n = ptr + BufferLen; ptr < n; ptr += 188)
+            for (long n = ptr + BufferLen; ptr < n; ptr += 188)
             {
                 DVBHelper.MPEG2PacketHeader packet = DVBHelper.GetPacketHeader((IntPtr)ptr);
                 // A PID of zero or less turns filtering off, so no packet is processed.

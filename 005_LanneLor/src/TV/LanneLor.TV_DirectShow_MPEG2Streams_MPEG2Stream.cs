@@ -5,11 +5,8 @@ namespace LanneLor.TV
 
     using DirectShowLib;
     using LanneLor.DirectShow;
-    using LanneLor.DirectShow.IO;
     using LanneLor.DirectShow.Elecard.ElUids;
     using LanneLor.DirectShow.Elecard;
-    using LanneLor.DirectShow.Filters;
-    using LanneLor.DirectShow.Filters.MediaPortal;
 
 
 	/// <summary>	

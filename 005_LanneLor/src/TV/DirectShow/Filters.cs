@@ -3,7 +3,6 @@
     using System.Windows.Forms;
     using System.Runtime.InteropServices;
 
-    using DShow;
     using LanneLor.TV.DirectShow;
 
 namespace LanneLor.TV.DirectShow

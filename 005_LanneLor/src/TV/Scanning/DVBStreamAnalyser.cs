@@ -18,7 +18,7 @@ namespace LanneLor.TV.Scanning
         {
             MPEG2Filter mpegFilter = new MPEG2Filter();
             mpegFilter.bVersionNumber = 1;
-            mpegFilter.wFilterSize = (ushort)DVBHelper.Mpeg2Constants.MPEG2_FILTER_VERSION_1_SIZE;
+            mpegFilter.wFilterSize = (ushort)DBA.Mpeg2Constants.MPEG2_FILTER_VERSION_1_SIZE;
             mpegFilter.fUseRawFilteringBits = true;
             mpegFilter.Filter = new Byte[16];
             mpegFilter.Mask = new Byte[16];

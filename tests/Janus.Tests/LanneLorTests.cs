@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using DirectShowLib;
+using DirectShowLib.Utils;
+using LanneLor.TV;
+using Xunit;
+
+namespace Janus.Tests
+{
+    /// <summary>
+    /// The TV library on the DirectShow stand-in: a PMT rebuilt from transport packets, the stream sent on as UDP datagrams,
+    /// and graphs built, run and stopped.
+    /// </summary>
+    public class LanneLorTests
+    {
+        const int PmtPid = 0x50;
+
+        /// <summary>
+        /// A PMT section of program 1 (version 3) with the given number of video streams, and its CRC.
+        /// </summary>
+        static byte[] Pmt(int streams)
+        {
+            var body = new List<byte> { 0x00, 0x01, 0xC0 | (3 << 1) | 1, 0x00, 0x00, 0xE1, 0x00, 0xF0, 0x00 };
+            for (int i = 0; i < streams; i++)
+            {
+                body.AddRange(new byte[] { 0x02, (byte)(0xE1), (byte)(0x00 + i), 0xF0, 0x00 });
+            }
+            int length = body.Count + 4;
+            var section = new List<byte> { 0x02, (byte)(0xB0 | (length >> 8)), (byte)length };
+            section.AddRange(body);
+            section.AddRange(new byte[4]);
+            byte[] data = section.ToArray();
+            uint crc = DVBHelper.GetDataCRC32(data);
+            data[data.Length - 4] = (byte)(crc >> 24);
+            data[data.Length - 3] = (byte)(crc >> 16);
+            data[data.Length - 2] = (byte)(crc >> 8);
+            data[data.Length - 1] = (byte)crc;
+            return data;
+        }
+
+        /// <summary>
+        /// The section in transport packets of the PMT's PID: a pointer field in the first, 0xFF stuffing in the last.
+        /// </summary>
+        static byte[] Packets(byte[] section)
+        {
+            var payload = new List<byte> { 0x00 };
+            payload.AddRange(section);
+            var stream = new List<byte>();
+            for (int offset = 0, counter = 0; offset < payload.Count; offset += 184, counter++)
+            {
+                stream.AddRange(new byte[] { 0x47, (byte)((offset == 0 ? 0x40 : 0) | (PmtPid >> 8)), PmtPid & 0xFF, (byte)(0x10 | (counter & 0x0F)) });
+                stream.AddRange(payload.Skip(offset).Take(184));
+                while (stream.Count % 188 != 0) stream.Add(0xFF);
+            }
+            return stream.ToArray();
+        }
+
+        static void Feed(ISampleGrabberCB grabber, byte[] stream)
+        {
+            IntPtr buffer = Marshal.AllocHGlobal(stream.Length);
+            try
+            {
+                Marshal.Copy(stream, 0, buffer, stream.Length);
+                grabber.BufferCB(0, buffer, stream.Length);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
+        }
+
+        [Fact]
+        public void GrabberRebuildsThePmtOnceAndRefusesABadCrc()
+        {
+            byte[] pmt = Pmt(60);
+            var reported = new List<byte[]>();
+            var grabber = new DVBSampleGrabber { CurrentPMT = PmtPid };
+            grabber.OnPMTDataEvent += data => reported.Add(data);
+
+            // Two packets, and the same version again: reported once.
+            Feed(grabber, Packets(pmt).Concat(Packets(pmt)).ToArray());
+            Assert.Equal(new[] { pmt }, reported);
+
+            grabber.CurrentPMT = PmtPid;
+            pmt[20] ^= 0xFF;
+            var error = Assert.Throws<PelriVoException>(() => Feed(grabber, Packets(pmt)));
+            Assert.Contains("PMT CRC Error", error.Message);
+            Assert.Single(reported);
+        }
+
+        [Fact]
+        public void SenderForwardsTheStreamAsDatagrams()
+        {
+            using (var receiver = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                receiver.Client.ReceiveTimeout = 5000;
+                var sender = new DVBSampleNetworkSender();
+                sender.IntializeMulticast("127.0.0.1", ((IPEndPoint)receiver.Client.LocalEndPoint).Port);
+                byte[] stream = Packets(Pmt(120)).Concat(Enumerable.Range(0, 20000).Select(i => (byte)i)).ToArray();
+                Feed(sender, stream);
+
+                var from = new IPEndPoint(IPAddress.Any, 0);
+                var received = new List<byte[]>();
+                for (int sent = 0; sent < stream.Length; sent += received.Last().Length)
+                {
+                    received.Add(receiver.Receive(ref from));
+                }
+                Assert.Equal(new[] { 8192, 8192, stream.Length - 16384 }, received.Select(datagram => datagram.Length));
+                Assert.Equal(stream, received.SelectMany(datagram => datagram));
+            }
+        }
+
+        [Fact]
+        public void GraphsAreBuiltRunStoppedAndSaved()
+        {
+            var receiver = new DVBMPEG2Receiver(new[] { 0x100 }, new[] { 0x101 });
+            receiver.BuildGraph();
+            Assert.Contains(receiver.FilterGraph, DsROTEntry.Entries);
+
+            // A tuner's stream through the demultiplexer into its renderers.
+            IBaseFilter tuner = FilterGraphTools.AddFilterByDevicePath(receiver.FilterGraph, @"@device:pnp:\\?\tuner", "Tuner");
+            DVBHelper.RenderMPEG2Stream(DsFindPin.ByDirection(tuner, PinDirection.Output, 0), receiver.FilterGraph, 0x100, 0x101);
+            var demux = ((FilterGraph)receiver.FilterGraph).Filters.OfType<MPEG2Demultiplexer>().Single();
+            Assert.Equal(new[] { 0x100 }, demux.Pins.Single(p => p.Name == "MPEG-2 Video").MappedPids);
+            Assert.Equal(new[] { 0x101 }, demux.Pins.Single(p => p.Name == "MPEG-2 Audio").MappedPids);
+            Assert.All(demux.Pins, pin => Assert.NotNull(pin.ConnectedTo));
+
+            var controller = new MediaController(receiver.FilterGraph);
+            controller.Pause();
+            Assert.Equal(FilterState.Stopped, controller.FilterState);
+            receiver.Run();
+            receiver.Pause();
+            Assert.Equal(FilterState.Paused, controller.FilterState);
+            receiver.Stop();
+            Assert.Equal(FilterState.Stopped, controller.FilterState);
+
+            string file = Path.Combine(Programs.TempFolder(), "receiver.grf");
+            new GraphFileHelper(receiver.FilterGraph).SaveGraphFile(file);
+            var copy = new DVBMPEG2Sender();
+            new GraphFileHelper(copy.FilterGraph).LoadGraphFile(file);
+            var filters = ((FilterGraph)copy.FilterGraph).Filters;
+            Assert.Equal(new[] { "Tuner", "MPEG2 Demultiplexer", "MPEG-2 Video Renderer", "MPEG-2 Audio Renderer" }, filters.Select(f => f.Name));
+            Assert.Equal(3, filters.SelectMany(f => f.Pins).Count(pin => pin.ConnectedTo != null && pin.Direction == PinDirection.Output));
+        }
+    }
+}

@@ -5,7 +5,6 @@ using CALLABEX.IS.Janus.WebConfigConsole.App_Code;
 using CALLABEX.IS.Janus.WebConfigConsole.Views;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer;
 using Caliburn.Core;
-using Caliburn.Core.IoC;
 using Caliburn.PresentationFramework;
 using Unity;
 
@@ -22,7 +21,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
         public App()
         {
             Startup += Application_Startup;
-            UnhandledException += Application_UnhandledException;
+            DispatcherUnhandledException += Application_UnhandledException;
 
             InitializeComponent();
         }
@@ -36,7 +35,8 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
             caliburnModule.Start();
 
             var view = new MainPage();
-            RootVisual = view;
+            MainWindow = new Window { Content = view };
+            MainWindow.Show();
 
             // The main page is built up only after it becomes the root visual, so its dependencies
             // come from the shared AppModel container and not from Caliburn.
@@ -44,7 +44,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
         }
 
 
-        private static void Application_UnhandledException(object sender, ApplicationUnhandledExceptionEventArgs e)
+        private static void Application_UnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
         {
             // If the app is running outside of the debugger then report the exception using
             // a ChildWindow control.
@@ -54,7 +54,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
                 // attached it is left unhandled so the debugger breaks on it.
                 e.Handled = true;
 
-                var errorWindow = new ErrorWindow(e.ExceptionObject);
+                var errorWindow = new ErrorWindow(e.Exception);
                 errorWindow.Show();
             }
         }

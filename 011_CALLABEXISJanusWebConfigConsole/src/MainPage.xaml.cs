@@ -37,7 +37,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
             // Subscribed before the frame gets its mapper so a menu navigation raised while the
             // menu loads reaches this frame.
             AppModel.Instance.OnMenuNavigationRequired += new Action<Uri>(Instance_OnMenuNavigationRequired);
-            ContentFrame.UriMapper = AppModel.Instance.MainMenu.Mapper;
+            ContentFrame.UseUriMapper(AppModel.Instance.MainMenu.Mapper);
             viewModel = new MainPageViewModel();
             viewModel.AuthenticatedChanged += new EventHandler(ViewModel_AuthenticatedChanged);
             viewModel.WizardRequested += new EventHandler(viewModel_WizardRequested);

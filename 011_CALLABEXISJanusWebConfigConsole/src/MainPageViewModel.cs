@@ -12,7 +12,6 @@ using CALLABEX.IS.Janus.WebConfigConsole.Views;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels;
 using CALLABEX.IS.Janus.WebConfigConsole.App_Code;
 using System.ComponentModel;
-using Caliburn.Core.IoC;
 
 
 namespace CALLABEX.IS.Janus.WebConfigConsole

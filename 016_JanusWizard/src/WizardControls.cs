@@ -15,9 +15,9 @@ namespace JanusWizard
             PageTitlesListBox.Clear();
 
             // wizard.png must be built into the JanusWizard assembly as a resource.
-            var streamResourceInfo = Application.GetResourceStream(new System.Uri("JanusWizard;component/wizard.png", System.UriKind.Relative));
+            var streamResourceInfo = Application.GetResourceStream(new System.Uri("/JanusWizard;component/wizard.png", System.UriKind.Relative));
             var bitmapImage = new System.Windows.Media.Imaging.BitmapImage();
-            bitmapImage.SetSource(streamResourceInfo.Stream);
+            bitmapImage.BeginInit(); bitmapImage.StreamSource = streamResourceInfo.Stream; bitmapImage.EndInit();
             WizardImage.Source = bitmapImage;
         }
 

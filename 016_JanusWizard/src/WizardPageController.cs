@@ -24,7 +24,7 @@ namespace JanusWizard
         public WizardPageController(Frame hostFrame, UriMapperBase uriMapper)
         {
             this.hostFrame = hostFrame;
-            this.hostFrame.UriMapper = uriMapper;
+            this.hostFrame.UseUriMapper(uriMapper);
             this.hostFrame.Navigated += hostFrame_Navigated;
         }
 
@@ -137,10 +137,10 @@ namespace JanusWizard
             switch (navigationKind)
             {
                 case NavigationKind.Previous:
-                    OnPageNavigated(this, new PageNavigatedEventArgs((currentPage.Previous == null) ? PageBound.FirstPage : PageBound.NotABoundPage, e));
+                    OnPageNavigated(this, new PageNavigatedEventArgs((currentPage.Previous == null) ? PageBound.FirstPage : PageBound.Intermediate, e));
                     break;
                 case NavigationKind.Next:
-                    OnPageNavigated(this, new PageNavigatedEventArgs((currentPage.Next == null) ? PageBound.LastPage : PageBound.NotABoundPage, e));
+                    OnPageNavigated(this, new PageNavigatedEventArgs((currentPage.Next == null) ? PageBound.LastPage : PageBound.Intermediate, e));
                     break;
                 default:
                     break;

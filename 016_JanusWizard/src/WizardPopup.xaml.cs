@@ -14,6 +14,7 @@ namespace JanusWizard
         public WizardPopup()
         {
             InitializeComponent();
+            Closed += ChildWindow_Closed;
         }
 
         public void AddWizardHost( WizardHost wizardHost )

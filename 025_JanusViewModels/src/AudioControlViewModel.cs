@@ -133,7 +133,7 @@ namespace JanusViewModels
             {
                 // The help address is built from the host and port that served the application, so
                 // help is fetched from the same device.
-                string baseUrl = "http://" + Application.Current.Host.Source.Host+ ":" + Application.Current.Host.Source.Port;
+                string baseUrl = "http://" + System.Windows.Interop.SilverlightHost.Current.Source.Host+ ":" + System.Windows.Interop.SilverlightHost.Current.Source.Port;
                 return baseUrl + @"/help/Content/Audio.htm";
             }
         }

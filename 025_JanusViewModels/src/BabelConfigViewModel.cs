@@ -237,7 +237,7 @@ namespace JanusViewModels
             get {
                 const String HDataIntegrationLink = "/help/Content/Data_Integration.htm";
                 String httpLink = String.Format
-                    ("http://{0}:{1}", Application.Current.Host.Source.Host,Application.Current.Host.Source.Port);
+                    ("http://{0}:{1}", System.Windows.Interop.SilverlightHost.Current.Source.Host,System.Windows.Interop.SilverlightHost.Current.Source.Port);
 
                 return httpLink + HDataIntegrationLink;
             }

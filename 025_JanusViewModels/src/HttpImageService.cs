@@ -38,7 +38,7 @@ namespace JanusViewModels
                         // bad image data both end up in RetrieveFailed.
                         Stream stream = e.Result;
                         BitmapImage image = new BitmapImage();
-                        image.SetSource(stream);
+                        image.BeginInit(); image.CacheOption = BitmapCacheOption.OnLoad; image.StreamSource = stream; image.EndInit();
 
                         if (RetrieveComplete != null)
                             RetrieveComplete(this, new RetrieveCompleteEventArgs { Uri = _uri, Image = image });

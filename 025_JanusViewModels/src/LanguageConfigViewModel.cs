@@ -13,7 +13,6 @@ using SharedTypes;
 using SilverlightCoreClasses;
 using System.IO;
 using System.Xml.Serialization;
-using SharedTypes.SharedConstants;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService;
 
 namespace JanusViewModels
@@ -273,7 +272,7 @@ namespace JanusViewModels
         {
             get
             {
-                string helpBaseURL = "http://" + Application.Current.Host.Source.Host + ":" + Application.Current.Host.Source.Port;
+                string helpBaseURL = "http://" + System.Windows.Interop.SilverlightHost.Current.Source.Host + ":" + System.Windows.Interop.SilverlightHost.Current.Source.Port;
                 string pageHelpLink = helpBaseURL + "/help/Content/Language.htm";
                 return pageHelpLink;
             }

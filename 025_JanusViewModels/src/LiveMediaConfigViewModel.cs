@@ -12,7 +12,6 @@ using SilverlightCoreClasses;
 using System.IO;
 using System.Xml.Serialization;
 
-using SharedTypes.SharedConstants;
 
 namespace JanusViewModels
 {
@@ -154,7 +153,7 @@ namespace JanusViewModels
         {
             get
             {
-                string helpBaseURL = "http://" + Application.Current.Host.Source.Host + ":" + Application.Current.Host.Source.Port;
+                string helpBaseURL = "http://" + System.Windows.Interop.SilverlightHost.Current.Source.Host + ":" + System.Windows.Interop.SilverlightHost.Current.Source.Port;
                 string pageHelpLink = helpBaseURL + "/help/Content/Livemedia.htm";
                 return pageHelpLink;
             }

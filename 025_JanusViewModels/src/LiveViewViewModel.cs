@@ -76,7 +76,7 @@ namespace JanusViewModels
         {
             get
             {
-                string start = "http://" + Application.Current.Host.Source.Host + ":" + Application.Current.Host.Source.Port;
+                string start = "http://" + System.Windows.Interop.SilverlightHost.Current.Source.Host + ":" + System.Windows.Interop.SilverlightHost.Current.Source.Port;
                 return start + "/help/Content/Liveview.htm";
             }
         }
@@ -161,7 +161,7 @@ namespace JanusViewModels
         private void ApplyReceivedScreenshot(Stream stream)
         {
             BitmapImage screenshotImage = new BitmapImage();
-            screenshotImage.SetSource(stream);
+            screenshotImage.BeginInit(); screenshotImage.CacheOption = BitmapCacheOption.OnLoad; screenshotImage.StreamSource = stream; screenshotImage.EndInit();
 
             this.LatestScreenshot = new LiveViewScreenshot(screenshotImage);
 

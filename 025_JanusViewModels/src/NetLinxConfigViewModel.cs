@@ -234,7 +234,7 @@ namespace JanusViewModels
         {
             get
             {
-                string start = "http://" + Application.Current.Host.Source.Host + ":" + Application.Current.Host.Source.Port;
+                string start = "http://" + System.Windows.Interop.SilverlightHost.Current.Source.Host + ":" + System.Windows.Interop.SilverlightHost.Current.Source.Port;
                 return start + "/help/Content/Netlinx.htm";
             }
         }

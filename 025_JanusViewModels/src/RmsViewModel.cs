@@ -199,7 +199,7 @@ namespace JanusViewModels
         {
             get
             {
-             string couldGoThroughProxy = "http://" + Application.Current.Host.Source.Host + ":" + Application.Current.Host.Source.Port;
+             string couldGoThroughProxy = "http://" + System.Windows.Interop.SilverlightHost.Current.Source.Host + ":" + System.Windows.Interop.SilverlightHost.Current.Source.Port;
              return couldGoThroughProxy + "/help/Content/Rms.htm";
             }
         }

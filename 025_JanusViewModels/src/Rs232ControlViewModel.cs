@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer;
-using CALLABEX.IS.Janus.WebConfigServiceConsumer.Results;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService;
 using SharedTypes;
@@ -691,8 +690,8 @@ namespace JanusViewModels
         {
             get
             {
-                string linkBase = "http://" + Application.Current.Host.Source.Host;
-                linkBase = linkBase + ":" + Application.Current.Host.Source.Port;
+                string linkBase = "http://" + System.Windows.Interop.SilverlightHost.Current.Source.Host;
+                linkBase = linkBase + ":" + System.Windows.Interop.SilverlightHost.Current.Source.Port;
                 return linkBase + "/help/Content/SerialControl.htm";
             }
         }
@@ -899,30 +898,30 @@ namespace JanusViewModels
         /// </summary>
         private bool IsRs232FlowControlAllDisabled()
         {
-            return (flowControlDtr == Rs232FlowControlDtr.Disabled.ToString()) &&
-                    (flowControlRts == Rs232FlowControlRts.Disabled.ToString()) &&
-                    (flowControlXonXoff == Rs232FlowControlXonXoff.Disabled.ToString());
+            return (flowControlDtr == Rs232FlowControlDtr.Disable.ToString()) &&
+                    (flowControlRts == Rs232FlowControlRts.Disable.ToString()) &&
+                    (flowControlXonXoff == Rs232FlowControlXonXoff.Disable.ToString());
         }
 
         private bool IsRs232FlowControlRtsAndDtrEnabled()
         {
-            return (flowControlRts == Rs232FlowControlRts.Enabled.ToString()) &&
-                   (flowControlDtr == Rs232FlowControlDtr.Enabled.ToString()) &&
-                   (flowControlXonXoff == Rs232FlowControlXonXoff.Disabled.ToString());
+            return (flowControlRts == Rs232FlowControlRts.Enable.ToString()) &&
+                   (flowControlDtr == Rs232FlowControlDtr.Enable.ToString()) &&
+                   (flowControlXonXoff == Rs232FlowControlXonXoff.Disable.ToString());
         }
 
         private bool IsRs232FlowControlRtsOnlyEnabled()
         {
-            return (flowControlRts == Rs232FlowControlRts.Enabled.ToString()) &&
-                   (flowControlDtr == Rs232FlowControlDtr.Disabled.ToString()) &&
-                   (flowControlXonXoff == Rs232FlowControlXonXoff.Disabled.ToString());
+            return (flowControlRts == Rs232FlowControlRts.Enable.ToString()) &&
+                   (flowControlDtr == Rs232FlowControlDtr.Disable.ToString()) &&
+                   (flowControlXonXoff == Rs232FlowControlXonXoff.Disable.ToString());
         }
 
         private bool IsRs232FlowControlXonXoffOnlyEnabled()
         {
-            return (flowControlXonXoff == Rs232FlowControlXonXoff.Enabled.ToString()) &&
-                   (flowControlRts == Rs232FlowControlRts.Disabled.ToString()) &&
-                   (flowControlDtr == Rs232FlowControlDtr.Disabled.ToString());
+            return (flowControlXonXoff == Rs232FlowControlXonXoff.InputOutput.ToString()) &&
+                   (flowControlRts == Rs232FlowControlRts.Disable.ToString()) &&
+                   (flowControlDtr == Rs232FlowControlDtr.Disable.ToString());
         }
 
         private void NotifyActiveDependentProperties()
@@ -1018,30 +1017,30 @@ namespace JanusViewModels
 
         private void SetRs232FlowControlAllDisabled()
         {
-            flowControlDtr = Rs232FlowControlDtr.Disabled.ToString();
-            flowControlRts = Rs232FlowControlRts.Disabled.ToString();
-            flowControlXonXoff = Rs232FlowControlXonXoff.Disabled.ToString();
+            flowControlDtr = Rs232FlowControlDtr.Disable.ToString();
+            flowControlRts = Rs232FlowControlRts.Disable.ToString();
+            flowControlXonXoff = Rs232FlowControlXonXoff.Disable.ToString();
         }
 
         private void SetRs232FlowControlRtsAndDtrEnabled()
         {
-            flowControlRts = Rs232FlowControlRts.Enabled.ToString();
-            flowControlDtr = Rs232FlowControlDtr.Enabled.ToString();
-            flowControlXonXoff = Rs232FlowControlXonXoff.Disabled.ToString();
+            flowControlRts = Rs232FlowControlRts.Enable.ToString();
+            flowControlDtr = Rs232FlowControlDtr.Enable.ToString();
+            flowControlXonXoff = Rs232FlowControlXonXoff.Disable.ToString();
         }
 
         private void SetRs232FlowControlRtsOnlyEnabled()
         {
-            flowControlRts = Rs232FlowControlRts.Enabled.ToString();
-            flowControlDtr = Rs232FlowControlDtr.Disabled.ToString();
-            flowControlXonXoff = Rs232FlowControlXonXoff.Disabled.ToString();
+            flowControlRts = Rs232FlowControlRts.Enable.ToString();
+            flowControlDtr = Rs232FlowControlDtr.Disable.ToString();
+            flowControlXonXoff = Rs232FlowControlXonXoff.Disable.ToString();
         }
 
         private void SetRs232FlowControlXonXoffOnlyEnabled()
         {
-            flowControlXonXoff = Rs232FlowControlXonXoff.Enabled.ToString();
-            flowControlRts = Rs232FlowControlRts.Disabled.ToString();
-            flowControlDtr = Rs232FlowControlDtr.Disabled.ToString();
+            flowControlXonXoff = Rs232FlowControlXonXoff.InputOutput.ToString();
+            flowControlRts = Rs232FlowControlRts.Disable.ToString();
+            flowControlDtr = Rs232FlowControlDtr.Disable.ToString();
         }
 
         /// <summary>

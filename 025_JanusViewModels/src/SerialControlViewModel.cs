@@ -866,9 +866,9 @@ namespace JanusViewModels
                 // plain HTTP.
                 string httpProtocol = "http://";
 
-                string host = Application.Current.Host.Source.Host; // Uri of hosting ASPX
+                string host = System.Windows.Interop.SilverlightHost.Current.Source.Host; // Uri of hosting ASPX
 
-                string hostPort = Application.Current.Host.Source.Port.ToString();
+                string hostPort = System.Windows.Interop.SilverlightHost.Current.Source.Port.ToString();
 
                 string reqFile = httpProtocol + host + ":" + hostPort;
 

@@ -1,5 +1,4 @@
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels;
-using SharedTypes.Wrappers.Silverlight;
 
 namespace JanusViewModels
 {

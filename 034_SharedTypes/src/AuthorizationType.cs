@@ -10,6 +10,8 @@ namespace SharedTypes
         /// <summary>
         /// NT Lan Manager.
         /// </summary>
-        NTLM
+        NTLM,
+
+        Active_Directory
     }
 }

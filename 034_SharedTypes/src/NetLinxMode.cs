@@ -6,6 +6,7 @@ namespace SharedTypes
     public enum NetLinxMode
     {
         Listen=0,
-        URL=1
+        URL=1,
+        DISABLED=2
     }
 }

@@ -3,7 +3,7 @@ using CALLABEX.IS.Janus.WebConfigServiceConsumer;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.Services;
 using JanusViewModels;
 using JanusWizard;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace CALLABEX.IS.Janus.WebConfigConsole.App_Code
 {
@@ -27,7 +27,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole.App_Code
 
             // Type registrations give a new instance on each resolve; the dictionary, notifier and
             // user below are registered as instances and are shared.
-            Unity.RegisterType(typeof(IWebConfigServiceConsumer), typeof(WebConfigServiceConsumer));
+            Unity.RegisterType(typeof(IWebConfigServiceConsumer), typeof(WebConfigServiceConsumer.WebConfigServiceConsumer));
             var intercommDictionary = new IntercommDictionary();
 
             Unity.RegisterInstance(intercommDictionary);

@@ -9,7 +9,7 @@ using System.Windows;
 using System.Windows.Resources;
 using System.Xml.Linq;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace CALLABEX.IS.Janus.WebConfigConsole.App_Code
 {
@@ -64,7 +64,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole.App_Code
             // Fetch the AppManifest.xaml file from the XAP stream. 
 
             StreamReader xapStreamReader = new StreamReader(
-                Application.GetResourceStream(
+                PackageResources.GetResourceStream(
                   new StreamResourceInfo(e.Result, null),
                   new Uri("AppManifest.xaml", UriKind.Relative)).Stream);
 
@@ -117,7 +117,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole.App_Code
             // combine the stream from the original download with the relative
             // source path of the part to create the URI for GetResourceStream.
             StreamResourceInfo streamInfo =
-              Application.GetResourceStream(
+              PackageResources.GetResourceStream(
                 new StreamResourceInfo(e.Result, "application/binary"),
                 new Uri(source, UriKind.Relative));
             return streamInfo;

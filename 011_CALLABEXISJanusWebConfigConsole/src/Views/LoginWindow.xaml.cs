@@ -26,7 +26,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole.Views
                 if (sender is TextBox)
                     (sender as TextBox).GetBindingExpression(TextBox.TextProperty).UpdateSource();
                 else
-                    (sender as PasswordBox).GetBindingExpression(PasswordBox.PasswordProperty).UpdateSource();
+                    (sender as PasswordBox).GetBindingExpression(SilverlightPasswordBox.PasswordProperty).UpdateSource();
                 this.viewModel.SubmitIfValid();
                 e.Handled = true;
             }

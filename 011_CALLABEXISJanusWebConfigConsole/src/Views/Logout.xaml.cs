@@ -5,15 +5,16 @@ using System.Windows.Controls;
 
 namespace CALLABEX.IS.Janus.WebConfigConsole.Views
 {
-    public partial class Logout : Page
+    public partial class Logout : System.Windows.Controls.Page
     {
         public Logout()
         {
             InitializeComponent();
+            Loaded += OnNavigatedTo;
         }
 
 
-        protected override void OnNavigatedTo(NavigationEventArgs e)
+        private void OnNavigatedTo(object sender, RoutedEventArgs e)
         {
             App_Code.AppModel.Instance.User.ClearAuthenticatedUser();
             var Result = this.Parent as Frame;

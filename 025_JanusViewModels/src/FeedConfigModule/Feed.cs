@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Xml.Serialization;
-using Microsoft.Practices.Unity;
+using Unity;
 using SharedTypes;
 
 namespace FeedConfigModule

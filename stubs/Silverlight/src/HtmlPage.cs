@@ -1,6 +1,6 @@
 // Stand-in for Silverlight's bridge to the page that holds the plug-in (System.Windows.Browser): the browser's user agent and
-// the page's script. There is no browser here; the host program sets the user agent, and the script the client runs is
-// kept in the order it was run.
+// the page's script and navigation. There is no browser here; the host program sets the user agent, and the script the
+// client runs and the addresses it sends the browser to are kept in order.
 namespace System.Windows.Browser
 {
     using System.Collections.Generic;
@@ -19,6 +19,12 @@ namespace System.Windows.Browser
     public class HtmlWindow
     {
         public readonly List<string> Scripts = new List<string>();
+        public readonly List<Uri> Navigations = new List<Uri>();
+
+        public void Navigate(Uri navigateToUri)
+        {
+            Navigations.Add(navigateToUri);
+        }
 
         public object Eval(string code)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Windows;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.Services;
 using Unity;
 
@@ -25,6 +26,20 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels
         public bool Authenticated
         {
             get { return authenticated; }
+        }
+
+        /// <summary>
+        /// Visible while signed in; setting it sets the signed-in state.
+        /// </summary>
+        public Visibility AuthenticatedVisibility
+        {
+            get { return Authenticated ? Visibility.Visible : Visibility.Collapsed; }
+            protected set { ManualSetAuthenticated(value == Visibility.Visible); }
+        }
+
+        public Visibility UnAuthenticatedVisibility
+        {
+            get { return Authenticated ? Visibility.Collapsed : Visibility.Visible; }
         }
 
         [Dependency]
@@ -110,6 +125,8 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels
         protected virtual void AuthenticationChanged(bool authenticated)
         {
             NotifyPropertyChanged("Authenticated");
+            NotifyPropertyChanged("AuthenticatedVisibility");
+            NotifyPropertyChanged("UnAuthenticatedVisibility");
             AfterAuthenticatedChange();
         }
 

@@ -12,17 +12,16 @@ using CALLABEX.IS.Janus.WebConfigServiceConsumer;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.ViewModels;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService;
 using FeedConfigModule;
-using Microsoft.Practices.Unity;
-using SelectableXportFeed;
+using Unity;
+using static WebModuleFeedConfig.Models.SelectableXportFeed;
 using SilverlightCoreClasses;
 using WebModuleFeedConfig.App_Code;
+using wsWebConfigService = CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService;
 using WebModuleFeedConfig.Pages;
-using StringTableParameterDefinition = CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService.StringTableParameterDefinition;
 using System.Collections.Generic;
 using System.Linq;
 using JanusViewModels;
 using System.Windows.Controls.Primitives;
-using System.Windows.Controls.Input.Toolkit;
 #endregion
 
 namespace WebModuleFeedConfig.Models
@@ -559,7 +558,7 @@ namespace WebModuleFeedConfig.Models
         {
             get
             {
-                string sHelpPageLink = "http://" + Application.Current.Host.Source.Host + ":" + Application.Current.Host.Source.Port;
+                string sHelpPageLink = "http://" + System.Windows.Interop.SilverlightHost.Current.Source.Host + ":" + System.Windows.Interop.SilverlightHost.Current.Source.Port;
                 sHelpPageLink += "/help/Content/Data_Feeds.htm";
                 return sHelpPageLink;
             }
@@ -950,7 +949,7 @@ namespace WebModuleFeedConfig.Models
 
             string args = request.ToString();
 
-            RequestExecuteOnServer(BabelConfigModuleName, sRequestMethod, args, ConfiguredFeeds.SelectedItem.FeedName, readFeedForm);
+            RequestExecuteOnServer("FeedConfig", sRequestMethod, args, ConfiguredFeeds.SelectedItem.FeedName, readFeedForm);
         }
 
         private void readFeedForm(object o, wsWebConfigService.ExecuteCompletedEventArgs exeArgs)
@@ -1011,7 +1010,7 @@ namespace WebModuleFeedConfig.Models
                 return;
             }
 
-            string defaultUrl = Application.Current.Host.Source.OriginalString.Substring(0, Application.Current.Host.Source.OriginalString.LastIndexOf("/"));
+            string defaultUrl = System.Windows.Interop.SilverlightHost.Current.Source.OriginalString.Substring(0, System.Windows.Interop.SilverlightHost.Current.Source.OriginalString.LastIndexOf("/"));
             defaultUrl = defaultUrl.Substring(0, defaultUrl.LastIndexOf("/"));
             defaultUrl += string.Format("/preview/feedpreview.html?nocache={0}", DateTime.Now.Ticks);
 

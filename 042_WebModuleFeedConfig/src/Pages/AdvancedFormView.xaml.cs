@@ -128,7 +128,7 @@ namespace WebModuleFeedConfig.Pages
       // Every control in a parameter's row carries that row's index, so all four cells (label,
       // editor, default, link) are found and removed together. Materialising with ToList is
       // required because removing while enumerating Children would invalidate the query.
-      var rowItems = this.gridAdvanced.Children.Where(pControl => nRow == (int)pControl.GetValue(Grid.RowProperty)).ToList();
+      var rowItems = this.gridAdvanced.Children.Cast<UIElement>().Where(pControl => nRow == (int)pControl.GetValue(Grid.RowProperty)).ToList();
       for (int i = 0; i < rowItems.Count; i++)
       {
         this.gridAdvanced.Children.Remove(rowItems[i]);
@@ -137,7 +137,7 @@ namespace WebModuleFeedConfig.Pages
       // one. Otherwise later remove links would read stale indices and delete the wrong row; for
       // example, after removing row 1 of 3, the old row 2 becomes row 1.
       this.gridAdvanced.RowDefinitions.RemoveAt(nRow);
-      foreach (var pControl in this.gridAdvanced.Children)
+      foreach (UIElement pControl in this.gridAdvanced.Children)
       {
         var row = (int)pControl.GetValue(Grid.RowProperty);
         if (row > nRow)

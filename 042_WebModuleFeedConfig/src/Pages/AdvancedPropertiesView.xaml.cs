@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using CALLABEX.IS.Janus.WebConfigServiceConsumer.Utilities;
 using WebModuleFeedConfig.Models;
 using System.Windows.Controls.Primitives;
 

@@ -24,6 +24,7 @@ namespace WebModuleFeedConfig.Pages
             // Only one form is shown at a time, since assigning Child replaces whatever form the
             // border held before.
             BorderConfigForm.Child = obj;
+            AdvancedProperties.ViewModel.Parameters = ViewModel.AdvancedParameterList;
         }
        
         private void CheckBox_Checked(object sender, RoutedEventArgs e)

@@ -4,7 +4,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using CALLABEX.IS.Janus.WebConfigServiceConsumer.Pages;
-using CALLABEX.IS.Janus.WebConfigServiceConsumer.Utilities;
 using WebModuleFeedConfig.Models;
 
 namespace WebModuleFeedConfig.Pages

@@ -76,34 +76,34 @@ namespace Janus.Tests
         }
     }
 
-    /// <summary>
-    /// A page's properties mapped to server module properties.
-    /// </summary>
-    public class MappedPage : AuthenticatableObject
-    {
-        string port;
-
-        [ServerModulePropertyMap("NetLinxConfig", "Port", 2)]
-        public string Port
-        {
-            get { return port; }
-            set { port = value; NotifyPropertyChanged("Port"); }
-        }
-
-        [ServerModulePropertyMap("NetLinxConfig", "IP", 1)]
-        public string Address { get; set; }
-
-        [ServerModulePropertyMap("NetLinxConfig", "UserName")]
-        public string UserName { get; set; }
-
-        [ServerModulePropertyMap("WizardConfig", "UseRebootLogging")]
-        public bool UseRebootLogging { get; set; }
-
-        public string Unmapped { get; set; }
-    }
-
     public class PropertyMapTests
     {
+        /// <summary>
+        /// A page's properties mapped to server module properties.
+        /// </summary>
+        private class MappedPage : AuthenticatableObject
+        {
+            string port;
+
+            [ServerModulePropertyMap("NetLinxConfig", "Port", 2)]
+            public string Port
+            {
+                get { return port; }
+                set { port = value; NotifyPropertyChanged("Port"); }
+            }
+
+            [ServerModulePropertyMap("NetLinxConfig", "IP", 1)]
+            public string Address { get; set; }
+
+            [ServerModulePropertyMap("NetLinxConfig", "UserName")]
+            public string UserName { get; set; }
+
+            [ServerModulePropertyMap("WizardConfig", "UseRebootLogging")]
+            public bool UseRebootLogging { get; set; }
+
+            public string Unmapped { get; set; }
+        }
+
         [Fact]
         public void MapOrdersServerNamesAndSendsOnlyChangedValues()
         {

@@ -86,6 +86,8 @@ namespace Janus.Tests
         [Fact]
         public void NewFeedIsMadeFromItsDefinitionSavedAndShownInItsForm()
         {
+            // The folder of the feed configurations, as an installed player has it.
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(ServicesFixture.ServiceFolder, "FeedConfigs"));
             string definition = Execute("FeedConfig", "GetFeedDefinition", "rss");
             var configuration = FeedConfiguration.DefaultConfigFromFeedDef(definition, "Lobby news");
             configuration.Parameters["url"].Value = "http://127.0.0.1/lobby.rss";

@@ -9,11 +9,11 @@ namespace Caliburn.Core
 {
     public class CoreConfiguration
     {
-        public bool Started { get; private set; }
-
+        /// <summary>
+        /// Nothing to start here: each attached message hooks its event when the XAML sets it.
+        /// </summary>
         public void Start()
         {
-            Started = true;
         }
     }
 
@@ -24,10 +24,6 @@ namespace Caliburn.Core
             return new CoreConfiguration();
         }
     }
-}
-
-namespace Caliburn.Core.IoC
-{
 }
 
 namespace Caliburn.PresentationFramework

@@ -8,8 +8,6 @@ namespace System.Windows.Controls
     {
         public Uri NavigateUri { get; set; }
 
-        public string TargetName { get; set; }
-
         protected override void OnClick()
         {
             base.OnClick();

@@ -83,7 +83,7 @@ namespace HmsModule
         private static RMSClient.XMLStructs.ParameterType GetUnitType(string rmsUnit)
         {
             RMSClient.XMLStructs.ParameterType param;
-            // Case-insensitive parse; unknown or empty types fall back to StringBasic.
+            // Case-insensitive parse; unknown or empty types fall back to None.
             if (Enum.TryParse(rmsUnit, true, out param))
                 return param;
             return ParameterType.None;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -9,7 +10,7 @@ namespace HmsModule
 {
     /// <summary>
     /// A player control method of one argument that sets one public variable; it is offered once the player has
-    /// that variable.
+    /// that variable: until then it has no values, so the poll that first sees the variable registers it.
     /// </summary>
     public abstract class PlayerVariableSetup : ControlMethodSetup
     {
@@ -35,7 +36,13 @@ namespace HmsModule
 
         public override List<string> GetEnumList()
         {
-            return new List<string> { "ON", "OFF" };
+            return Offered(new List<string> { "ON", "OFF" });
+        }
+
+        protected List<string> Offered(List<string> values)
+        {
+            var variables = PublicVariableController.GetPlayerPublicVariablesEnum(Logger);
+            return variables != null && variables.Any(name => string.Compare(name, VariableName, StringComparison.OrdinalIgnoreCase) == 0) ? values : null;
         }
 
         public override void Set(MethodExecuteResult methodExecuteResult)
@@ -61,9 +68,9 @@ namespace HmsModule
         public override List<string> GetEnumList()
         {
             string mask = Settings.Default.LayoutFileMask;
-            return Directory.Exists(Settings.Default.DataDirectory)
+            return Offered(Directory.Exists(Settings.Default.DataDirectory)
                 ? Directory.GetFiles(Settings.Default.DataDirectory, "*" + mask).Select(file => Path.GetFileName(file)).Select(name => name.Substring(0, name.Length - mask.Length)).ToList()
-                : new List<string>();
+                : new List<string>());
         }
     }
 

@@ -12,12 +12,15 @@ namespace HmsModule
     public static class RegistrationGenerator
     {
         /// <summary>
-        /// The player as the asset file describes it, of the given asset type.
+        /// The player as the asset file describes it, of the given asset type; null without the file.
         /// </summary>
         public static Asset GeneratePlayerRegistration(string assetFile, string assetTypeKey)
         {
-            var asset = (Asset)RmsXmlLoader.LoadFromFile(assetFile, typeof(Asset)) ?? new Asset { ClientKey = "player", Name = RmsUtils.HostName() };
-            asset.AssetTypeKey = assetTypeKey;
+            var asset = (Asset)RmsXmlLoader.LoadFromFile(assetFile, typeof(Asset));
+            if (asset != null)
+            {
+                asset.AssetTypeKey = assetTypeKey;
+            }
             return asset;
         }
 

@@ -34,7 +34,8 @@ namespace HmsModule
             try
             {
                 sensorList.Load(Settings.Default.MonitorConfigFile);
-                StartupDelay = TimeSpan.Parse(sensorList.DocumentElement.GetAttribute("StartupDelay") is var delay && delay.Length > 0 ? delay : "0");
+                string delay = sensorList.DocumentElement.GetAttribute("StartupDelay");
+                StartupDelay = TimeSpan.Parse(delay.Length > 0 ? delay : "0");
             }
             catch (Exception ex)
             {

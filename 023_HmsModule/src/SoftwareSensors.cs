@@ -103,7 +103,13 @@ namespace HmsModule
     /// </summary>
     public class TotalFreeHddSpace : ThresholdSensor
     {
-        public string Drive { get; set; } = @"C:\";
+        private string drive = @"C:\";
+
+        public string Drive
+        {
+            get { return drive; }
+            set { drive = value; }
+        }
 
         public override object CurrentValue()
         {

@@ -200,6 +200,7 @@ namespace HmsModule
             var data = Encoding.UTF8.GetBytes(responseStreamData);
             context.Response.ContentLength64 = data.Length;
             context.Response.OutputStream.Write(data, 0, data.Length);
+            context.Response.Close();
         }
 
         private static string LogManOn(bool isVt)

@@ -10,7 +10,8 @@ using Unity;
 namespace LanguageConfigModuleLibrary
 {
     /// <summary>
-    /// The player's language: the languages it can be set to, and the one selected, kept in the registry as its LCID.
+    /// The player's language: the languages it can be set to, and the one selected, kept in the registry as its LCID
+    /// in the client's form, eight hex digits ("00000409").
     /// </summary>
     public class LanguageConfigModule
     {
@@ -30,7 +31,7 @@ namespace LanguageConfigModuleLibrary
                 languages.AddRange(CultureInfo.GetCultures(CultureTypes.SpecificCultures).Select(culture => new LanguageItem
                 {
                     DisplayName = culture.DisplayName,
-                    LCID = culture.LCID.ToString(),
+                    LCID = culture.LCID.ToString("X8"),
                     Name = culture.Name
                 }));
                 languages.Sort();
@@ -41,11 +42,11 @@ namespace LanguageConfigModuleLibrary
         }
 
         /// <summary>
-        /// The LCID of the selected language; the current culture's until one is selected.
+        /// The LCID of the selected language, in eight hex digits; the current culture's until one is selected.
         /// </summary>
         public string SelectedLanguageId
         {
-            get { return Registry.ReadStringValue(RegistryHive.LocalMachine, LanguagePath, CultureInfo.CurrentCulture.LCID.ToString()); }
+            get { return Registry.ReadStringValue(RegistryHive.LocalMachine, LanguagePath, CultureInfo.CurrentCulture.LCID.ToString("X8")); }
             set { Registry.WriteStringValue(RegistryHive.LocalMachine, LanguagePath, value); }
         }
     }

@@ -51,11 +51,34 @@ namespace TimeConfigModuleLibrary
                     DaylightName = info.DaylightName,
                     TimeZoneKeyName = info.Id
                 };
+                foreach (TimeZoneInfo.AdjustmentRule rule in info.GetAdjustmentRules())
+                {
+                    if (rule.DateStart <= DateTime.Today && DateTime.Today <= rule.DateEnd)
+                    {
+                        zone.DaylightBias = -(int)rule.DaylightDelta.TotalMinutes;
+                        zone.DaylightDate = Transition(rule.DaylightTransitionStart, DateTime.Today.Year);
+                        zone.StandardDate = Transition(rule.DaylightTransitionEnd, DateTime.Today.Year);
+                    }
+                }
                 if (!SetDynamicTimeZoneInformation(ref zone))
                 {
                     throw new InvalidOperationException("The time zone was not set: error " + Marshal.GetLastWin32Error());
                 }
             }
+        }
+
+        /// <summary>
+        /// A daylight-saving transition as the system keeps it: the month, the week of the month (5 the last) and the day
+        /// of the week, or a fixed day of the given year.
+        /// </summary>
+        private static SYSTEMTIME Transition(TimeZoneInfo.TransitionTime transition, int year)
+        {
+            return new SYSTEMTIME
+            {
+                wYear = (ushort)(transition.IsFixedDateRule ? year : 0), wMonth = (ushort)transition.Month,
+                wDay = (ushort)(transition.IsFixedDateRule ? transition.Day : transition.Week), wDayOfWeek = (ushort)transition.DayOfWeek,
+                wHour = (ushort)transition.TimeOfDay.Hour, wMinute = (ushort)transition.TimeOfDay.Minute
+            };
         }
 
         [StructLayout(LayoutKind.Sequential)]

@@ -61,12 +61,17 @@ namespace Janus.Tests
         [Fact]
         public void SerialProtocolsComeFromTheResourcesFolder()
         {
-            string resources = Programs.TempFolder();
-            new ConfigModuleUtilsLibrary.Registry.RegistryService().SetValue(RegistryHive.LocalMachine, RegistryValueKind.String,
-                @"\SOFTWARE\DorlaVia\NordaVo\MachineManager\Default\Paths\Resources", resources);
+            // Written through to the registry files at once: the machine manager stand-in, another process, reads it too.
+            using (RegistryKey paths = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\DorlaVia\NordaVo\MachineManager\Default\Paths"))
+            {
+                paths.SetValue("Resources", Programs.TempFolder());
+                paths.Flush();
+            }
             Execute("Rs232Control", "UploadProtocolFileName", "Displays.xml");
             Assert.EndsWith("Displays.xml", Execute("Rs232Control", "UploadProtocolFile", "<protocols><protocol id=\"Generic 9600\"/><protocol id=\"Panel\"/></protocols>"));
             Assert.Equal("Generic 9600;Panel", Execute("Rs232Control", "GetProtocols", ""));
+            Execute("Rs232Control", "SetActiveProtocol", "Generic 9600");
+            Assert.Equal("Generic 9600", Execute("Rs232Control", "GetActiveProtocol", ""));
 
             Execute("Rs232Control", "UploadProtocolFileName", "../outside.xml");
             Assert.Equal(string.Empty, Execute("Rs232Control", "UploadProtocolFile", "<protocols/>"));

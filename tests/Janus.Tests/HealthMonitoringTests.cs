@@ -58,21 +58,30 @@ namespace Janus.Tests
         [Fact]
         public void RegistersThePlayerAndDisplayAndCarriesOutRmsMessages()
         {
-            Get("http://127.0.0.1:25050/setpublicvariable.html?Override=OFF");
+            Get("http://127.0.0.1:25050/deletepublicvariable.html?varname=Override");
             Get("http://127.0.0.1:25002/command?powerON");
             string work = Programs.TempFolder();
             Directory.CreateDirectory(Path.Combine(work, "Data"));
             foreach (string file in Directory.GetFiles(Path.Combine(Programs.BinFolder, "HmsData")))
                 File.Copy(file, Path.Combine(work, "Data", Path.GetFileName(file)));
             string service = ServicesFixture.Part("022_HealthMonitoringService", "bin", Path.GetFileName(Programs.BinFolder), "HealthMonitoringService.exe");
+            string logman = Path.Combine(work, "logman.running");
+            Environment.SetEnvironmentVariable("LOGMAN_STATE", logman);
+            Environment.SetEnvironmentVariable("PATH", ServicesFixture.Part("stubs", "Logman") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
             Programs.Start("mono-service", "--debug -l:" + serviceLock + " -d:" + work + " " + service, 25004, work);
 
             // The web server hands the RMS Test on to the server.
             Assert.Contains("<applicationVersion>4.2.0</applicationVersion>", Get("http://127.0.0.1:25004/127.0.0.1:8090?secret"));
             Assert.StartsWith("RMS Version: 4.2.0", WinConfigServiceTests.Client().Execute("RmsConfigView", "Test", "http://127.0.0.1:8090", "t").Result);
+            // The logging switch starts the RMS data collector set with logman (the stand-in on the PATH).
+            Assert.StartsWith("Logman: ", Get("http://127.0.0.1:25004/logmanon"));
+            Assert.True(WaitFor(() => File.Exists(logman) && File.ReadAllText(logman).Trim() == "RM", 5));
 
             // The player and the display, with their parameters and control methods.
-            Assert.True(WaitFor(() => State().Element("assets").Elements("asset").Count() == 2 && State().Descendants("method").Any(m => (string)m.Attribute("key") == "override.display"), 180));
+            Assert.True(WaitFor(() => State().Element("assets").Elements("asset").Count() == 2, 180));
+            // A player variable made after the start gets its method at the next poll.
+            Get("http://127.0.0.1:25050/setpublicvariable.html?Override=OFF");
+            Assert.True(WaitFor(() => State().Descendants("method").Any(m => (string)m.Attribute("key") == "override.display"), 75));
             XElement display = State().Element("assets").Elements("asset").Single(a => ((string)a.Attribute("globalKey")).EndsWith("-display"));
             Assert.Contains(display.Elements("method"), m => (string)m.Attribute("key") == "set.power");
             Assert.Contains(display.Elements("method"), m => (string)m.Attribute("key") == "volume.level");

@@ -13,9 +13,9 @@ namespace Janus.Tests
         public void LanguagesAreListedAsTheClientReadsThemAndTheSelectionIsKept()
         {
             var languages = (LanguageList)new XmlSerializer(typeof(LanguageList)).Deserialize(new StringReader(Get("LanguageConfig", "AllLanguagesAsXML")));
-            Assert.Contains(languages, l => l.LCID == "1031" && l.Name == "de-DE");
-            Set("LanguageConfig", "SelectedLanguageId", "1031");
-            Assert.Equal("1031", Get("LanguageConfig", "SelectedLanguageId"));
+            Assert.Contains(languages, l => l.LCID == "00000409" && l.Name == "en-US");
+            Set("LanguageConfig", "SelectedLanguageId", "0000040C");
+            Assert.Equal("0000040C", Get("LanguageConfig", "SelectedLanguageId"));
         }
 
         [Fact]
@@ -24,6 +24,10 @@ namespace Janus.Tests
             var zones = (TimeZoneList)new XmlSerializer(typeof(TimeZoneList)).Deserialize(new StringReader(Get("TimeConfig", "AllTimeZonesAsXML")));
             Assert.Equal(-60, zones.Single(z => z.Id == "Europe/Berlin").Bias);
 
+            Set("TimeConfig", "SelectedTimeZoneId", "Australia/Sydney");
+            // The zone's local time, daylight saving included.
+            var sydney = TimeZoneInfo.ConvertTime(DateTime.UtcNow, TimeZoneInfo.FindSystemTimeZoneById("Australia/Sydney"));
+            Assert.InRange((DateTime.Parse(Get("TimeConfig", "CurrentTimeString")) - sydney).TotalMinutes, -1, 1);
             Set("TimeConfig", "SelectedTimeZoneId", "Asia/Tokyo");
             Assert.Equal("Asia/Tokyo", Get("TimeConfig", "SelectedTimeZoneId"));
             Assert.InRange((DateTime.Parse(Get("TimeConfig", "CurrentTimeString")) - DateTime.UtcNow).TotalHours, 8.9, 9.1);

@@ -23,11 +23,6 @@ namespace RMSClient.XMLStructs
 	[XmlRoot(ElementName = "location")]
 	public class Location : RmsSerializable
 	{
-		[XmlElement("id")]
-		public string Id { get; set; }
-
-		[XmlElement("count")]
-		public string Count { get; set; }
 	}
 
 	// XML <clientGateway>: this client as the server knows it
@@ -44,32 +39,12 @@ namespace RMSClient.XMLStructs
 		[XmlElement("name")]
 		public string Name { get; set; }
 
-		[XmlElement("hostName")]
-		public string HostName { get; set; }
-
-		[XmlElement("ipAddress")]
-		public string IpAddress { get; set; }
-
-		[XmlElement("macAddress")]
-		public string MacAddress { get; set; }
-
-		[XmlElement("gateway")]
-		public string Gateway { get; set; }
-
-		[XmlElement("subnetMask")]
-		public string SubnetMask { get; set; }
-
 		/// <summary>
 		/// Describes this machine; the id comes from the server.
 		/// </summary>
 		public ClientGateway()
 		{
 			ClientUId = RmsUtils.MacAddress("-");
-			HostName = RmsUtils.HostName();
-			IpAddress = RmsUtils.IpAddress();
-			MacAddress = RmsUtils.MacAddress(":");
-			Gateway = RmsUtils.Gateway();
-			SubnetMask = RmsUtils.SubnetMask();
 		}
 
 		public void SetClientName(string name)

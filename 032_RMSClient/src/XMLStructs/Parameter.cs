@@ -105,14 +105,6 @@ namespace RMSClient.XMLStructs
 	[XmlRoot(ElementName = "parameter")]
 	public class ParameterUpdateResult : RmsSerializable
 	{
-		[XmlElement("id")]
-		public string Id { get; set; }
-
-		[XmlElement("key")]
-		public string Key { get; set; }
-
-		[XmlElement("value")]
-		public string Value { get; set; }
 	}
 
 	// XML <metadataValue>: one descriptive value of an asset

@@ -1,12 +1,15 @@
 // Stand-in for the machine-manager program (the display "device driver") and its local HTTP server, which drives the
-// serial port and the display. It keeps the serial settings and the active protocol that the Rs232Control module sets
-// (configcommand.html?Key[=value], protocol.html?name) and the display state the health monitoring service sets and
+// serial port and the display. It keeps the serial settings that the Rs232Control module sets (configcommand.html?Key[=value]),
+// writes the protocol it is given (protocol.html?name) to ActiveProtocol.Ini in the resources folder of the registry value
+// ...\MachineManager\Default\Paths\Resources, and keeps the display state the health monitoring service sets and
 // reads (command?...: power, input, volume, mute, alert, the display's description and inputs).
 // Usage: mono MachineManagerStub.exe [prefix], default prefix http://127.0.0.1:25002/
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Text;
+using Microsoft.Win32;
 
 namespace MachineManagerStub
 {
@@ -18,7 +21,6 @@ namespace MachineManagerStub
             { "FlowControlRTS", "Disable" }, { "FlowControlXonXoff", "Disable" }, { "LogCommunication", "False" },
             { "Parity", "None" }, { "StopBits", "1" }, { "TimeOut", "1000" }
         };
-        static string protocol = string.Empty;
         static readonly Dictionary<string, string> display = new Dictionary<string, string>
         {
             { "power", "ON" }, { "input", "HDMI1" }, { "volume", "50" }, { "mute", "OFF" }, { "alert", "false" }
@@ -64,11 +66,12 @@ namespace MachineManagerStub
                     string value;
                     return serial.TryGetValue(pair[0], out value) ? value : null;
                 case "protocol.html":
-                    if (query.Length > 0)
+                    using (var paths = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\DorlaVia\NordaVo\MachineManager\Default\Paths"))
                     {
-                        protocol = query;
+                        File.WriteAllText(Path.Combine((string)paths.GetValue("Resources"), "ActiveProtocol.Ini"),
+                            "[PROTOCOL]" + Environment.NewLine + "ID=" + query + Environment.NewLine);
                     }
-                    return protocol;
+                    return query;
                 case "command":
                     return Command(pair[0], pair.Length == 2 ? pair[1] : null);
                 default:

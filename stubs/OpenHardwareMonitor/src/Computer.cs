@@ -12,7 +12,7 @@ namespace OpenHardwareMonitor.Hardware
 
     public enum SensorType
     {
-        Voltage, Clock, Temperature, Load, Fan, Flow, Control, Level, Factor, Power, Data, SmallData
+        Load
     }
 
     public class Identifier

@@ -2,7 +2,8 @@
 // the REST calls of the RMS client (032) under /api/v1/ and keeps what clients register: gateways, assets, metadata,
 // parameters and their values, control methods. A user queues a message for the clients with POST /queue (a <message>
 // with <command> and <data>); GET /state shows everything kept, with the ids of the messages the clients carried out.
-// Usage: mono RmsServer.exe [prefix], default prefix http://127.0.0.1:8090/
+// It answers location and date/time calls in its location's time zone (an IANA id, default UTC).
+// Usage: mono RmsServer.exe [prefix] [zone], default prefix http://127.0.0.1:8090/
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,11 +25,16 @@ namespace RmsServer
         static readonly Dictionary<string, List<Method>> methods = new Dictionary<string, List<Method>>();
         static readonly List<ClientMessage> queue = new List<ClientMessage>();
         static readonly List<string> carriedOut = new List<string>();
+        static string zone = "UTC";
 
         public static void Main(string[] args)
         {
             var listener = new HttpListener();
             listener.Prefixes.Add(args.Length > 0 ? args[0] : "http://127.0.0.1:8090/");
+            if (args.Length > 1)
+            {
+                zone = args[1];
+            }
             listener.Start();
             Console.WriteLine("RMS server stand-in listening on " + listener.Prefixes.First());
             while (true)
@@ -95,7 +101,7 @@ namespace RmsServer
                     return gateway.ToString();
                 case "GET api/v1/clients/*/location":
                     return clients.ContainsKey(p[3])
-                        ? new RmsLocation { Id = "1", Version = "1", Name = "Lobby", Timezone = "UTC", Occupancy = "0", AssetLicensed = "true" }.ToString()
+                        ? new RmsLocation { Id = "1", Version = "1", Name = "Lobby", Timezone = zone, Occupancy = "0", AssetLicensed = "true" }.ToString()
                         : null;
                 case "GET api/v1/clients/*/messages":
                     return new RmsMessages { HotlistCounts = new List<Location>(), Messages = queue.ToList() }.ToString();
@@ -105,7 +111,10 @@ namespace RmsServer
                     queue.RemoveAll(m => ids.Contains(m.Id));
                     return string.Empty;
                 case "GET api/v1/clients/*/datetime":
-                    return new RmsDateTime { Value = DateTime.UtcNow.ToString("s"), DstOffset = "0", InDst = "false", Timezone = "UTC", Utc = DateTime.UtcNow.ToString("s") }.ToString();
+                    TimeZoneInfo info = TimeZoneInfo.FindSystemTimeZoneById(zone);
+                    DateTime local = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, info);
+                    return new RmsDateTime { Value = local.ToString("s"), DstOffset = (info.GetUtcOffset(local) - info.BaseUtcOffset).TotalMinutes.ToString(),
+                        InDst = info.IsDaylightSavingTime(local).ToString().ToLowerInvariant(), Timezone = zone, Utc = DateTime.UtcNow.ToString("s") }.ToString();
                 case "PUT api/v1/assets/key/*":
                     var asset = Load<Asset>(body);
                     Asset known = assets.Values.FirstOrDefault(a => a.GlobalKey == p[4]);
@@ -163,7 +172,7 @@ namespace RmsServer
             {
                 parameter.Value = value.Value;
             }
-            return new ParameterUpdateResult { Id = assetId, Key = value.Key, Value = parameter != null ? parameter.Value : null };
+            return new ParameterUpdateResult();
         }
 
         static XElement State()

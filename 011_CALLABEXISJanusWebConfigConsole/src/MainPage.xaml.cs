@@ -101,7 +101,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
                         // view model shows them again.
                         this.viewModel.HideControls = e.Content is ReconnectView;
 
-                        var menuEntry = AppModel.Instance.MainMenu.FindByFriendlyUri(e.Uri.ToString());
+                        var menuEntry = AppModel.Instance.MainMenu.FindByFriendlyUri(FrameUriMapping.FriendlyUri(e.Uri).ToString());
 
                         if (menuEntry != null)
                         {
@@ -121,7 +121,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
                                     // reach.
                                     if (currentUri != null)
                                     {
-                                        if (mmi.MenuEntryModel.FriendlyUri == e.Uri.ToString())
+                                        if (mmi.MenuEntryModel.FriendlyUri == FrameUriMapping.FriendlyUri(e.Uri).ToString())
                                         {
                                             mmi.Selected = true;
                                             break;
@@ -150,7 +150,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
                 {
                     // The first time, refreshUri is stored rather than e.Uri; later navigations
                     // record the actual URI to return to after the wizard.
-                    currentUri = currentUri != null ? e.Uri : refreshUri;
+                    currentUri = currentUri != null ? FrameUriMapping.FriendlyUri(e.Uri) : refreshUri;
                 }
             }
         }
@@ -214,6 +214,13 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
                 isWizardPopup = true;
                 wizard.RunAsPopup();
             }
+            // Subscribed after the wizard's own Save handler, so it runs once the pages were saved.
+            WizardControls.SaveClicked += WizardControls_SaveClicked;
+        }
+
+        private void WizardControls_SaveClicked(object sender, RoutedEventArgs e)
+        {
+            viewModel.ResetWizardAlreadyRunFlag();
         }
 
         private void RegisterWizardPages(IJanusWizard wizard)
@@ -263,6 +270,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
         /// </summary>
         private void wizard_Terminated(object sender, EventArgs e)
         {
+            WizardControls.SaveClicked -= WizardControls_SaveClicked;
             viewModel.IsWizard = false;
             viewModel.IsFirstRun = false;
             IAuthenticationNotifier authNotifier = AppModel.Instance.Unity.Resolve<IAuthenticationNotifier>();
@@ -324,7 +332,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
             if (refreshUri == null)
             {
                 // first pass in navigating
-                refreshUri = e.Uri;
+                refreshUri = FrameUriMapping.FriendlyUri(e.Uri);
             }
 
             if (AppModel.Instance.MainMenu.Mapper.Count <= 0)
@@ -334,7 +342,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
             }
 
             var menuEntry =
-                AppModel.Instance.MainMenu.FindByFriendlyUri(e.Uri.OriginalString);
+                AppModel.Instance.MainMenu.FindByFriendlyUri(FrameUriMapping.FriendlyUri(e.Uri).OriginalString);
 
             if (menuEntry == null)
             {
@@ -343,9 +351,9 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
             
             // A hidden entry reached directly is appended to the visible menu once; tempVisibleUri
             // stops the same URI being appended twice in a row.
-            if (!menuEntry.Visible && tempVisibleUri != e.Uri.OriginalString)
+            if (!menuEntry.Visible && tempVisibleUri != menuEntry.FriendlyUri)
             {
-                tempVisibleUri = e.Uri.OriginalString;
+                tempVisibleUri = menuEntry.FriendlyUri;
                 
                 var mmi = new MainMenuItem()
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Navigation;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
@@ -66,8 +67,9 @@ namespace Janus.Tests
             {
                 menu.AddItem(entry);
             }
-            Assert.Equal("/JanusViews;component/NetworkConfigView.xaml", menu.Mapper.MapUri(new Uri("/Network", UriKind.Relative)).OriginalString);
-            Assert.Equal("/Unmapped", menu.Mapper.MapUri(new Uri("/Unmapped", UriKind.Relative)).OriginalString);
+            // WPF hands the frame's Navigating the address relative to the application, with no leading '/'.
+            Assert.Equal("/JanusViews;component/NetworkConfigView.xaml", menu.Mapper.MapUri(FrameUriMapping.FriendlyUri(new Uri("Network", UriKind.Relative))).OriginalString);
+            Assert.Equal("/Unmapped", menu.Mapper.MapUri(FrameUriMapping.FriendlyUri(new Uri("Unmapped", UriKind.Relative))).OriginalString);
             Assert.False(menu.FindByFriendlyUri("/WizardConfig").Visible);
         }
 

@@ -1,9 +1,9 @@
 // Stand-in for Silverlight's bridge to the page that holds the plug-in (System.Windows.Browser): the browser's user agent and
-// the page's script and navigation. There is no browser here; the host program sets the user agent, and the script the
-// client runs and the addresses it sends the browser to are kept in order.
+// the page's script and navigation. There is no page here: the host program sets the user agent, the page script the
+// client runs is not run, and an address the client sends the browser to is opened in the system's browser.
 namespace System.Windows.Browser
 {
-    using System.Collections.Generic;
+    using System.Diagnostics;
 
     public static class HtmlPage
     {
@@ -18,17 +18,13 @@ namespace System.Windows.Browser
 
     public class HtmlWindow
     {
-        public readonly List<string> Scripts = new List<string>();
-        public readonly List<Uri> Navigations = new List<Uri>();
-
         public void Navigate(Uri navigateToUri)
         {
-            Navigations.Add(navigateToUri);
+            Process.Start(navigateToUri.ToString());
         }
 
         public object Eval(string code)
         {
-            Scripts.Add(code);
             return null;
         }
     }

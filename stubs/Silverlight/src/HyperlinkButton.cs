@@ -1,12 +1,19 @@
 // Stand-in for Silverlight's HyperlinkButton: a button that, when clicked, sends the browser to NavigateUri (through the
-// page bridge, which keeps the address) besides raising Click.
+// page bridge) besides raising Click. NavigateUri is a dependency property, so it can be bound.
 namespace System.Windows.Controls
 {
     using System.Windows.Browser;
 
     public class HyperlinkButton : Button
     {
-        public Uri NavigateUri { get; set; }
+        public static readonly DependencyProperty NavigateUriProperty =
+            DependencyProperty.Register("NavigateUri", typeof(Uri), typeof(HyperlinkButton));
+
+        public Uri NavigateUri
+        {
+            get { return (Uri)GetValue(NavigateUriProperty); }
+            set { SetValue(NavigateUriProperty, value); }
+        }
 
         protected override void OnClick()
         {

@@ -1,8 +1,11 @@
 // Stand-in for Silverlight's navigation URI mapper (System.Windows.Controls.Navigation): it turns the address a frame is
 // asked to show into the address of the page. WPF's Frame has no mapper; UseUriMapper has the frame ask it before each
-// navigation and go to the mapped address instead.
+// navigation and go to the mapped address instead. WPF hands the frame's handlers the address relative to the
+// application ("Network" for "/Network") and, after mapping, the page's address: FriendlyUri gives them the address the
+// frame was asked for, as Silverlight's frame does.
 namespace System.Windows.Navigation
 {
+    using System.Collections.Generic;
     using System.Windows.Controls;
 
     public abstract class UriMapperBase
@@ -12,6 +15,8 @@ namespace System.Windows.Navigation
 
     public static class FrameUriMapping
     {
+        private static readonly Dictionary<string, Uri> askedForPage = new Dictionary<string, Uri>();
+
         public static void UseUriMapper(this Frame frame, UriMapperBase uriMapper)
         {
             if (uriMapper == null)
@@ -20,13 +25,33 @@ namespace System.Windows.Navigation
             }
             frame.Navigating += (sender, e) =>
             {
-                Uri mapped = e.Uri == null ? null : uriMapper.MapUri(e.Uri);
-                if (mapped != null && mapped.OriginalString != e.Uri.OriginalString)
+                Uri asked = FriendlyUri(e.Uri);
+                Uri mapped = asked == null ? null : uriMapper.MapUri(asked);
+                if (mapped != null && mapped.OriginalString != asked.OriginalString)
                 {
                     e.Cancel = true;
+                    askedForPage[Key(mapped)] = asked;
                     frame.Dispatcher.BeginInvoke(new Action(() => frame.Navigate(mapped)));
                 }
             };
+        }
+
+        /// <summary>
+        /// The address as the frame was asked for it: a mapped page's friendly address, or the address with its leading '/'.
+        /// </summary>
+        public static Uri FriendlyUri(Uri uri)
+        {
+            Uri asked;
+            if (uri == null || uri.IsAbsoluteUri)
+            {
+                return uri;
+            }
+            return askedForPage.TryGetValue(Key(uri), out asked) ? asked : new Uri("/" + uri.OriginalString.TrimStart('/'), UriKind.Relative);
+        }
+
+        private static string Key(Uri uri)
+        {
+            return uri.OriginalString.TrimStart('/').ToLowerInvariant();
         }
     }
 }

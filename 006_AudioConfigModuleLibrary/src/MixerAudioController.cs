@@ -127,13 +127,22 @@ namespace AudioConfigModuleLibrary
         [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
         private struct MIXERLINE
         {
-            public uint cbStruct, dwDestination, dwSource, dwLineID, fdwLine;
+            public uint cbStruct;
+            public uint dwDestination;
+            public uint dwSource;
+            public uint dwLineID;
+            public uint fdwLine;
             public IntPtr dwUser;
-            public uint dwComponentType, cChannels, cConnections, cControls;
+            public uint dwComponentType;
+            public uint cChannels;
+            public uint cConnections;
+            public uint cControls;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)] public string szShortName;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)] public string szName;
-            public uint dwType, dwDeviceID;
-            public ushort wMid, wPid;
+            public uint dwType;
+            public uint dwDeviceID;
+            public ushort wMid;
+            public ushort wPid;
             public uint vDriverVersion;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)] public string szPname;
         }
@@ -141,24 +150,35 @@ namespace AudioConfigModuleLibrary
         [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
         private struct MIXERCONTROL
         {
-            public uint cbStruct, dwControlID, dwControlType, fdwControl, cMultipleItems;
+            public uint cbStruct;
+            public uint dwControlID;
+            public uint dwControlType;
+            public uint fdwControl;
+            public uint cMultipleItems;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)] public string szShortName;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)] public string szName;
-            public int lMinimum, lMaximum;
+            public int lMinimum;
+            public int lMaximum;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 10)] public uint[] reserved;
         }
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         private struct MIXERLINECONTROLS
         {
-            public uint cbStruct, dwLineID, dwControlType, cControls, cbmxctrl;
+            public uint cbStruct;
+            public uint dwLineID;
+            public uint dwControlType;
+            public uint cControls;
+            public uint cbmxctrl;
             public IntPtr pamxctrl;
         }
 
         [StructLayout(LayoutKind.Sequential, Pack = 1)]
         private struct MIXERCONTROLDETAILS
         {
-            public uint cbStruct, dwControlID, cChannels;
+            public uint cbStruct;
+            public uint dwControlID;
+            public uint cChannels;
             public IntPtr hwndOwner;
             public uint cbDetails;
             public IntPtr paDetails;

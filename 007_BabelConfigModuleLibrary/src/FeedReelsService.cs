@@ -13,8 +13,8 @@ namespace BabelConfigModuleLibrary
 {
     public class FeedReelsService
     {
-        private const string REG_PATH_DATA_SOURCE_DIR = FeedConfigModule.XportSetter.RegDataSrcDir;
-        private const string REG_PATH_XPORT_SERVER_CONFIG_URL = FeedConfigModule.XportSetter.RegXportAddress;
+        private const string REG_PATH_DATA_SOURCE_DIR = "\\SOFTWARE\\Example Vendor\\Display Suite\\Babel\\Default\\Paths\\DataSourceDir";
+        private const string REG_PATH_XPORT_SERVER_CONFIG_URL = "\\SOFTWARE\\Example Vendor\\Display Suite\\Babel\\Default\\WebServices\\XportServer";
         private const string RETRIEVER_RSS_NAME = "FlexData Syndication";
         private const string RETRIEVER_XPORT_NAME = "Xport Handler";
 

@@ -15,6 +15,7 @@ namespace FeedConfigModule
     using Unity;
     using Microsoft.Win32;
 
+    [ConfigModule("FeedConfig")]
     [RegisteredService(typeof(IFeedConfig))]
     public class FeedConfig : IConfigModule, IFeedConfig
     {

@@ -9,7 +9,12 @@ namespace Updater.PsUtils
     /// </summary>
     public abstract class UpdaterXmlBase
     {
-        protected XmlDocument XmlDoc { get; } = new XmlDocument();
+        private readonly XmlDocument xmlDoc = new XmlDocument();
+
+        protected XmlDocument XmlDoc
+        {
+            get { return xmlDoc; }
+        }
 
         public XmlNode GetNode(string name)
         {

@@ -61,7 +61,7 @@ namespace ConfigModuleUtilsLibrary
             }
         }
 
-        static ManagementObject Adapter()
+        private static ManagementObject Adapter()
         {
             foreach (ManagementObject adapter in new ManagementObjectSearcher("SELECT * FROM Win32_NetworkAdapterConfiguration WHERE IPEnabled = TRUE").Get())
             {
@@ -70,7 +70,7 @@ namespace ConfigModuleUtilsLibrary
             return null;
         }
 
-        static IPAddress First(object addresses)
+        private static IPAddress First(object addresses)
         {
             string[] list = addresses as string[];
             return list == null || list.Length == 0 ? null : IPAddress.Parse(list[0]);

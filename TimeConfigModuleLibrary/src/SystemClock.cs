@@ -84,7 +84,14 @@ namespace TimeConfigModuleLibrary
         [StructLayout(LayoutKind.Sequential)]
         private struct SYSTEMTIME
         {
-            public ushort wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds;
+            public ushort wYear;
+            public ushort wMonth;
+            public ushort wDayOfWeek;
+            public ushort wDay;
+            public ushort wHour;
+            public ushort wMinute;
+            public ushort wSecond;
+            public ushort wMilliseconds;
         }
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]

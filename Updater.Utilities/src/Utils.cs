@@ -12,7 +12,7 @@ namespace Updater.Utilities
         /// The environment variable that holds the pass phrase for Encrypt; the key is never
         /// kept in the code.
         /// </summary>
-        public const string KeyVariable = "UPDATER_ENCRYPTION_KEY";
+        private const string KeyVariable = "UPDATER_ENCRYPTION_KEY";
 
         private static readonly uint[] CrcTable = MakeCrcTable();
 
@@ -21,7 +21,7 @@ namespace Updater.Utilities
         /// </summary>
         public static string AppPath()
         {
-            return Path.GetDirectoryName((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location);
+            return Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
         }
 
         /// <summary>

@@ -6,9 +6,7 @@ namespace Updater.Win32
     [Flags]
     public enum LoadLibraryFlags : uint
     {
-        DONT_RESOLVE_DLL_REFERENCES = 0x00000001,
-        LOAD_LIBRARY_AS_DATAFILE = 0x00000002,
-        LOAD_WITH_ALTERED_SEARCH_PATH = 0x00000008
+        DONT_RESOLVE_DLL_REFERENCES = 0x00000001
     }
 
     /// <summary>

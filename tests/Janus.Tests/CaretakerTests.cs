@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using ISPlayerAppCaretaker;
 using Microsoft.Win32;
@@ -53,7 +54,12 @@ namespace Janus.Tests
                 options.Flush();
             }
             string exe = ServicesFixture.Part("024_ISPlayerAppCaretaker", "bin", Path.GetFileName(Programs.BinFolder), "ISPlayerAppCaretaker.exe");
-            var start = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x800x24\" sh -c 'mono \"" + exe + "\" & sleep 8; xwininfo -name Caretaker; kill $!'")
+            // The grey level the window shows near the screen's top right corner: 96 in the unlicensed images, 32 in the others.
+            string capture = Path.Combine(Programs.TempFolder(), "capture.cs");
+            File.WriteAllText(capture, "var shot = new System.Drawing.Bitmap(1, 1);\n"
+                + "using (var g = System.Drawing.Graphics.FromImage(shot)) g.CopyFromScreen(1270, 10, 0, 0, new System.Drawing.Size(1, 1));\n"
+                + "Console.WriteLine(\"Grey: \" + shot.GetPixel(0, 0).R);\n");
+            var start = new ProcessStartInfo("xvfb-run", "-a -s \"-screen 0 1280x800x24\" sh -c 'mono \"" + exe + "\" & sleep 8; xwininfo -name Caretaker; csharp -r:System.Drawing \"" + capture + "\"; kill $!'")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true
@@ -65,6 +71,10 @@ namespace Janus.Tests
                 run.WaitForExit();
                 Assert.Contains("Map State: IsViewable", window);
                 Assert.Contains("Absolute upper-left Y:  0", window);
+                Func<string, int> figure = name => int.Parse(Regex.Match(window, name + @":\s+(\d+)").Groups[1].Value);
+                // At the right edge: Mono counts in the form's width an 8-pixel frame that the X window lacks without a window manager.
+                Assert.InRange(figure("Absolute upper-left X") + figure("Width"), 1272, 1280);
+                Assert.Contains("Grey: 96", window);
             }
         }
     }

@@ -4,7 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
-using Updater.Utilities;
+using Microsoft.Win32;
+using Updater.PsUtils.GetCallabexApplication;
 using Xunit;
 
 namespace Janus.Tests
@@ -78,15 +79,26 @@ namespace Janus.Tests
         }
 
         [Fact]
-        public void ChecksumIsTheStandardCrc32AndExecutablesAreKnownByTheirSignature()
+        public void LauncherApplicationsAreExecutablesByProcessNameOrServices()
         {
-            Assert.Equal(0xCBF43926u, Utils.GetCrcChecksum(Encoding.ASCII.GetBytes("123456789")));
-            Assert.Equal(0u, Utils.GetCrcChecksum(new byte[0]));
-            string file = Path.Combine(Programs.TempFolder(), "x.bin");
-            File.WriteAllBytes(file, PortableExecutable(null));
-            Assert.True(Utils.IsExecutable(file));
-            File.WriteAllText(file, "ZM");
-            Assert.False(Utils.IsExecutable(file));
+            string registry = Programs.Registry;
+            using (RegistryKey executables = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Inspiration Matters\NordaVo\Launcher\Default\Executables"))
+            {
+                using (RegistryKey player = executables.CreateSubKey("Player"))
+                {
+                    player.SetValue("Type", "executable");
+                    player.SetValue("Executable", "Player.exe");
+                }
+                using (RegistryKey driver = executables.CreateSubKey("Driver"))
+                {
+                    driver.SetValue("Type", "Executable");
+                    driver.SetValue("ServiceName", "MachineManagerSvc");
+                }
+            }
+            var applications = new CallabexApplicationList();
+            Assert.Contains(applications, a => a.ApplicationType == CallabexApplicationType.Executable && a.ProcessName == "Player");
+            // Only the lower-case type names an executable.
+            Assert.Contains(applications, a => a.ApplicationType == CallabexApplicationType.Service && a.ProcessName == "MachineManagerSvc");
         }
     }
 }

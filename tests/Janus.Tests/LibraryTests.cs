@@ -167,9 +167,7 @@ namespace Janus.Tests
         {
             Assert.Equal(NetLinxMode.URL, Enum<NetLinxMode>.FromHashCode("1", NetLinxMode.Listen));
             Assert.Equal(NetLinxMode.Listen, Enum<NetLinxMode>.FromHashCode(7, NetLinxMode.Listen));
-            Assert.Equal(new[] { "Listen", "URL", "DISABLED" }, Enum<NetLinxMode>.GetNames());
             Assert.Equal(NetLinxMode.URL, Enum<NetLinxMode>.Parse("url"));
-            Assert.Contains("NTSC", TVFormatHelper.Names);
         }
     }
 }

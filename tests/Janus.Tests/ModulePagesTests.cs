@@ -119,7 +119,10 @@ namespace Janus.Tests
             }
             validator.Validate("Weather", true);
             Assert.True(validator.IsValid);
-            new FeedNameValidator(null).Validate("News", true);
+            // With no feeds yet every fitting name is new.
+            var first = new FeedNameValidator(null);
+            first.Validate("News", true);
+            Assert.True(first.IsValid);
         }
     }
 }

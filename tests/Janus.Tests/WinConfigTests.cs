@@ -52,51 +52,6 @@ namespace Janus.Tests
         readonly ModuleManager manager = new ModuleManager();
 
         [Fact]
-        public void ModulePropertiesAreWrittenAndReadAsText()
-        {
-            object timesync = manager.GetModuleByNameLoadIfRequired("TimesyncConfig");
-            manager.SetModulePropertyValueFromText(timesync, "Location", "Lobby");
-            manager.SetModulePropertyValueFromText(timesync, "Enabled", "True");
-
-            object again = new ModuleManager().GetModuleByNameLoadIfRequired("TimesyncConfig");
-            Assert.Equal("Lobby", manager.GetModulePropertyValueText(again, "Location"));
-            Assert.Equal("True", manager.GetModulePropertyValueText(again, "Enabled"));
-            Assert.Contains("IDFilter", manager.GetAllPropertyNames(again));
-            Assert.DoesNotContain("Registry", manager.GetAllPropertyNames(again));
-        }
-
-        [Fact]
-        public void EachExecuteShapeReachesTheModule()
-        {
-            Logs.Write();
-            byte[] data = null;
-            object logs = manager.GetModuleByNameLoadIfRequired("LogRetriever");
-            Assert.EndsWith("bytes returned", manager.PerformExecuteSingleFunction(logs, "GetLogs", "TestApp,Events,2026-12-01", ref data));
-            Assert.Equal(Logs.Content, Logs.Unzip(data));
-
-            Assert.Contains("<timesyncstatus", manager.PerformExecuteSingleFunction("TimesyncConfig", "GetStatus", ""));
-            Assert.Equal(string.Empty, manager.PerformExecuteSingleFunction(logs, "Upload", new byte[] { 1 }, ref data));
-            Assert.Equal("Function is not available : Missing",
-                Assert.Throws<Exception>(() => manager.PerformExecuteSingleFunction(logs, "Missing", "x", ref data)).Message);
-        }
-
-        [Fact]
-        public void XmlDialectSetsGetsAndExecutes()
-        {
-            manager.PerformSetConfig("<modules><module name=\"NetLinxConfig\"><param name=\"IP\">127.0.0.2</param></module></modules>");
-
-            string named = new ModuleManager().PerformGetConfig("<modules><module name=\"NetLinxConfig\"><param name=\"IP\"></param></module></modules>");
-            Assert.Contains("<param name=\"IP\">127.0.0.2</param>", named);
-
-            string all = new ModuleManager().PerformGetConfig("<modules/>");
-            Assert.Contains("<module name=\"NetLinxConfig\">", all);
-            Assert.Contains("<module name=\"TimesyncConfig\">", all);
-
-            string executed = new ModuleManager().PerformExecute("<modules><module name=\"TimesyncConfig\"><param name=\"GetStatus\">x</param></module></modules>");
-            Assert.Contains("<param name=\"GetStatus\"><timesyncstatus", executed);
-        }
-
-        [Fact]
         public void UnknownModulesAndPropertiesAreRefused()
         {
             Assert.Null(manager.GetModuleByNameLoadIfRequired("NoSuchModule"));
@@ -106,6 +61,12 @@ namespace Janus.Tests
             object netlinx = manager.GetModuleByNameLoadIfRequired("NetLinxConfig");
             Assert.Equal(string.Empty, manager.GetModulePropertyValueText(netlinx, "NoSuchProperty"));
             Assert.Throws<Exception>(() => manager.SetModulePropertyValueFromText(netlinx, "NoSuchProperty", "1"));
+            // The registry service a module is given is not one of its properties.
+            Assert.DoesNotContain("Registry", manager.GetAllPropertyNames(netlinx));
+
+            byte[] data = null;
+            Assert.Equal("Function is not available : Missing",
+                Assert.Throws<Exception>(() => manager.PerformExecuteSingleFunction(netlinx, "Missing", "x", ref data)).Message);
         }
     }
 

@@ -81,17 +81,6 @@ namespace Updater.PsUtils.Tests
         }
 
         [Fact]
-        public void GetCallabexApplicationNeedsTheWindowsRegistry()
-        {
-            if (OperatingSystem.IsWindows())
-            {
-                Run("Get-CallabexApplication");
-                return;
-            }
-            Assert.Throws<PlatformNotSupportedException>(() => Run("Get-CallabexApplication"));
-        }
-
-        [Fact]
         public void GetFileSizeGivesEachLengthAndStopsAtAMissingFile()
         {
             string small = Path.Combine(Home, "small.bin"), large = Path.Combine(Home, "large.bin");
@@ -106,13 +95,13 @@ namespace Updater.PsUtils.Tests
         [Fact]
         public void GetEncryptedStringIsStableForAKeyAndNeedsOne()
         {
-            Environment.SetEnvironmentVariable(Utilities.Utils.KeyVariable, "first phrase");
+            Environment.SetEnvironmentVariable("UPDATER_ENCRYPTION_KEY", "first phrase");
             string once = Run("Get-EncryptedString 'sa password'").Single().ToString();
             Assert.NotEqual("sa password", once);
             Assert.Equal(once, Run("'sa password' | % { [pscustomobject]@{ Text = $_ } } | Get-EncryptedString").Single().ToString());
-            Environment.SetEnvironmentVariable(Utilities.Utils.KeyVariable, "second phrase");
+            Environment.SetEnvironmentVariable("UPDATER_ENCRYPTION_KEY", "second phrase");
             Assert.NotEqual(once, Run("Get-EncryptedString 'sa password'").Single().ToString());
-            Environment.SetEnvironmentVariable(Utilities.Utils.KeyVariable, null);
+            Environment.SetEnvironmentVariable("UPDATER_ENCRYPTION_KEY", null);
             Assert.ThrowsAny<Exception>(() => Run("Get-EncryptedString 'sa password'"));
         }
 

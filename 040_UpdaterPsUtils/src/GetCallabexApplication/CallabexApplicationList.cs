@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
 
@@ -24,9 +23,7 @@ namespace Updater.PsUtils.GetCallabexApplication
 
         public CallabexApplicationList()
         {
-            // .NET has no registry hives on Linux.
-            RegistryKey hive = Registry.LocalMachine ?? throw new PlatformNotSupportedException("The Windows registry is not available on this system.");
-            using (RegistryKey executables = hive.OpenSubKey(ExecutablesKey))
+            using (RegistryKey executables = Registry.LocalMachine.OpenSubKey(ExecutablesKey))
             {
                 if (executables == null)
                 {

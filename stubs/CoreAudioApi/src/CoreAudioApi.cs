@@ -5,26 +5,21 @@ namespace CoreAudioApi
 {
     public enum EDataFlow
     {
-        eRender,
-        eCapture,
-        eAll
+        eRender
     }
 
     public enum ERole
     {
-        eConsole,
-        eMultimedia,
-        eCommunications
+        eMultimedia
     }
 
     public class MMDeviceEnumerator
     {
         static readonly MMDevice render = new MMDevice();
-        static readonly MMDevice capture = new MMDevice();
 
         public MMDevice GetDefaultAudioEndpoint(EDataFlow dataFlow, ERole role)
         {
-            return dataFlow == EDataFlow.eCapture ? capture : render;
+            return render;
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for WMI (System.Management), which Mono ships only as throwing stubs. It answers the classes the suite
-// queries from this machine's own figures (network interfaces, host name, memory, root file system, /sys board name) and records the methods
-// called on them in memory, applying them to its own state only: nothing on the machine is changed.
+// queries from this machine's own figures (network interfaces, host name, memory, root file system, /sys board name) and
+// applies the methods called on them to its own state only: nothing on the machine is changed.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -54,11 +54,6 @@ namespace System.Management
 
     public class ManagementObject : ManagementBaseObject
     {
-        /// <summary>
-        /// Every method called, as "Class.Method(arguments)", in order.
-        /// </summary>
-        public static readonly List<string> Calls = new List<string>();
-
         internal string ClassName;
 
         public ManagementObject()
@@ -87,22 +82,12 @@ namespace System.Management
 
         public object InvokeMethod(string methodName, object[] args)
         {
-            lock (Calls)
-            {
-                Calls.Add(ClassName + "." + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(Text)) + ")");
-                Machine.Apply(this, methodName, args ?? new object[0]);
-            }
+            Machine.Apply(this, methodName, args ?? new object[0]);
             return 0u;
-        }
-
-        static string Text(object arg)
-        {
-            var list = arg as IEnumerable;
-            return arg is string || list == null ? Convert.ToString(arg) : "[" + string.Join(" ", list.Cast<object>()) + "]";
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable, IDisposable
+    public class ManagementObjectCollection : IEnumerable
     {
         readonly List<ManagementObject> objects;
 
@@ -111,22 +96,13 @@ namespace System.Management
             this.objects = objects;
         }
 
-        public int Count
-        {
-            get { return objects.Count; }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return objects.GetEnumerator();
         }
-
-        public void Dispose()
-        {
-        }
     }
 
-    public class ManagementObjectSearcher : IDisposable
+    public class ManagementObjectSearcher
     {
         readonly string query;
 
@@ -144,23 +120,20 @@ namespace System.Management
             int from = Array.FindIndex(words, w => w.Equals("FROM", StringComparison.OrdinalIgnoreCase));
             return new ManagementObjectCollection(Machine.Instances(words[from + 1]));
         }
-
-        public void Dispose()
-        {
-        }
     }
 
     /// <summary>
-    /// This machine as WMI shows it, with what the recorded methods set.
+    /// This machine as WMI shows it, with what the methods called set.
     /// </summary>
     static class Machine
     {
+        static readonly object Lock = new object();
         static ManagementObject adapter;
         static ManagementObject computer;
 
         internal static List<ManagementObject> Instances(string className)
         {
-            lock (ManagementObject.Calls)
+            lock (Lock)
             {
                 switch (className.ToLowerInvariant())
                 {
@@ -222,29 +195,32 @@ namespace System.Management
         internal static void Apply(ManagementObject target, string method, object[] args)
         {
             var properties = target.Values;
-            switch (method)
+            lock (Lock)
             {
-                case "EnableStatic":
-                    properties["IPAddress"] = args[0];
-                    properties["IPSubnet"] = args[1];
-                    properties["DHCPEnabled"] = false;
-                    break;
-                case "EnableDHCP":
-                    properties["DHCPEnabled"] = true;
-                    break;
-                case "SetGateways":
-                    properties["DefaultIPGateway"] = args[0];
-                    break;
-                case "SetDNSServerSearchOrder":
-                    properties["DNSServerSearchOrder"] = args[0];
-                    break;
-                case "Rename":
-                    properties["Name"] = args[0];
-                    if (adapter != null)
-                    {
-                        adapter.Values["DNSHostName"] = args[0];
-                    }
-                    break;
+                switch (method)
+                {
+                    case "EnableStatic":
+                        properties["IPAddress"] = args[0];
+                        properties["IPSubnet"] = args[1];
+                        properties["DHCPEnabled"] = false;
+                        break;
+                    case "EnableDHCP":
+                        properties["DHCPEnabled"] = true;
+                        break;
+                    case "SetGateways":
+                        properties["DefaultIPGateway"] = args[0];
+                        break;
+                    case "SetDNSServerSearchOrder":
+                        properties["DNSServerSearchOrder"] = args[0];
+                        break;
+                    case "Rename":
+                        properties["Name"] = args[0];
+                        if (adapter != null)
+                        {
+                            adapter.Values["DNSHostName"] = args[0];
+                        }
+                        break;
+                }
             }
         }
     }

@@ -408,29 +408,80 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.wsWebConfigService
         }
     }
 
-    public class LoginCompletedEventArgs(bool result, Exception error, bool cancelled, object userState) : CompletedEventArgs<bool>(result, error, cancelled, userState);
+    public class LoginCompletedEventArgs : CompletedEventArgs<bool>
+    {
+        public LoginCompletedEventArgs(bool result, Exception error, bool cancelled, object userState)
+            : base(result, error, cancelled, userState)
+        {
+        }
+    }
 
-    public class LogoutCompletedEventArgs(bool result, Exception error, bool cancelled, object userState) : CompletedEventArgs<bool>(result, error, cancelled, userState);
+    public class LogoutCompletedEventArgs : CompletedEventArgs<bool>
+    {
+        public LogoutCompletedEventArgs(bool result, Exception error, bool cancelled, object userState)
+            : base(result, error, cancelled, userState)
+        {
+        }
+    }
 
-    public class ChangeLoginDetailsCompletedEventArgs(bool result, Exception error, bool cancelled, object userState) : CompletedEventArgs<bool>(result, error, cancelled, userState);
+    public class ChangeLoginDetailsCompletedEventArgs : CompletedEventArgs<bool>
+    {
+        public ChangeLoginDetailsCompletedEventArgs(bool result, Exception error, bool cancelled, object userState)
+            : base(result, error, cancelled, userState)
+        {
+        }
+    }
 
-    public class ExecuteUploadCompletedEventArgs(RemoteExecuteResult result, Exception error, bool cancelled, object userState) : CompletedEventArgs<RemoteExecuteResult>(result, error, cancelled, userState);
+    public class ExecuteUploadCompletedEventArgs : CompletedEventArgs<RemoteExecuteResult>
+    {
+        public ExecuteUploadCompletedEventArgs(RemoteExecuteResult result, Exception error, bool cancelled, object userState)
+            : base(result, error, cancelled, userState)
+        {
+        }
+    }
 
-    public class ExecuteCompletedEventArgs(RemoteExecuteResult result, Exception error, bool cancelled, object userState) : CompletedEventArgs<RemoteExecuteResult>(result, error, cancelled, userState);
+    public class ExecuteCompletedEventArgs : CompletedEventArgs<RemoteExecuteResult>
+    {
+        public ExecuteCompletedEventArgs(RemoteExecuteResult result, Exception error, bool cancelled, object userState)
+            : base(result, error, cancelled, userState)
+        {
+        }
+    }
 
-    public class GetConfigCompletedEventArgs(ObservableCollection<WebServiceConfigModuleParameters> result, Exception error, bool cancelled, object userState)
-        : CompletedEventArgs<ObservableCollection<WebServiceConfigModuleParameters>>(result, error, cancelled, userState);
+    public class GetConfigCompletedEventArgs : CompletedEventArgs<ObservableCollection<WebServiceConfigModuleParameters>>
+    {
+        public GetConfigCompletedEventArgs(ObservableCollection<WebServiceConfigModuleParameters> result, Exception error, bool cancelled, object userState)
+            : base(result, error, cancelled, userState)
+        {
+        }
+    }
 
-    public class GetMenuCompletedEventArgs(ObservableCollection<MenuEntry> result, Exception error, bool cancelled, object userState)
-        : CompletedEventArgs<ObservableCollection<MenuEntry>>(result, error, cancelled, userState);
+    public class GetMenuCompletedEventArgs : CompletedEventArgs<ObservableCollection<MenuEntry>>
+    {
+        public GetMenuCompletedEventArgs(ObservableCollection<MenuEntry> result, Exception error, bool cancelled, object userState)
+            : base(result, error, cancelled, userState)
+        {
+        }
+    }
 
-    public class SetConfigCompletedEventArgs(ObservableCollection<WebServiceConfigModuleParameters> result, Exception error, bool cancelled, object userState)
-        : CompletedEventArgs<ObservableCollection<WebServiceConfigModuleParameters>>(result, error, cancelled, userState);
+    public class SetConfigCompletedEventArgs : CompletedEventArgs<ObservableCollection<WebServiceConfigModuleParameters>>
+    {
+        public SetConfigCompletedEventArgs(ObservableCollection<WebServiceConfigModuleParameters> result, Exception error, bool cancelled, object userState)
+            : base(result, error, cancelled, userState)
+        {
+        }
+    }
 
     /// <summary>
     /// The reply of both connection tests, the web service's own and the one of the WinConfig service behind it.
     /// </summary>
-    public class TestWebConnectionCompletedEventArgs(bool result, Exception error, bool cancelled, object userState) : CompletedEventArgs<bool>(result, error, cancelled, userState);
+    public class TestWebConnectionCompletedEventArgs : CompletedEventArgs<bool>
+    {
+        public TestWebConnectionCompletedEventArgs(bool result, Exception error, bool cancelled, object userState)
+            : base(result, error, cancelled, userState)
+        {
+        }
+    }
 
     /// <summary>
     /// Each XxxAsync method sends its request and raises XxxCompleted on the synchronization context of the caller (the UI

@@ -529,6 +529,7 @@ namespace JanusViewModels
                 // This setter does not compare with the old value, so it raises notifications on
                 // every set.
                 timesync = value;
+                NotifyPropertyChanged("TimeSync");
                 NotifyPropertyChanged("DateTimeAndZoneEnabledVisibility");
                 NotifyPropertyChanged("DateTimeAndZoneDisabledVisibility");
             }

@@ -68,8 +68,10 @@ namespace Janus.Tests
                 menu.AddItem(entry);
             }
             // WPF hands the frame's Navigating the address relative to the application, with no leading '/'.
-            Assert.Equal("/JanusViews;component/NetworkConfigView.xaml", menu.Mapper.MapUri(FrameUriMapping.FriendlyUri(new Uri("Network", UriKind.Relative))).OriginalString);
-            Assert.Equal("/Unmapped", menu.Mapper.MapUri(FrameUriMapping.FriendlyUri(new Uri("Unmapped", UriKind.Relative))).OriginalString);
+            var page = FrameUriMapping.PageUri(menu.Mapper, new Uri("Network", UriKind.Relative));
+            Assert.Equal("/JanusViews;component/NetworkConfigView.xaml", page.OriginalString);
+            // The frame then goes to the page, whose own address is shown, not mapped again.
+            Assert.Null(FrameUriMapping.PageUri(menu.Mapper, new Uri(page.OriginalString.TrimStart('/'), UriKind.Relative)));
             Assert.False(menu.FindByFriendlyUri("/WizardConfig").Visible);
         }
 

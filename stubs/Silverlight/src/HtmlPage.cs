@@ -1,9 +1,13 @@
 // Stand-in for Silverlight's bridge to the page that holds the plug-in (System.Windows.Browser): the browser's user agent and
-// the page's script and navigation. There is no page here: the host program sets the user agent, the page script the
-// client runs is not run, and an address the client sends the browser to is opened in the system's browser.
+// the page's script and navigation. There is no page here: the host program sets the user agent and the page script the
+// client runs is not run. Sending the page to an address loaded the client again from that address's host (after an IP
+// change): here the client program is started again with the client package on the target's host and port, and this one
+// ends.
 namespace System.Windows.Browser
 {
     using System.Diagnostics;
+    using System.Reflection;
+    using System.Windows.Interop;
 
     public static class HtmlPage
     {
@@ -20,7 +24,9 @@ namespace System.Windows.Browser
     {
         public void Navigate(Uri navigateToUri)
         {
-            Process.Start(navigateToUri.ToString());
+            Uri package = new Uri(navigateToUri, SilverlightHost.Current.Source.AbsolutePath);
+            Process.Start(Assembly.GetEntryAssembly().Location, package.ToString());
+            Application.Current.Shutdown();
         }
 
         public object Eval(string code)

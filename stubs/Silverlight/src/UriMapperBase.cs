@@ -1,8 +1,8 @@
 // Stand-in for Silverlight's navigation URI mapper (System.Windows.Controls.Navigation): it turns the address a frame is
 // asked to show into the address of the page. WPF's Frame has no mapper; UseUriMapper has the frame ask it before each
 // navigation and go to the mapped address instead. WPF hands the frame's handlers the address relative to the
-// application ("Network" for "/Network") and, after mapping, the page's address: FriendlyUri gives them the address the
-// frame was asked for, as Silverlight's frame does.
+// application ("Network" for "/Network"): the mapper is asked with the leading '/' restored. After mapping the handlers
+// get the page's address: FriendlyUri gives them the address the frame was asked for, as Silverlight's frame does.
 namespace System.Windows.Navigation
 {
     using System.Collections.Generic;
@@ -25,15 +25,29 @@ namespace System.Windows.Navigation
             }
             frame.Navigating += (sender, e) =>
             {
-                Uri asked = FriendlyUri(e.Uri);
-                Uri mapped = asked == null ? null : uriMapper.MapUri(asked);
-                if (mapped != null && mapped.OriginalString != asked.OriginalString)
+                Uri mapped = PageUri(uriMapper, e.Uri);
+                if (mapped != null)
                 {
                     e.Cancel = true;
-                    askedForPage[Key(mapped)] = asked;
+                    askedForPage[Key(mapped)] = Rooted(e.Uri);
                     frame.Dispatcher.BeginInvoke(new Action(() => frame.Navigate(mapped)));
                 }
             };
+        }
+
+        /// <summary>
+        /// The page the frame goes to instead of the address WPF hands it, or null when the mapper leaves the address as
+        /// it is (a page's own address is no friendly address, so it is shown, not mapped again).
+        /// </summary>
+        public static Uri PageUri(UriMapperBase uriMapper, Uri uri)
+        {
+            if (uri == null || uri.IsAbsoluteUri)
+            {
+                return null;
+            }
+            Uri asked = Rooted(uri);
+            Uri mapped = uriMapper.MapUri(asked);
+            return mapped != null && mapped.OriginalString != asked.OriginalString ? mapped : null;
         }
 
         /// <summary>
@@ -46,7 +60,12 @@ namespace System.Windows.Navigation
             {
                 return uri;
             }
-            return askedForPage.TryGetValue(Key(uri), out asked) ? asked : new Uri("/" + uri.OriginalString.TrimStart('/'), UriKind.Relative);
+            return askedForPage.TryGetValue(Key(uri), out asked) ? asked : Rooted(uri);
+        }
+
+        private static Uri Rooted(Uri uri)
+        {
+            return new Uri("/" + uri.OriginalString.TrimStart('/'), UriKind.Relative);
         }
 
         private static string Key(Uri uri)

@@ -1,18 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using DirectShowLib;
 using LanneLor.TV;
+using LanneLor.TV.DirectShow;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Janus.Tests
 {
     /// <summary>
     /// The TV library on the DirectShow stand-in: a PMT rebuilt from transport packets, the stream sent on as UDP datagrams,
-    /// and a receiver graph run, paused and stopped.
+    /// and a multicast receiver graph run, paused and stopped.
     /// </summary>
     public class LanneLorTests
     {
@@ -116,10 +119,26 @@ namespace Janus.Tests
         }
 
         [Fact]
-        public void ReceiverGraphRunsPausesAndStops()
+        public void MulticastReceiverFeedsTheDemultiplexerAndRuns()
         {
+            // The multicast receiver installed as the README says.
+            using (var server = Registry.ClassesRoot.CreateSubKey(@"CLSID\" + PelriVoFilters.CLSID_MulticastReceiver.ToString("B").ToUpperInvariant() + @"\InprocServer32"))
+            {
+                server.SetValue("Class", "PelriVo.MulticastReceiver");
+                server.SetValue("CodeBase", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PelriVo.dll"));
+            }
             var receiver = new DVBMPEG2Receiver(new[] { 0x100 }, new[] { 0x101 });
             receiver.BuildGraph();
+            receiver.BuildMulticastReceiver("239.1.1.1", 1234, "127.0.0.1");
+
+            var network = ((FilterGraph)receiver.FilterGraph).Filters.Single(filter => filter.ClassId == PelriVoFilters.CLSID_MulticastReceiver);
+            Assert.Equal("MPEG2 Demultiplexer", network.Pins.Single(pin => pin.Direction == PinDirection.Output).ConnectedTo.Filter.Name);
+            var multicast = (PelriVoFilters.IMulticastReceiver)network;
+            string group, boundNic;
+            int port;
+            multicast.GetMulticastGroup(out group, out port);
+            multicast.GetNetworkInterface(out boundNic);
+            Assert.Equal(("239.1.1.1", 1234, "127.0.0.1"), (group, port, boundNic));
 
             var controller = new MediaController(receiver.FilterGraph);
             // A stopped graph is not paused.

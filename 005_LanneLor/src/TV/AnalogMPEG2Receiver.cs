@@ -2,6 +2,7 @@ using DirectShowLib;
 using System.Windows.Forms;
 using DirectShowLib.Utils;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
+using LanneLor.TV.DirectShow;
 
 namespace LanneLor.TV
 {
@@ -79,6 +80,7 @@ namespace LanneLor.TV
         {
             if (_graphBuilder != null)
             {
+                _DSNetwork = PelriVoFilters.BuildOldMulticastReceiver(_graphBuilder, multicastAddress, multicastPort, bindAddress);
                 IPin o = DsFindPin.ByDirection(_DSNetwork, PinDirection.Output, 0);
                 // check if we have a video pid and a audio pid
                 if (_audioPIDS.Length > 0 && _videoPIDS.Length > 0)

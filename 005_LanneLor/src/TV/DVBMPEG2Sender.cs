@@ -1,8 +1,10 @@
+using System;
 using DirectShowLib;
 using DirectShowLib.BDA;
 using System.Windows.Forms;
 using DirectShowLib.Utils;
 using Microsoft.Practices.EnterpriseLibrary.ExceptionHandling;
+using LanneLor.TV.DirectShow;
 
 namespace LanneLor.TV
 {
@@ -34,6 +36,15 @@ namespace LanneLor.TV
             }
         }
 
+        public void BuildNetworkProvider(Guid networkProviderClsid, string networkProviderName)
+        {
+            if (_graphBuilder != null)
+            {
+                _networkProvider = FilterGraphTools.AddFilterFromClsid(
+                    (IGraphBuilder)_graphBuilder, networkProviderClsid, networkProviderName);
+            }
+        }
+
         public void BuildReceiverFromPath(string receiverPath, string receiverName)
         {
             if (_graphBuilder != null)
@@ -47,9 +58,9 @@ namespace LanneLor.TV
         {
             if (_graphBuilder != null)
             {
-                // The InfTee is only created here and does not appear to be added to the graph in
-                // this method.
+                // The InfTee is created and added to the graph, where ConnectPins joins it.
                 _InFinitePinTree = new InfTee() as IBaseFilter;
+                DsError.ThrowExceptionForHR(_graphBuilder.AddFilter(_InFinitePinTree, "Infinite Pin Tee"));
             }
         }
 
@@ -66,7 +77,7 @@ namespace LanneLor.TV
 
         public void BuildMulticastSender(string multicastAddress, short multicastPort, string bindAddress, short timeToLive)
         {
-
+            _DSNetwork = PelriVoFilters.BuildMulticastSender(_graphBuilder, multicastAddress, multicastPort, bindAddress, timeToLive, false);
         }
 
         /// <summary>

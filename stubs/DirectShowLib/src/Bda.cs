@@ -1,7 +1,9 @@
 // Stand-in for DirectShow.NET's broadcast driver architecture (BDA) types and the MPEG-2 sections and tables filter's
-// interfaces: the types the TV library names. No tuner or sections filter exists here.
+// interfaces: the types the TV library names, and the network providers. No tuner or sections filter exists here.
 namespace DirectShowLib.BDA
 {
+    using System;
+
     public interface ITuneRequest
     {
     }
@@ -9,6 +11,34 @@ namespace DirectShowLib.BDA
     public interface ITuner
     {
         int put_TuneRequest(ITuneRequest tuneRequest);
+    }
+
+    /// <summary>
+    /// A network provider (generic, DVB-T, DVB-S, DVB-C): the filter before the tuner, which keeps the tune request it is
+    /// given.
+    /// </summary>
+    public class NetworkProvider : Filter, ITuner
+    {
+        public static readonly Guid[] ClassIds =
+        {
+            new Guid("B2F3A67C-29DA-4C78-8831-091ED509A475"),
+            new Guid("216C62DF-6D7F-4E9A-8571-05F14EDB766A"),
+            new Guid("FA4B375A-45B4-4D45-8440-263957B11623"),
+            new Guid("DC0C0FE7-0485-4266-B93F-68FBF80ED834")
+        };
+
+        public NetworkProvider(Guid classId)
+            : base(classId, PinDirection.Output)
+        {
+        }
+
+        public ITuneRequest TuneRequest { get; private set; }
+
+        public int put_TuneRequest(ITuneRequest tuneRequest)
+        {
+            TuneRequest = tuneRequest;
+            return 0;
+        }
     }
 }
 

@@ -1,11 +1,14 @@
 // Stand-in for DirectShow.NET's graph helpers (DirectShowLib.Utils): filters added by device path or class id, and the graph
 // saved to and loaded from a file. A device filter here is a filter with one input and one output pin that keeps its
-// device path; the graph file is XML (filters, pins and connections), not DirectShow's structured storage.
+// device path; a filter added by class id is the one installed for it (see AddFilterFromClsid); the graph file is XML (filters, pins and connections), not DirectShow's structured storage.
 namespace DirectShowLib.Utils
 {
     using System;
     using System.Linq;
+    using System.Reflection;
     using System.Xml.Linq;
+    using DirectShowLib.BDA;
+    using Microsoft.Win32;
 
     public static class FilterGraphTools
     {
@@ -16,9 +19,20 @@ namespace DirectShowLib.Utils
             return filter;
         }
 
+        /// <summary>
+        /// Creates the filter installed for the class id, as DirectShow does: a network provider for a network provider's
+        /// class id; the class registered under HKEY_CLASSES_ROOT\CLSID\{CLSID}\InprocServer32 (its Class and CodeBase
+        /// values, as .NET's registration of a COM class writes them); else a plain filter.
+        /// </summary>
         public static IBaseFilter AddFilterFromClsid(IGraphBuilder graphBuilder, Guid clsid, string name)
         {
-            var filter = new Filter(clsid, PinDirection.Input, PinDirection.Output);
+            Filter filter;
+            using (RegistryKey server = Registry.ClassesRoot.OpenSubKey(@"CLSID\" + clsid.ToString("B").ToUpperInvariant() + @"\InprocServer32"))
+            {
+                filter = NetworkProvider.ClassIds.Contains(clsid) ? new NetworkProvider(clsid)
+                    : server != null ? (Filter)Assembly.LoadFrom((string)server.GetValue("CodeBase")).CreateInstance((string)server.GetValue("Class"))
+                    : new Filter(clsid, PinDirection.Input, PinDirection.Output);
+            }
             DsError.ThrowExceptionForHR(graphBuilder.AddFilter(filter, name));
             return filter;
         }

@@ -43,9 +43,9 @@ namespace LanneLor.TV.DirectShow
             short multicastPort,
             String bindAddress)
         {
-            // This stub never creates or adds a filter; it always returns null whatever arguments
-            // are passed, so callers must handle a null result.
-            IBaseFilter multicastReceiver2 = null;
+            IBaseFilter multicastReceiver2 = FilterGraphTools.AddFilterFromClsid(graphBuilder, CLSID_MulticastReceiver, "PelriVo Solutions Multicast Receiver");
+            ConfigureOldMulticastReceiverFilter(multicastReceiver2, multicastAddress, multicastPort);
+            AssignReceiverNIC(multicastReceiver2, bindAddress);
             return multicastReceiver2;
         }
 

@@ -1,0 +1,98 @@
+// Stand-in for PelriVo's multicast sender, a DirectShow network renderer filter (Windows, third-party), on the
+// DirectShowLib stand-in: a filter with one input and one output pin whose module configuration (Elecard's IModuleConfig)
+// keeps each value under its parameter GUID and gives it back. A value is a BSTR, as ConfigureMulticastSenderFilter
+// hands it. It sends nothing. DirectShowLib's AddFilterFromClsid creates it once it is registered for
+// PelriVoFilters.CLSID_MulticastSender (see the README).
+namespace PelriVo
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Runtime.InteropServices;
+    using DirectShowLib;
+    using LanneLor.DirectShow.Elecard.ElUids;
+    using LanneLor.TV.DirectShow;
+
+    public class MulticastSender : Filter, Interfaces.IModuleConfig
+    {
+        private const int E_NotImpl = unchecked((int)0x80004001);
+        private const int E_InvalidArg = unchecked((int)0x80070057);
+        private readonly Dictionary<Guid, string> values = new Dictionary<Guid, string>();
+
+        public MulticastSender()
+            : base(PelriVoFilters.CLSID_MulticastSender, PinDirection.Input, PinDirection.Output)
+        {
+        }
+
+        public int SetValue(IntPtr pParamID, IntPtr pValue)
+        {
+            values[Marshal.PtrToStructure<Guid>(pParamID)] = Marshal.PtrToStringBSTR(pValue);
+            return 0;
+        }
+
+        /// <summary>
+        /// Writes the kept BSTR, its length before its characters, into the caller's BSTR.
+        /// </summary>
+        public int GetValue(IntPtr pParamID, IntPtr pValue)
+        {
+            string value;
+            if (!values.TryGetValue(Marshal.PtrToStructure<Guid>(pParamID), out value))
+            {
+                return E_InvalidArg;
+            }
+            Marshal.WriteInt32(pValue, -4, value.Length * 2);
+            Marshal.Copy(value.ToCharArray(), 0, pValue, value.Length);
+            Marshal.WriteInt16(pValue, value.Length * 2, 0);
+            return 0;
+        }
+
+        public int IsSupported(IntPtr pParamID)
+        {
+            return values.ContainsKey(Marshal.PtrToStructure<Guid>(pParamID)) ? 0 : E_NotImpl;
+        }
+
+        public int GetParamConfig(IntPtr pParamID, IntPtr pValue)
+        {
+            return E_NotImpl;
+        }
+
+        public int SetDefState()
+        {
+            return E_NotImpl;
+        }
+
+        public int EnumParams(IntPtr pNumParams, IntPtr pParamIDs)
+        {
+            return E_NotImpl;
+        }
+
+        public int CommitChanges(IntPtr pReason)
+        {
+            return E_NotImpl;
+        }
+
+        public int DeclineChanges()
+        {
+            return E_NotImpl;
+        }
+
+        public int SaveToRegistry(int hKeyRoot, string pszKeyName, bool bPreferReadable)
+        {
+            return E_NotImpl;
+        }
+
+        public int LoadFromRegistry(int hKeyRoot, string pszKeyName, bool bPreferReadable)
+        {
+            return E_NotImpl;
+        }
+
+        public int RegisterForNotifies(Interfaces.IModuleCallback pModuleCallback)
+        {
+            return E_NotImpl;
+        }
+
+        public int UnregisterFromNotifies(Interfaces.IModuleCallback pModuleCallback)
+        {
+            return E_NotImpl;
+        }
+    }
+}

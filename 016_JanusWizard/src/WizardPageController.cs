@@ -109,7 +109,12 @@ namespace JanusWizard
         private void hostFrame_Navigated(object sender, NavigationEventArgs e)
         {
             // Every registered URI must resolve to a Page; any other content makes this cast
-            // throw.
+            // throw. WPF's frame also navigates, with no address, to a cached page set as Content,
+            // which NavigateToPage has reported already.
+            if (e.Uri == null)
+            {
+                return;
+            }
             PageChanged((Page)e.Content, e);
         }
 

@@ -1,8 +1,8 @@
-// Stand-in for Silverlight's HyperlinkButton: a button that, when clicked, sends the browser to NavigateUri (through the
-// page bridge) besides raising Click. NavigateUri is a dependency property, so it can be bound.
+// Stand-in for Silverlight's HyperlinkButton: a button that, when clicked, opens NavigateUri in the system's browser
+// besides raising Click. NavigateUri is a dependency property, so it can be bound.
 namespace System.Windows.Controls
 {
-    using System.Windows.Browser;
+    using System.Diagnostics;
 
     public class HyperlinkButton : Button
     {
@@ -20,7 +20,7 @@ namespace System.Windows.Controls
             base.OnClick();
             if (NavigateUri != null)
             {
-                HtmlPage.Window.Navigate(NavigateUri);
+                Process.Start(NavigateUri.ToString());
             }
         }
     }

@@ -3,6 +3,7 @@
 // navigation and go to the mapped address instead. WPF hands the frame's handlers the address relative to the
 // application ("Network" for "/Network"): the mapper is asked with the leading '/' restored. After mapping the handlers
 // get the page's address: FriendlyUri gives them the address the frame was asked for, as Silverlight's frame does.
+// Asked for the page it already shows, the frame stays as it is with no new Navigated, as Silverlight's frame does.
 namespace System.Windows.Navigation
 {
     using System.Collections.Generic;
@@ -29,6 +30,10 @@ namespace System.Windows.Navigation
                 if (mapped != null)
                 {
                     e.Cancel = true;
+                    if (frame.CurrentSource != null && Key(frame.CurrentSource) == Key(mapped))
+                    {
+                        return;
+                    }
                     askedForPage[Key(mapped)] = Rooted(e.Uri);
                     frame.Dispatcher.BeginInvoke(new Action(() => frame.Navigate(mapped)));
                 }

@@ -118,15 +118,22 @@ namespace Janus.Tests
             }
         }
 
-        [Fact]
-        public void MulticastReceiverFeedsTheDemultiplexerAndRuns()
+        /// <summary>
+        /// The multicast receiver installed as the README says.
+        /// </summary>
+        static void RegisterMulticastReceiver()
         {
-            // The multicast receiver installed as the README says.
             using (var server = Registry.ClassesRoot.CreateSubKey(@"CLSID\" + PelriVoFilters.CLSID_MulticastReceiver.ToString("B").ToUpperInvariant() + @"\InprocServer32"))
             {
                 server.SetValue("Class", "PelriVo.MulticastReceiver");
                 server.SetValue("CodeBase", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PelriVo.dll"));
             }
+        }
+
+        [Fact]
+        public void MulticastReceiverFeedsTheDemultiplexerAndRuns()
+        {
+            RegisterMulticastReceiver();
             var receiver = new DVBMPEG2Receiver(new[] { 0x100 }, new[] { 0x101 });
             receiver.BuildGraph();
             receiver.BuildMulticastReceiver("239.1.1.1", 1234, "127.0.0.1");
@@ -150,6 +157,21 @@ namespace Janus.Tests
             Assert.Equal(FilterState.Paused, controller.FilterState);
             controller.Stop();
             Assert.Equal(FilterState.Stopped, controller.FilterState);
+        }
+
+        [Fact]
+        public void AnalogReceiverRendersTheMappedStreamsFromTheMulticastReceiver()
+        {
+            RegisterMulticastReceiver();
+            var receiver = new AnalogMPEG2Receiver(new[] { 0x200 }, new[] { 0x201 });
+            receiver.BuildGraph();
+            receiver.BuildMulticastReceiver("239.9.9.9", 4000, "127.0.0.1");
+
+            var network = ((FilterGraph)receiver.FilterGraph).Filters.Single(filter => filter.ClassId == PelriVoFilters.CLSID_MulticastReceiver);
+            var demultiplexer = network.Pins.Single(pin => pin.Direction == PinDirection.Output).ConnectedTo.Filter;
+            Assert.Equal("MPEG2 Demultiplexer", demultiplexer.Name);
+            Assert.Equal(new[] { "MPEG-2 Video Renderer", "MPEG-2 Audio Renderer" },
+                demultiplexer.Pins.Where(pin => pin.Direction == PinDirection.Output).Select(pin => pin.ConnectedTo?.Filter.Name));
         }
     }
 }

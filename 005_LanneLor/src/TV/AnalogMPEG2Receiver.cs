@@ -110,6 +110,12 @@ namespace LanneLor.TV
                     hr = mpeg2StreamIdMap.MapStreamId(0xC0,
                         MPEG2Program.ElementaryStream, 0, 0);
                     DsError.ThrowExceptionForHR(hr);
+                    hr = this._graphBuilder.Connect(o, DsFindPin.ByDirection(mpeg2Demultiplexer, PinDirection.Input, 0));
+                    DsError.ThrowExceptionForHR(hr);
+                    hr = this._graphBuilder.Render(_mpeg2Video);
+                    DsError.ThrowExceptionForHR(hr);
+                    hr = this._graphBuilder.Render(_mpeg2Audio);
+                    DsError.ThrowExceptionForHR(hr);
                 }
             }
         }

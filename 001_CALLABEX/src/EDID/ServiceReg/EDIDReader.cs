@@ -232,8 +232,8 @@ namespace CALLABEX.EDID.ServiceReg
         uint result;
         const uint KEYNAME_SIZE = 128;
         const uint BUFFER_SIZE = 1024;
-        // Not reset inside the loop, so each RegEnumValue call receives the length written back by
-        // the previous one.
+        // Reset inside the loop, because each RegEnumValue call writes back the length of the name
+        // it returned.
         uint keyNameSize = KEYNAME_SIZE;
         uint valueType;
         uint dataSize;
@@ -251,6 +251,7 @@ namespace CALLABEX.EDID.ServiceReg
           // zero padding. BufferLength later trims the padding off.
           dataBuffer = new byte[BUFFER_SIZE];
           dataSize = (uint) dataBuffer.Length;
+          keyNameSize = KEYNAME_SIZE;
           // ERROR_MORE_DATA or any other error skips this index and moves on; only
           // ERROR_NO_MORE_ITEMS ends the loop.
           result = RegEnumValue(hDevRegKey, i, valueName, ref keyNameSize, IntPtr.Zero, out valueType, dataBuffer, ref dataSize);

@@ -24,14 +24,15 @@ namespace CALLABEX.EDID.ServiceReg
       // next access.
       if(edidBuffers != null && edidBuffers.Length > 0)
       {
-        m_Devices = new EDIDData[edidBuffers.Length];
+        EDIDData[] devices = new EDIDData[edidBuffers.Length];
           
         for(int i=0; i<edidBuffers.Length; i++)
         {
-          // Goes through the Devices getter, which returns the array just allocated because it is
-          // no longer null.
-          Devices[i] = new EDIDData(edidBuffers[i]);
+          // Fills a local array, so the cache is replaced only once every entry has been decoded.
+          devices[i] = new EDIDData(edidBuffers[i]);
         }
+
+        m_Devices = devices;
       }
       else
       {

@@ -298,7 +298,7 @@ namespace CALLABEX.IS.Janus.ConfigModuleManager
                             _moduleNames.Add(moduleName); // used for generating a list of loaded modules
                         }
 
-                        IConfigModule configModule = configModuleType as IConfigModule;
+                        IConfigModule configModule = GetModuleByName(moduleName) as IConfigModule;
                         if (configModule != null)
                         {
                             // If this module supports notifications then wire up the notification events to the first notification path

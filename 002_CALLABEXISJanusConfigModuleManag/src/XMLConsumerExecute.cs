@@ -48,7 +48,7 @@ namespace CALLABEX.IS.Janus.ConfigModuleManager
         {                                    
             // We got a module node. It could be a response, or the closing of the
             // tag.  Once we accumulate everything, we should report that we're done.
-            if (reader.IsStartElement() == true && reader.IsEmptyElement == false)
+            if (reader.IsStartElement() == true)
             {
                 // The response is named by the module's attribute rather than by the name given in
                 // the request.
@@ -61,7 +61,7 @@ namespace CALLABEX.IS.Janus.ConfigModuleManager
             }
 
                 // closing
-            else
+            if (reader.IsStartElement() == false || reader.IsEmptyElement == true)
             {                
                 // now add this to the list of completed objects
                 _responseBuilder.Append("</module>");
@@ -92,6 +92,12 @@ namespace CALLABEX.IS.Janus.ConfigModuleManager
             
             // The value should be the next node in line
             string functionArgumentText = String.Empty;
+            if (reader.IsEmptyElement)
+            {
+                // no content - the function gets empty text
+                AddFunctionResponse(paramName, functionArgumentText);
+                return true;
+            }
             // This steps past the param start tag, so the reader is now on the argument node.
             reader.Read();
 

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 
 using System.Xml;
+using System.Security;
 
 using CALLABEX.IS.Janus.XMLHandling;
 using Unity;
@@ -152,7 +153,9 @@ namespace CALLABEX.IS.Janus.ConfigModuleManager
 			_responseBuilder.Append("<param name=\"");
 			_responseBuilder.Append(parameterName);
 			_responseBuilder.Append("\">");
-			_responseBuilder.Append(sValue);
+			// Text is escaped; a serialized value is XML and goes in as it is.
+			bool isText = _configModule.GetType().GetProperty(parameterName)?.PropertyType == typeof(string);
+			_responseBuilder.Append(isText ? SecurityElement.Escape(sValue) : sValue);
 			_responseBuilder.Append("</param>");
         }
         #endregion

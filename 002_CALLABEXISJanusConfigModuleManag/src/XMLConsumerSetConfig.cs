@@ -76,6 +76,12 @@ namespace CALLABEX.IS.Janus.ConfigModuleManager
 
                 // Get the new value for the parameter - addressing the most likely cases first
                 string newValueText = String.Empty;
+                if (reader.IsEmptyElement)
+                {
+                    // no content - handle as empty text data
+                    _moduleManager.SetModulePropertyValueFromText(_configModule, paramName, newValueText);
+                    return true;
+                }
                 reader.Read();  // move to the first node
                 if (reader.IsStartElement() || reader.IsEmptyElement)
                 {

@@ -16,6 +16,7 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.Services
         private bool firstTick = false;
         private uint period;
         private DispatcherTimer timer;
+        private DispatcherTimer delayTimer;
         private object userData;
         public bool Active
         {
@@ -33,9 +34,18 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.Services
         }
         public void StartDelayTimer(object userData, uint delay)
         {
-            // This callback runs on a thread-pool thread, not the UI thread, despite the class
-            // remark; the timer is not stored, so Stop cannot cancel it.
-            new System.Threading.Timer(callback, userData, delay, System.Threading.Timeout.Infinite);
+            // The delay timer runs on the UI thread and is kept so that Stop can cancel it.
+            if (this.delayTimer != null)
+            {
+                this.delayTimer.Stop();
+            }
+            var t = new DispatcherTimer
+            {
+                Interval = TimeSpan.FromMilliseconds(delay),
+            };
+            t.Tick += (s, e) => { t.Stop(); this.callback(userData); };
+            this.delayTimer = t;
+            t.Start();
             this.active = true;
         }
         public void StartPeriodicTimer(TimerCallbackEventHandler callback, object userData, uint initialDelay, uint period)
@@ -50,7 +60,11 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.Services
             this.firstTick = true;
             this.period = period;
             this.userData = userData;
-            // A previous periodic timer is not stopped before being replaced, so it keeps ticking.
+            // A previous periodic timer is stopped before being replaced.
+            if (this.timer != null)
+            {
+                this.timer.Stop();
+            }
             this.timer = new DispatcherTimer
             {
                 Interval = TimeSpan.FromMilliseconds(initialDelay),
@@ -65,6 +79,10 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.Services
             {
                 this.timer.Stop();
             }
+            if (this.delayTimer != null)
+            {
+                this.delayTimer.Stop();
+            }
             this.active = false;
         }
         private void callback(object theUserData)
@@ -77,9 +95,8 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.Services
                 };
                 this.TimerCallback(this, eventArgs);
             }
-            // Each periodic tick also sets this, so Active reads false after the first tick
-            // although the timer keeps running.
-            this.active = false;
+            // Active stays true while the periodic timer keeps running.
+            this.active = this.timer != null && this.timer.IsEnabled;
         }
         private void timer_Tick(object sender, EventArgs e)
         {

@@ -103,8 +103,8 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer
                 svr.GetConfigCompleted +=
                     delegate(object sender, wsWebConfigService.GetConfigCompletedEventArgs e)
                         {
-                            // On a service error GetConfigCompleted is never raised; the proxy is
-                            // only closed, so callers get no reply for a failed request.
+                            // On a service error GetConfigCompleted is raised with an empty config
+                            // and the error, and the proxy is closed.
                             if (e.Error == null)
                             {
                                 if (GetConfigCompleted != null)
@@ -124,6 +124,8 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer
                             }
                             else
                             {
+                                if (GetConfigCompleted != null)
+                                    GetConfigCompleted(this, new GetConfigCompletedClientSideEventArgs(new ObservableCollection<ConfigModuleParameters>(), e.Error, e.Cancelled, e.UserState));
                                 svr.CloseAsync();
                             }
                         };

@@ -23,6 +23,33 @@ namespace PelriVo
         {
         }
 
+        public int GetClassID(out Guid pClassID)
+        {
+            pClassID = Guid.Empty;
+            return E_NotImpl;
+        }
+
+        public int IsDirty()
+        {
+            return E_NotImpl;
+        }
+
+        public int Load(System.Runtime.InteropServices.ComTypes.IStream pStm)
+        {
+            return E_NotImpl;
+        }
+
+        public int Save(System.Runtime.InteropServices.ComTypes.IStream pStm, bool fClearDirty)
+        {
+            return E_NotImpl;
+        }
+
+        public int GetSizeMax(out long pcbSize)
+        {
+            pcbSize = 0;
+            return E_NotImpl;
+        }
+
         public int SetValue(IntPtr pParamID, IntPtr pValue)
         {
             values[Marshal.PtrToStructure<Guid>(pParamID)] = Marshal.PtrToStringBSTR(pValue);

@@ -73,12 +73,12 @@ namespace LanneLor.DirectShow.Elecard.ElUids
                 [In] bool bVisible);
             
             /// <summary>
-            /// Declared as a bool passed in although the native call returns visibility through a
-            /// pointer, so no value comes back through this member.
+            /// The native call returns visibility through a pointer, so the caller must pass the
+            /// address of a writable BOOL that receives the value.
             /// </summary>
             [PreserveSig]
             int GetVisible(
-                [In] bool bVisible);
+                [In] IntPtr bVisible);
 
             /// <summary>
             /// The caller must pass a pointer to writable memory for one GUID, 16 bytes, which the
@@ -102,7 +102,7 @@ namespace LanneLor.DirectShow.Elecard.ElUids
             */
             [PreserveSig]
             int GetReadOnly(
-                [In] bool bReadOnly);
+                [In] IntPtr bReadOnly);
             /*
             HRESULT GetReadOnly(
                 [out] BOOL *pbReadOnly
@@ -231,14 +231,32 @@ namespace LanneLor.DirectShow.Elecard.ElUids
 
         #region IModuleConfig
         /// <summary>
-        /// Derives from IPersistStream, so its methods occupy the first vtable slots after IUnknown
-        /// and the methods declared here follow them in the same order as the native interface.
+        /// Derives from IPersistStream, whose methods occupy the first vtable slots after IUnknown.
+        /// COM interop does not lay out a base interface's methods, so they are declared again
+        /// here, first, and the other methods follow them in the same order as the native interface.
         /// </summary>
         [ComImport,
         Guid("486F726E-4D43-49b9-8A0C-C22A2B0524E8"),
         InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
         public interface IModuleConfig : IPersistStream // IPersistStream
         {
+            [PreserveSig]
+            new int GetClassID([Out] out Guid pClassID);
+
+            [PreserveSig]
+            new int IsDirty();
+
+            [PreserveSig]
+            new int Load([In] System.Runtime.InteropServices.ComTypes.IStream pStm);
+
+            [PreserveSig]
+            new int Save(
+                [In] System.Runtime.InteropServices.ComTypes.IStream pStm,
+                [In, MarshalAs(UnmanagedType.Bool)] bool fClearDirty);
+
+            [PreserveSig]
+            new int GetSizeMax([Out] out long pcbSize);
+
             /// <summary>
             /// pParamID must point to a GUID that stays at a fixed address for the whole call,
             /// which is why callers take the address of a local inside an unsafe block.

@@ -1,7 +1,8 @@
 // Stand-in for PelriVo's multicast sender, a DirectShow network renderer filter (Windows, third-party), on the
 // DirectShowLib stand-in: a filter with one input and one output pin whose module configuration (Elecard's IModuleConfig)
 // keeps each value under its parameter GUID and gives it back. A value is a BSTR, as ConfigureMulticastSenderFilter
-// hands it. It sends nothing. DirectShowLib's AddFilterFromClsid creates it once it is registered for
+// hands it. The network interface, group, port, TTL and loopback it is given through IMulticastSender are kept and
+// given back too. It sends nothing. DirectShowLib's AddFilterFromClsid creates it once it is registered for
 // PelriVoFilters.CLSID_MulticastSender (see the README).
 namespace PelriVo
 {
@@ -12,11 +13,16 @@ namespace PelriVo
     using LanneLor.DirectShow.Elecard.ElUids;
     using LanneLor.TV.DirectShow;
 
-    public class MulticastSender : Filter, Interfaces.IModuleConfig
+    public class MulticastSender : Filter, Interfaces.IModuleConfig, PelriVoFilters.IMulticastSender
     {
         private const int E_NotImpl = unchecked((int)0x80004001);
         private const int E_InvalidArg = unchecked((int)0x80070057);
         private readonly Dictionary<Guid, string> values = new Dictionary<Guid, string>();
+        private string networkInterface;
+        private string multicastGroup;
+        private int multicastPort;
+        private int timeToLive;
+        private bool loopback;
 
         public MulticastSender()
             : base(PelriVoFilters.CLSID_MulticastSender, PinDirection.Input, PinDirection.Output)
@@ -120,6 +126,47 @@ namespace PelriVo
         public int UnregisterFromNotifies(Interfaces.IModuleCallback pModuleCallback)
         {
             return E_NotImpl;
+        }
+
+        public int SetBufferSize(int bufferSize)
+        {
+            return E_NotImpl;
+        }
+
+        public int GetBufferSize(out int bufferSize)
+        {
+            bufferSize = 0;
+            return E_NotImpl;
+        }
+
+        public int SetNetworkInterface(string boundNIC)
+        {
+            networkInterface = boundNIC;
+            return 0;
+        }
+
+        public int GetNetworkInterface(out string boundNIC)
+        {
+            boundNIC = networkInterface;
+            return 0;
+        }
+
+        public int SetMulticastGroup(string multicastGroup, int multicastPort, int timeToLive, bool Loopback)
+        {
+            this.multicastGroup = multicastGroup;
+            this.multicastPort = multicastPort;
+            this.timeToLive = timeToLive;
+            loopback = Loopback;
+            return 0;
+        }
+
+        public int GetMulticastGroup(out string multicastGroup, out int multicastPort, out int timeToLive, out bool Loopback)
+        {
+            multicastGroup = this.multicastGroup;
+            multicastPort = this.multicastPort;
+            timeToLive = this.timeToLive;
+            Loopback = loopback;
+            return 0;
         }
     }
 }

@@ -299,8 +299,8 @@ namespace LanneLor.TV.DirectShow
         }
 
         /// <summary>
-        /// Although it takes port, bind address, TTL and loopback, this method uses only the
-        /// multicast address; the other arguments do not reach the filter.
+        /// Sets the multicast address through IModuleConfig, then the bind address, port, TTL
+        /// and loopback through IMulticastSender.
         /// </summary>
         public static void ConfigureMulticastSenderFilter(
             IBaseFilter multicastFilter,
@@ -349,6 +349,11 @@ namespace LanneLor.TV.DirectShow
                         MessageBox.Show("Failed: " + result);
                     }
                 }
+                // Bind the NIC and apply port, TTL and loopback together with the group
+                AssignNIC(multicastFilter, bindAddress);
+                IMulticastSender senderInterface = multicastFilter as IMulticastSender;
+                int hrSender = senderInterface.SetMulticastGroup(multicastAddress, multicastPort, timeToLive, loopBack);
+                DsError.ThrowExceptionForHR(hrSender);
             }
             catch (Exception ex)
             {

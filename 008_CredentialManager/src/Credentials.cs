@@ -94,22 +94,12 @@ namespace CredentialManager
 
         private void saveUserPassword(string userMD5, string passwordMD5)
         {
-            if (File.Exists(this.passwordFile))
-            {
-                try
-                {
-                    File.Delete(this.passwordFile);
-                }
-                catch (Exception ex)
-                {
-                    throw new Exception("Error deleting password file", ex);
-                }
-            }
+            string tempFile = this.passwordFile + ".tmp";
 
             StreamWriter sw;
             try
             {
-                sw = new StreamWriter(this.passwordFile, false);
+                sw = new StreamWriter(tempFile, false);
             }
             catch (Exception ex)
             {
@@ -124,6 +114,22 @@ namespace CredentialManager
             catch (Exception ex)
             {
                 throw new Exception("Error writing password file", ex);
+            }
+
+            try
+            {
+                if (File.Exists(this.passwordFile))
+                {
+                    File.Replace(tempFile, this.passwordFile, null);
+                }
+                else
+                {
+                    File.Move(tempFile, this.passwordFile);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("Error replacing password file", ex);
             }
         }
     }

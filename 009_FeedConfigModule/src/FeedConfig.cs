@@ -665,7 +665,7 @@ namespace FeedConfigModule
                 
                     var serverfeed = GetFeedFromCatalog(nameofitem, service);
 
-                    if (thenbool.EndsWith(true.ToString()) == false)
+                    if (serverfeed == null || thenbool.EndsWith(true.ToString()) == false)
                     {
                         //false = not picked
                         continue; 

@@ -308,6 +308,11 @@ namespace CALLABEX.IS.Janus.WebConfigConsole
         {
             bool doWizard = false;
 
+            if (e.Error != null)
+            {
+                return;
+            }
+
             // The shared menu is cleared first so a repeated load does not duplicate entries.
             AppModel.Instance.MainMenu.Clear();
 

@@ -110,7 +110,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole.Views
 
         void svr_ChangeLoginDetailsCompleted(object sender, ChangeLoginDetailsCompletedEventArgs e)
         {
-            if (e.Result)
+            if (e.Error == null && !e.Cancelled && e.Result)
             {
                 var appUser = App_Code.AppModel.Instance.User;
                 appUser.StoreAuthenticatedUser(appUser.AuthUserName, appUser.AuthUserNameMD5, this.NewPassword.SHA1Hash());

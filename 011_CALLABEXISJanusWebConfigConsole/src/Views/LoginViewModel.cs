@@ -137,7 +137,7 @@ namespace CALLABEX.IS.Janus.WebConfigConsole.Views
 
         private void svr_LoginCompleted(object sender, LoginCompletedEventArgs e)
 		{
-			if (e.Result)
+			if (e.Error == null && e.Result)
 			{
 				var appUser = App_Code.AppModel.Instance.User;
 				appUser.StoreAuthenticatedUser(this.UserName, this.UserName.SHA1Hash(), this.Password.SHA1Hash());

@@ -125,7 +125,15 @@ namespace NetworkConfigModuleLibrary
             if (address == "0.0.0.0" || address == string.Empty)
                 return NetworkPingStatus.Error;
 
-            PingReply reply = pingSender.Send(address, 500, buffer, options);
+            PingReply reply;
+            try
+            {
+                reply = pingSender.Send(address, 500, buffer, options);
+            }
+            catch (PingException)
+            {
+                return NetworkPingStatus.Error;
+            }
             if (reply == null)
                 return NetworkPingStatus.Error;
             switch (reply.Status)

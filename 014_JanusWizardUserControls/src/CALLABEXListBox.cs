@@ -115,11 +115,14 @@ namespace JanusWizardUserControls
 
         private void UpdateItems()
         {
-            // Only entries placed directly in Items are touched. A non-CALLABEXListBoxItem entry
-            // throws an InvalidCastException here. Generated containers keep the flags they had
-            // when they were created.
-            foreach (CALLABEXListBoxItem item in Items)
+            // Entries placed directly in Items and generated containers that already exist are
+            // both updated. Containers created later take the flags in GetContainerForItemOverride.
+            foreach (object entry in Items)
             {
+                var item = (entry as CALLABEXListBoxItem)
+                    ?? (ItemContainerGenerator.ContainerFromItem(entry) as CALLABEXListBoxItem);
+                if (item == null)
+                    continue;
                 item.KeysEnabled = KeysEnabled;
                 item.MouseEnabled = MouseEnabled;
             }

@@ -88,6 +88,8 @@ namespace SharedTypes
                 {
                     currentStatus = value;
                     OnPropertyChanged("CurrentStatus");
+                    OnPropertyChanged("Status2");
+                    OnPropertyChanged("Status2IsOkay");
                 }
             }
         }

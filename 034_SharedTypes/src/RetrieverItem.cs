@@ -113,6 +113,8 @@ namespace SharedTypes
                 {
                     currentStatus = value;
                     OnPropertyChanged("CurrentStatus");
+                    OnPropertyChanged("Status2");
+                    OnPropertyChanged("Status2IsOkay");
                 }
             }
         }
@@ -240,8 +242,8 @@ namespace SharedTypes
         }
 
         /// <summary>
-        /// Status1 and Status2 are computed on each read and never announced through
-        /// PropertyChanged.
+        /// Status1 and Status2 are computed on each read; Status2 and Status2IsOkay are announced
+        /// with CurrentStatus.
         /// </summary>
         public string Status1
         {

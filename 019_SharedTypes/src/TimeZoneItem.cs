@@ -56,7 +56,7 @@ namespace SharedTypes
                 if (value != id)
                 {
                     id = value;
-                    OnPropertyChanged("ID");
+                    OnPropertyChanged("Id");
                 }
             }
         }

@@ -24,10 +24,13 @@ namespace SharedTypes
 
         public void Parse(string dateTimeString)
         {
-            // Turns "Z" back into +00:00 before parsing, and RoundtripKind takes the Kind from the
-            // text.
+            // Turns "Z" back into +00:00 before parsing. A "Z" value is parsed as Utc; otherwise
+            // RoundtripKind takes the Kind from the text.
+            bool isUtc = dateTimeString.EndsWith("Z", StringComparison.Ordinal);
             dateTimeString = dateTimeString.Replace("Z", "+00:00");
-            dateTime = DateTime.Parse(dateTimeString, null, DateTimeStyles.RoundtripKind);
+            dateTime = isUtc
+                ? DateTime.Parse(dateTimeString, null, DateTimeStyles.AdjustToUniversal)
+                : DateTime.Parse(dateTimeString, null, DateTimeStyles.RoundtripKind);
         }
     }
 }

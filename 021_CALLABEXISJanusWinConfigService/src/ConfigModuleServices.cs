@@ -263,7 +263,7 @@ namespace CALLABEX.IS.Janus.WinConfigService
             catch (Exception ex)
             {
 
-                throw new FaultException<Exception>(ex);
+                throw new FaultException<ExceptionDetail>(new ExceptionDetail(ex), ex.Message);
             }
         }
         #endregion

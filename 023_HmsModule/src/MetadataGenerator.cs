@@ -72,10 +72,9 @@ namespace HmsModule
             var lDisk = new ManagementObject("win32_logicaldisk.deviceid=\"c:\"");
             lDisk.Get();
             UInt64 hddSizeBytes = Convert.ToUInt64(lDisk["Size"].ToString());
-            // The value is sent as a bare number without suffix, so its unit depends on the size,
-            // e.g. 500107862016 bytes gives "465.76" (GB), while a disk under 1 GB would report
-            // MB.
-            return GetNewValue("Hard Disk Capacity GB", "Hard-Disk-Capacity", FormatBytes(hddSizeBytes, false),
+            // The value is sent as a bare number of gigabytes without suffix,
+            // e.g. 500107862016 bytes gives "465.76".
+            return GetNewValue("Hard Disk Capacity GB", "Hard-Disk-Capacity", string.Format("{0:0.00}", hddSizeBytes / (1024.0 * 1024.0 * 1024.0)),
                                RmsMetaDataTypes.MetaDataType_Decimal); // display in human readable format
         }
 

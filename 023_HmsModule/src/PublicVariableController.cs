@@ -143,7 +143,7 @@ namespace HmsModule
 
         public static bool SetPublicVariable(string varname, string value, ILog logger)
         {
-            var url = Settings.Default.PlayerUrl + Settings.Default.PublicVarURL + varname + "=" + value;
+            var url = Settings.Default.PlayerUrl + Settings.Default.PublicVarURL + Uri.EscapeDataString(varname ?? string.Empty) + "=" + Uri.EscapeDataString(value ?? string.Empty);
             var result = WebRequestHelper.GetUrl(url, "Failed to Set Public Variable. Player did not respond to: ", logger, 0);
 
             // Success requires the player's reply to contain the OK token. An empty reply or any

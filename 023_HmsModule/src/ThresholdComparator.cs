@@ -62,8 +62,18 @@ namespace HmsModule
             {
                 double diff = DiffBetween(currentNumber, dLastValue);
 
+                object deltaValue = sensor.Delta;
+                if (IsEmpty(deltaValue))
+                {
+                    return ExceededCheckLimit(sensor, currentNumber);
+                }
+                if (ContainsPercentage(ref deltaValue))
+                {
+                    diff = PercentDiffBetween(currentNumber, dLastValue);
+                }
+
                 double delta = 0;
-                if (IsNumeric(sensor.Delta, out delta))
+                if (IsNumeric(deltaValue, out delta))
                 {
                     // After the first crossing the reading must also move by at least Delta, e.g.
                     // last 82, now 85, delta 2 qualifies.

@@ -85,7 +85,12 @@ namespace HmsModule
             if (obj != null)
             {
                 SensorTimerContainer timer = (SensorTimerContainer)obj;
-                foreach (IRmsSensorParam param in timer.Sensors)
+                IRmsSensorParam[] sensors;
+                lock (Lockobj)
+                {
+                    sensors = timer.Sensors.ToArray();
+                }
+                foreach (IRmsSensorParam param in sensors)
                 {
                     param.Poll();
                 }

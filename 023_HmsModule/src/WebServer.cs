@@ -112,9 +112,8 @@ namespace HmsModule
                 var context = (HttpListenerContext)listenerContext;
 
                 string req = context.Request.RawUrl;
-                req = req.ToLower();
 
-                if (CheckForLogman(context,req))
+                if (CheckForLogman(context, req.ToLower()))
                 {
                     return;
                 }

@@ -207,7 +207,7 @@ namespace ISPlayerAppCaretaker
 			// ASCII encoding turns non-ASCII characters, such as in a reason, into '?'.
 			byte[] buffer = System.Text.Encoding.ASCII.GetBytes(command);
 
-			// Only one reconnect and retry; a second failure propagates to the caller.
+			// Only one reconnect and retry; a second failure is dropped.
 			try
 			{
 				pipe.Write(buffer, 0, buffer.Length);
@@ -218,7 +218,13 @@ namespace ISPlayerAppCaretaker
 				if (!SetupPipe()) return;
 
 				// retry write
-				pipe.Write(buffer, 0, buffer.Length);
+				try
+				{
+					pipe.Write(buffer, 0, buffer.Length);
+				}
+				catch (Exception)
+				{
+				}
 			}
 		}
 
@@ -292,7 +298,7 @@ namespace ISPlayerAppCaretaker
 			// attempt connection
 			try
 			{
-				pipe.Connect();
+				pipe.Connect(0);
 			}
 			catch (Exception)
 			{

@@ -82,7 +82,7 @@ namespace ISPlayerAppCaretaker
 
 			// Polls once a second for the life of the process; the loop has no exit.
 			Thread wait_for_changes = new Thread(() => {
-				using (RegistryKey new_key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(sub_key_name, true)) {
+				using (RegistryKey new_key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(sub_key_name, false)) {
 					while (true) {
 						// pause to let things settle
 						System.Threading.Thread.Sleep(1000);
@@ -97,6 +97,7 @@ namespace ISPlayerAppCaretaker
 					}
 				}
 			});
+			wait_for_changes.IsBackground = true;
 			wait_for_changes.Start();
 		}
 

@@ -384,9 +384,8 @@ namespace JanusViewModels
             }
             set
             {
-                // This checks the stored field, not the incoming value, so once the field holds a
-                // string a null assignment is kept as null.
-                if (retrieversXml != null)
+                // Any different value, including null, replaces the stored field.
+                if (retrieversXml != value)
                 {
                     retrieversXml = value;
                 }
@@ -858,6 +857,11 @@ namespace JanusViewModels
         /// </summary>
         private void UpdateRetrieverList()
         {
+            if (retrieversXml == null || retrieversXml.Trim() == string.Empty)
+            {
+                retrieverList = null;
+                return;
+            }
             var stringReader = new StringReader(retrieversXml);
             var serializer = new XmlSerializer(typeof (SharedTypes.RetrieverList));
             retrieverList = (SharedTypes.RetrieverList) serializer.Deserialize(stringReader);

@@ -13,23 +13,22 @@ namespace JanusViewModels
     [WebModuleRegisteredService(typeof(IHttpImageService))]
     public class HttpImageService : IHttpImageService
     {
-        private Uri _uri;
         #region IImageService Members
 
         public void RetrieveImage(Uri uri)
         {
-            // Only the last requested Uri is kept, so if a second retrieve starts before the first
-            // completes, both events report the second Uri.
-            _uri = uri;
+            // The requested Uri travels with each download as its user state, so every completion
+            // reports the Uri it was started with.
             WebClient webClient = new WebClient();
             webClient.OpenReadCompleted += new OpenReadCompletedEventHandler(webClient_OpenReadCompleted);
-            webClient.OpenReadAsync(uri);
+            webClient.OpenReadAsync(uri, uri);
         }
 
         void webClient_OpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
         {
             // Completion arrives off the UI thread, and BitmapImage must be created and used on
             // the UI thread, so all work is marshalled through the dispatcher.
+            Uri requestUri = e.UserState as Uri;
             UIThread.Dispatcher.BeginInvoke(() =>
                 {
                     try
@@ -41,12 +40,12 @@ namespace JanusViewModels
                         image.BeginInit(); image.CacheOption = BitmapCacheOption.OnLoad; image.StreamSource = stream; image.EndInit();
 
                         if (RetrieveComplete != null)
-                            RetrieveComplete(this, new RetrieveCompleteEventArgs { Uri = _uri, Image = image });
+                            RetrieveComplete(this, new RetrieveCompleteEventArgs { Uri = requestUri, Image = image });
                     }
                     catch (Exception ex)
                     {
                         if (RetrieveFailed != null)
-                            RetrieveFailed(this, new RetrieveFailedEventArgs { Uri = _uri, Exception = ex });
+                            RetrieveFailed(this, new RetrieveFailedEventArgs { Uri = requestUri, Exception = ex });
                     }
                 });
         }

@@ -14,6 +14,8 @@ namespace JanusViewModels
     {
         private NetworkMediaChannel emptyChannel;
 
+        private bool inserting;
+
         public NetworkMediaChannels()
         {
             this.AddEmptyChannel();
@@ -38,7 +40,15 @@ namespace JanusViewModels
                 }
             }
 
-            base.InsertItem(index, item);
+            this.inserting = true;
+            try
+            {
+                base.InsertItem(index, item);
+            }
+            finally
+            {
+                this.inserting = false;
+            }
 
             item.PropertyChanged += this.item_PropertyChanged;
         }
@@ -52,7 +62,10 @@ namespace JanusViewModels
         {
             base.OnPropertyChanged(e);
 
-            this.DeleteEarlierBlankChannels();
+            if (!this.inserting)
+            {
+                this.DeleteEarlierBlankChannels();
+            }
         }
 
         private void AddEmptyChannel()

@@ -1480,7 +1480,7 @@ namespace JanusViewModels
 
             // An empty reply is reported as a failed upload; any other text is shown to the user
             // as it is.
-            if (String.IsNullOrEmpty(ea.Result.Result))
+            if (ea.Result == null || String.IsNullOrEmpty(ea.Result.Result))
 
             {
 

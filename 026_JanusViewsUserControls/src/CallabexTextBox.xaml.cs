@@ -29,6 +29,7 @@ namespace JanusViews.UserControls
         private string glyphToolTip;
         private bool showGlyph;
         private readonly DispatcherTimer timer;
+        private double textBoxBaseTop = double.NaN;
 
         public CallabexTextBox()
         {
@@ -121,7 +122,11 @@ namespace JanusViews.UserControls
 
             TextBlockControl.Width = (finalSize.Width - glyphWidth);
             TextBoxControl.Width = (finalSize.Width - glyphWidth);
-            TextBoxControl.SetValue(Canvas.TopProperty, TextBoxTop() - 2);
+            if (double.IsNaN(textBoxBaseTop))
+            {
+                textBoxBaseTop = TextBoxTop();
+            }
+            TextBoxControl.SetValue(Canvas.TopProperty, textBoxBaseTop - 2);
 
             // The glyph sits 2 px right of the text box and 6 px below its top.
             GlyphImage.SetValue(Canvas.LeftProperty, TextBoxLeft() + TextBoxControl.Width + 2);

@@ -21,7 +21,7 @@ namespace LogRetriever
            
             string logPath = Registry.ReadStringValue(RegistryHive.LocalMachine, registryPath, @"C:\Data\Logs");
 
-            logName=logPath + @"\" + logName;
+            logName=logPath + @"\" + Path.GetFileName(logName);
 
             byte[] compressedBytes = null;
             CompressFileToByteArray(logName, ref compressedBytes);
@@ -37,6 +37,11 @@ namespace LogRetriever
             }
              // Compress file contents.
             byte[] currentLogBytes = FileToByteArray(logName);
+            if (currentLogBytes == null)
+            {
+                compressedBytes = new byte[0];
+                return;
+            }
             using (MemoryStream compressedStream = new MemoryStream())
             {
                 using (GZipStream zipStream = new GZipStream(compressedStream, CompressionMode.Compress))

@@ -62,8 +62,8 @@ namespace PowerConfigModuleLibrary
                 // Only the last space-separated token is kept, so "01/01/2000 14:05" is stored as
                 // "14:05".
                 string[] tempArray = value.Split(' ');
-                // Input with no space, such as a bare "14:05", is ignored and nothing is written.
-                if (tempArray.Length > 1)
+                // Input with no space, such as a bare "14:05", is taken as the whole token.
+                if (tempArray.Length > 0)
                 {
                     string desired = tempArray[tempArray.Length - 1];
                     // A token that does not parse throws FormatException to the caller; the value

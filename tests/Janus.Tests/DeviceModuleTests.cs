@@ -102,7 +102,7 @@ namespace Janus.Tests
             Set("PowerConfig", "Time", "01/01/2000 14:05");
             Assert.Equal("14:05", Get("PowerConfig", "Time"));
             Set("PowerConfig", "Time", "16:00");
-            Assert.Equal("14:05", Get("PowerConfig", "Time"));
+            Assert.Equal("16:00", Get("PowerConfig", "Time"));
 
             Execute("PowerConfig", "Restart", "Hibernate");
             Assert.Contains("Hibernate forced", WindowsController.Requests);

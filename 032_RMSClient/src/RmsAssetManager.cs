@@ -66,8 +66,11 @@ namespace RMSClient
         {
             // Ids are kept as strings, so the int is formatted with the invariant culture for an
             // exact ordinal match, e.g. 7 matches "7" only.
-            return assets.FirstOrDefault(asset => 
-                string.CompareOrdinal(asset.Id, assetId.ToString(CultureInfo.InvariantCulture)) == 0);
+            lock (assetLock)
+            {
+                return assets.FirstOrDefault(asset => 
+                    string.CompareOrdinal(asset.Id, assetId.ToString(CultureInfo.InvariantCulture)) == 0);
+            }
         }
 
         /// <summary>
@@ -238,7 +241,10 @@ namespace RMSClient
 
         public Asset[] GetAssets()
         {
-            return assets.ToArray();
+            lock (assetLock)
+            {
+                return assets.ToArray();
+            }
         }
 
         public Parameters RegisterParametersViaObj(Parameters parameters, int assetId)
@@ -410,12 +416,15 @@ namespace RMSClient
 
         public int GetLocationId(int assetId)
         {
-            foreach (var asset in assets)
+            lock (assetLock)
             {
-                // int.Parse throws on an asset whose Id or Location is not numeric.
-                if (int.Parse(asset.Id) == assetId && !string.IsNullOrEmpty(asset.Location))
+                foreach (var asset in assets)
                 {
-                    return int.Parse(asset.Location);
+                    // int.Parse throws on an asset whose Id or Location is not numeric.
+                    if (!string.IsNullOrEmpty(asset.Id) && int.Parse(asset.Id) == assetId && !string.IsNullOrEmpty(asset.Location))
+                    {
+                        return int.Parse(asset.Location);
+                    }
                 }
             }
 

@@ -88,7 +88,10 @@ namespace RMSClient
 
 				var response = (HttpWebResponse)we.Response;
 			    if (response != null)
+			    {
 			        result.HTTPResult = (int)response.StatusCode;
+			        response.Close();
+			    }
 
                 // Set up as URI and HTTP status, followed by whatever text was already in
                 // WebException.

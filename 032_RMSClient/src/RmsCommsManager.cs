@@ -110,13 +110,11 @@ namespace RMSClient
             {
                 Client.ResetConnectionAttempt();
                 StateMachine.TriggerEvent(RmsConnectionEvent.CLIENT_NOT_REGISTERED);
+                return;
             }
-            // When the result is neither a success, not-found nor a response failure, no event is
-            // fired and the machine stays in CONNECT-LOCATION.
-            if (result.ResponseFailure)
-            {
-                StateMachine.TriggerEvent(RmsConnectionEvent.FAIL);
-            }
+            // Any other result, a response failure or a transport error, fires FAIL so the
+            // machine leaves CONNECT-LOCATION.
+            StateMachine.TriggerEvent(RmsConnectionEvent.FAIL);
         }
 
         /// <summary>

@@ -107,17 +107,17 @@ namespace RMSClient
                     {
                         List<string> deleteMessageIds = new List<string>();
                         RmsMessages messages = (RmsMessages) commandResult.ResponseObject;
-                        // Holds only the result for the last message in the loop, so a
-                        // reinitialize command is acted on only when it is the final message of
-                        // the batch.
+                        // Set when any message in the batch is a reinitialize command, wherever
+                        // it appears in the batch.
                         bool reinitialize = false;
                         foreach (ClientMessage message in messages.Messages)
                         {
-                            reinitialize = CheckForReinit(message);
+                            bool isReinit = CheckForReinit(message);
+                            reinitialize |= isReinit;
                             // Messages are executed only when registered and not a reinitialize
                             // command; either way their ids are queued for deletion so the server
                             // does not resend them.
-                            if (registered && !reinitialize)
+                            if (registered && !isReinit)
                             {
                                 ExecuteMessageCommand(message);
                             }

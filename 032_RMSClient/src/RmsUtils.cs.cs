@@ -145,9 +145,9 @@ namespace RMSClient
 
 		public static string SubnetMask()
 		{
-            // Uses the first interface from the OS list, which need not be the adapter IpAddress
-            // picked; then no mask matches and the result is empty.
-            NetworkInterface ni = FirstNetworkInterface();
+            // Searches every interface in the OS list for the adapter carrying the address
+            // IpAddress picked.
+            foreach (NetworkInterface ni in NetworkInterface.GetAllNetworkInterfaces())
             // IpAddress is re-queried through WMI on every loop pass.
             foreach (var ip in ni.GetIPProperties().UnicastAddresses)
                 if(ip.Address.ToString() == IpAddress())
@@ -273,6 +273,8 @@ namespace RMSClient
             var timezones = new RmsTimeZones();
             // The server's zone name is mapped to a registry key name under Time Zones.
             timeZoneId = timezones.ConverTZZone(timeZoneId);
+            try
+            {
             var data = GetRegistryTziData(timeZoneId);
             var info =  new TimeZoneInformation
                 {
@@ -285,9 +287,6 @@ namespace RMSClient
                     DaylightName = RmsRegistry.ReadStringValue(Microsoft.Win32.RegistryHive.LocalMachine, Paths.TimeZones + timeZoneId + @"\Dlt", null)
                 };
 
-
-            try
-            {
                 if (SetTimeZoneInformation(ref info))
                 {
                     return timeZoneId;

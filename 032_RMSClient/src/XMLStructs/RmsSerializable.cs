@@ -23,7 +23,7 @@ namespace RMSClient.XMLStructs
 				var ser = new XmlSerializer(GetType());
 				using (var memoryStream = new MemoryStream())
 				{
-					var settings = new XmlWriterSettings { Encoding = Encoding.UTF8 };
+					var settings = new XmlWriterSettings { Encoding = new UTF8Encoding(false) };
 					using (var xmlTextWriter = XmlWriter.Create(memoryStream, settings))
 					{
 						ser.Serialize(xmlTextWriter, this, nspace);

@@ -124,9 +124,9 @@ namespace RmsConfigModuleLibrary
         /// <returns></returns>
         private string ServerVersion(string server)
         {
-            // Checks the stored ServerAddress, not the server argument, so a test of an unsaved
-            // address is still refused if the saved one ends with "/#/".
-            if (ServerAddress.EndsWith("/#/"))
+            // Checks the server argument, so the address being tested is refused if it ends
+            // with "/#/".
+            if (server != null && server.EndsWith("/#/"))
             {
                 return "The Server Address should Not end with /#/" + Environment.NewLine + "Remove these characters and try again.";
             }

@@ -23,9 +23,9 @@ namespace SharedTypes
 
         public void Parse(string dateTimeString)
         {
-            // Turns "Z" back into an offset so RoundtripKind parsing matches what ToString writes.
+            // Turns "Z" back into an offset and parses to a UTC value matching what ToString writes.
             dateTimeString = dateTimeString.Replace("Z", "+00:00");
-            dateTime = DateTime.Parse(dateTimeString, null, System.Globalization.DateTimeStyles.RoundtripKind);
+            dateTime = DateTime.Parse(dateTimeString, null, System.Globalization.DateTimeStyles.AdjustToUniversal);
         }
     }
 }

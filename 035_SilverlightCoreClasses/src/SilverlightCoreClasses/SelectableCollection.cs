@@ -39,6 +39,8 @@ namespace SilverlightCoreClasses {
 					this.items.Add(item);
 				}
 				SelectedIndex = 0;
+				if (this.items.Count > 0)
+					this.items[0].Selected = true;
 			}
 			else
 			{
@@ -154,12 +156,11 @@ namespace SilverlightCoreClasses {
 		public void Insert(int index, T item)
 		{
 			items.Insert(index, item);
-			// Moving up then back down re-raises the notifications, since a direct set to the same
-			// value would be ignored.
+			// Moving up keeps the selection on the same item, which has shifted one place, and
+			// raises the notifications.
 			if (SelectedIndex >= index)
 			{
 				SelectedIndex++;
-				SelectedIndex--;
 			}
 			NotifyPropertyChanged("Items");
 		}
@@ -168,6 +169,7 @@ namespace SilverlightCoreClasses {
 		{
 			// Evaluated before removal, because SelectedItem reads by index from the current list.
 			bool reselect = item.Equals(SelectedItem);
+			int removedIndex = items.IndexOf(item);
 			items.Remove(item);
 			if (reselect)
 			{
@@ -178,8 +180,13 @@ namespace SilverlightCoreClasses {
 				else if (SelectedIndex >= items.Count)
 					SelectedIndex = items.Count - 1;
 				else
+				{
+					electedIndex = -1;
 					SelectedIndex = 0;
+				}
 			}
+			else if (removedIndex >= 0 && removedIndex < SelectedIndex)
+				SelectedIndex--;
 			NotifyPropertyChanged("Items");
 		}
 

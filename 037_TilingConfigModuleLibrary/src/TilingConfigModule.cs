@@ -19,26 +19,26 @@ namespace TilingConfigModuleLibrary
             // Every read reloads the file first, so values edited on disk are picked up.
             get { return LoadValue( () => top ); }
             // Only this edge is assigned before saving; the other three are written from their
-            // current field values, which a getter refreshes from the file.
-            set { top = value; SaveXml(); }
+            // current field values, which are refreshed from the file first.
+            set { LoadXml(); top = value; SaveXml(); }
         }
 
         public double Left
         {
             get { return LoadValue(() => left); }
-            set { left = value; SaveXml(); }
+            set { LoadXml(); left = value; SaveXml(); }
         }
 
         public double Right
         {
             get { return LoadValue(() => right); }
-            set { right = value; SaveXml(); }
+            set { LoadXml(); right = value; SaveXml(); }
         }
 
         public double Bottom
         {
             get { return LoadValue(() => bottom); }
-            set { bottom = value; SaveXml(); }
+            set { LoadXml(); bottom = value; SaveXml(); }
         }
         
 

@@ -226,9 +226,9 @@ namespace WebModuleFeedConfig.Models
         public bool IsNotXport
         {
             get { return !IsXport; }
-            // Writes the negated value to the field first. The IsXport setter then sees no change
-            // when the two agree, so the confirmation flow is skipped in that case.
-            set { LocalIsXport = value; IsXport = !value; }
+            // Passes the negated value to the IsXport setter, which sees no change when the two
+            // agree, so the confirmation flow is skipped in that case.
+            set { IsXport = !value; }
         }
 
         [ServerModulePropertyMap("FeedConfig", "IsDormouse")]
@@ -1106,7 +1106,8 @@ namespace WebModuleFeedConfig.Models
 
             if (valid)
             {
-                if (!CheckForDuplicateParameterKeys(parameterList))
+                if (!CheckForDuplicateParameterKeys(parameterList) ||
+                    parameterList.Any(p => configuration.Parameters.Any(q => !q.Value.IsAdvanced && q.Key == p.ParamName)))
                 {
                     ShowMessageBox(new MessageBoxArgs
                     {

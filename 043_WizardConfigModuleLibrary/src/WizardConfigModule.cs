@@ -119,7 +119,7 @@ namespace WizardConfigModuleLibrary
                                         }
                                     }
                                 }
-                                else if ((baseInfo.Name == "Patches") && (baseInfo.Attributes["AfterRelease"].Value == "true"))
+                                else if ((baseInfo.Name == "Patches") && (baseInfo.Attributes["AfterRelease"] != null) && (baseInfo.Attributes["AfterRelease"].Value == "true"))
                                 {
                                     packageVersion += "+";
                                 }

@@ -112,6 +112,8 @@ namespace Janus.Tests
             Assert.True(ThresholdComparator.CheckBoundary(sensor, null, 55));
             Assert.False(ThresholdComparator.CheckBoundary(sensor, 55, 60));
             Assert.True(ThresholdComparator.CheckBoundary(sensor, 55, 70));
+            sensor.Delta = "";
+            Assert.True(ThresholdComparator.CheckBoundary(sensor, 55, 60));
 
             sensor.SetBoundary("Both");
             sensor.Delta = "10%";

@@ -113,6 +113,11 @@ namespace Janus.Tests
             Assert.Contains("<module name=\"TimesyncConfig\">", client.XmlDirectGetConfig("<modules/>"));
             Assert.Equal("True", client.XmlDirectSetConfig("<modules><module name=\"TimesyncConfig\"><param name=\"IDFilter\">p*</param></module></modules>"));
             Assert.Contains("GetStatus", client.XmlDirectExecute("<modules><module name=\"TimesyncConfig\"><param name=\"GetStatus\">x</param></module></modules>"));
+
+            // An empty param sets empty text, and the next param still reaches the module; a text value comes back escaped.
+            Assert.Equal("True", client.XmlDirectSetConfig("<modules><module name=\"TimesyncConfig\"><param name=\"IDFilter\"/><param name=\"LocationFilter\">L&amp;M</param></module></modules>"));
+            Assert.Contains("<param name=\"LocationFilter\">L&amp;M</param>", client.XmlDirectGetConfig("<modules><module name=\"TimesyncConfig\"><param name=\"LocationFilter\"/></module></modules>"));
+            Assert.Contains("<module name=\"TimesyncConfig\"></module>", client.XmlDirectExecute("<modules><module name=\"TimesyncConfig\"/></modules>"));
         }
 
         [Fact]

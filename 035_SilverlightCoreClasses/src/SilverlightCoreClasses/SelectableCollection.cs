@@ -9,7 +9,7 @@ namespace SilverlightCoreClasses {
 		where T : ISelectable
 	{
 		public delegate void OnUpdateIndex();
-		private int electedIndex;
+		private int selectedIndex;
 		private ObservableCollection<T> items;
 		public OnUpdateIndex executeOnUpdate;
 
@@ -108,17 +108,17 @@ namespace SilverlightCoreClasses {
 		{
 			get
 			{
-				return electedIndex;
+				return selectedIndex;
 			}
 			set
 			{
 				// Values outside -1..Count-1, or equal to the current index, are ignored with no
 				// notification.
-				if (electedIndex != value && value >= -1 && value < Items.Length)
+				if (selectedIndex != value && value >= -1 && value < Items.Length)
 				{
-					electedIndex = value;
+					selectedIndex = value;
 					if (value > -1)
-						Items[electedIndex].Selected = true;
+						Items[selectedIndex].Selected = true;
 					NotifyPropertyChanged("SelectedIndex");
 
 					if (executeOnUpdate != null)
@@ -131,19 +131,19 @@ namespace SilverlightCoreClasses {
 		{
 			get
 			{
-				if (electedIndex == -1)
+				if (selectedIndex == -1)
 					return default(T);
 				else
-					return Items[electedIndex];
+					return Items[selectedIndex];
 			}
 			set
 			{
 				if (value == null)
-					electedIndex = -1;
+					selectedIndex = -1;
 				else
 				{
 					// Gives -1 when the item is not in the list.
-					electedIndex = Array.IndexOf(Items, value);
+					selectedIndex = Array.IndexOf(Items, value);
 					value.Selected = true;
 				}
 				NotifyPropertyChanged("SelectedItem");
@@ -181,7 +181,7 @@ namespace SilverlightCoreClasses {
 					SelectedIndex = items.Count - 1;
 				else
 				{
-					electedIndex = -1;
+					selectedIndex = -1;
 					SelectedIndex = 0;
 				}
 			}

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the sound device as Windows' dsound.dll and winmm.dll show it to the audio module (006). Mono maps the
+ * Stand-in for the sound device as Windows' dsound.dll and winmm.dll show it to the audio module (AudioConfigModuleLibrary). Mono maps the
  * two DLL names to this library (AudioConfigModuleLibrary.dll.config).
  * - DirectSoundEnumerateA lists "Primary Sound Driver" and then the devices named in the environment variable
  *   DSOUND_DEVICES (';'-separated), by default one "Speakers (Realtek HD Audio output)".

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the display device as Windows' setupapi.dll and advapi32.dll show it to the EDID reader (001).
+ * Stand-in for the display device as Windows' setupapi.dll and advapi32.dll show it to the EDID reader (CALLABEX).
  * One monitor is present when the file named by the environment variable EDID_FILE can be read; its bytes are
  * the monitor's "EDID" registry value. Mono maps the two DLL names to this library (CALLABEX.dll.config).
  * Errors are passed as errno, which Mono hands to Marshal.GetLastWin32Error.

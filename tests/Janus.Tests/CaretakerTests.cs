@@ -53,7 +53,7 @@ namespace Janus.Tests
                 options.SetValue("FullScreen", 0, RegistryValueKind.DWord);
                 options.Flush();
             }
-            string exe = ServicesFixture.Part("024_ISPlayerAppCaretaker", "bin", Path.GetFileName(Programs.BinFolder), "ISPlayerAppCaretaker.exe");
+            string exe = ServicesFixture.Part("ISPlayerAppCaretaker", "bin", Path.GetFileName(Programs.BinFolder), "ISPlayerAppCaretaker.exe");
             // The grey level the window shows near the screen's top right corner: 96 in the unlicensed images, 32 in the others.
             string capture = Path.Combine(Programs.TempFolder(), "capture.cs");
             File.WriteAllText(capture, "var shot = new System.Drawing.Bitmap(1, 1);\n"

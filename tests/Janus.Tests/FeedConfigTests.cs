@@ -57,7 +57,7 @@ namespace Janus.Tests
             Assert.Contains("IsEnabled=\"false\"", Execute("GetFeedFormUnAuthenticated", "rss\r\nLobby"));
 
             Assert.Equal("True", Execute("PreviewFeed", string.Format(News, "Lobby")));
-            string page = File.ReadAllText(ServicesFixture.Part("041_WebConfigConsoleWeb", "preview", "feedpreview.html"));
+            string page = File.ReadAllText(ServicesFixture.Part("WebConfigConsole.Web", "preview", "feedpreview.html"));
             Assert.Contains("<td>items</td>", page);
             Assert.Contains("<td>5</td>", page);
         }
@@ -80,7 +80,7 @@ namespace Janus.Tests
             Assert.Contains("<identifier>weather</identifier>", File.ReadAllText(Path.Combine(folder, "xportconfig-weather.xml")));
 
             Assert.Equal("True", Execute("PreviewXport", "http://127.0.0.1:25080/api/feeds/getfeeds/weather.xml"));
-            Assert.Contains("Sunny, 21 degrees", File.ReadAllText(ServicesFixture.Part("041_WebConfigConsoleWeb", "preview", "feedpreview.html")));
+            Assert.Contains("Sunny, 21 degrees", File.ReadAllText(ServicesFixture.Part("WebConfigConsole.Web", "preview", "feedpreview.html")));
             Assert.Equal("False", Execute("PreviewXport", "http://127.0.0.1:25080/api/feeds/getfeeds/none.xml"));
         }
     }

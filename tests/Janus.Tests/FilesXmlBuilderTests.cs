@@ -50,7 +50,7 @@ namespace Janus.Tests
         {
             string parent = Programs.TempFolder(), app = Path.Combine(parent, "Update");
             Directory.CreateDirectory(Path.Combine(parent, "XML"));
-            string bin = ServicesFixture.Part("039_UpdaterFilesXmlBuilder", "bin", Path.GetFileName(Programs.BinFolder));
+            string bin = ServicesFixture.Part("UpdaterFilesXmlBuilder", "bin", Path.GetFileName(Programs.BinFolder));
             foreach (string file in Directory.GetFiles(bin)) Write(Path.Combine(app, Path.GetFileName(file)), File.ReadAllBytes(file));
 
             Write(Path.Combine(app, "Player", "Default", "a.txt"), Encoding.ASCII.GetBytes("hello"));

@@ -64,7 +64,7 @@ namespace Janus.Tests
             Directory.CreateDirectory(Path.Combine(work, "Data"));
             foreach (string file in Directory.GetFiles(Path.Combine(Programs.BinFolder, "HmsData")))
                 File.Copy(file, Path.Combine(work, "Data", Path.GetFileName(file)));
-            string service = ServicesFixture.Part("022_HealthMonitoringService", "bin", Path.GetFileName(Programs.BinFolder), "HealthMonitoringService.exe");
+            string service = ServicesFixture.Part("HealthMonitoringService", "bin", Path.GetFileName(Programs.BinFolder), "HealthMonitoringService.exe");
             string logman = Path.Combine(work, "logman.running");
             Environment.SetEnvironmentVariable("LOGMAN_STATE", logman);
             Environment.SetEnvironmentVariable("PATH", ServicesFixture.Part("stubs", "Logman") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));

@@ -68,7 +68,7 @@ namespace Janus.Tests
     public class ServicesFixture : IDisposable
     {
         public const string ServiceExe = "CALLABEX.IS.Janus.WinConfigService.exe";
-        public static readonly string ServiceFolder = Part("021_CALLABEXISJanusWinConfigService", "bin", Path.GetFileName(Programs.BinFolder));
+        public static readonly string ServiceFolder = Part("CALLABEX.IS.Janus.WinConfigService", "bin", Path.GetFileName(Programs.BinFolder));
         public readonly string WebFolder = Programs.TempFolder();
         /// <summary>
         /// The LocalUserInfo agent's folder, as the service's App.config names it.
@@ -95,7 +95,7 @@ namespace Janus.Tests
 
         public ServicesFixture()
         {
-            string web = Part("041_WebConfigConsoleWeb");
+            string web = Part("WebConfigConsole.Web");
             foreach (string file in Directory.GetFiles(web, "*", SearchOption.AllDirectories))
             {
                 string relative = file.Substring(web.Length + 1);

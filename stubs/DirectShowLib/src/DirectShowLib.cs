@@ -1,4 +1,4 @@
-// Stand-in for DirectShow.NET (DirectShowLib) and the DirectShow filter graph it wraps, for the LanneLor TV library (005).
+// Stand-in for DirectShow.NET (DirectShowLib) and the DirectShow filter graph it wraps, for the LanneLor TV library.
 // DirectShow is a Windows media engine over COM devices; here the graph, its filters and pins are plain managed objects:
 // the graph keeps the filters added to it, the connections made between their pins and its run state. No media flows,
 // no device is opened, no window is drawn into, and nothing is registered with the system.

@@ -1,5 +1,5 @@
 // Stand-in for the RMS server, the remote management server that players and their displays register with. It answers
-// the REST calls of the RMS client (032) under /api/v1/ and keeps what clients register: gateways, assets, metadata,
+// the REST calls of the RMS client (RMSClient) under /api/v1/ and keeps what clients register: gateways, assets, metadata,
 // parameters and their values, control methods. A user queues a message for the clients with POST /queue (a <message>
 // with <command> and <data>); GET /state shows everything kept, with the ids of the messages the clients carried out.
 // It answers location and date/time calls in its location's time zone (an IANA id, default UTC).

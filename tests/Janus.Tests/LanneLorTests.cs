@@ -94,6 +94,22 @@ namespace Janus.Tests
             var error = Assert.Throws<PelriVoException>(() => Feed(grabber, Packets(pmt)));
             Assert.Contains("PMT CRC Error", error.Message);
             Assert.Single(reported);
+
+            // A capture that starts in the middle of a section, then the PMT.
+            pmt[20] ^= 0xFF;
+            grabber.CurrentPMT = PmtPid;
+            Feed(grabber, Packets(pmt).Skip(188).Concat(Packets(pmt)).ToArray());
+            Assert.Equal(2, reported.Count);
+
+            // A section whose corrupted length ends it in its first packet: that packet fails, the next one does not, and
+            // the PMT after it is reported.
+            grabber.CurrentPMT = PmtPid;
+            byte[] corrupted = Packets(pmt);
+            corrupted[6] = 0xB0;
+            corrupted[7] = 100;
+            Assert.Throws<PelriVoException>(() => Feed(grabber, corrupted.Take(188).ToArray()));
+            Feed(grabber, corrupted.Skip(188).Concat(Packets(pmt)).ToArray());
+            Assert.Equal(3, reported.Count);
         }
 
         [Fact]

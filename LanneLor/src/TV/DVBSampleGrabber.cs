@@ -70,6 +70,9 @@ namespace LanneLor.TV
                         continue;
                     }
 
+                    // A packet that starts a section starts the buffer again, so bytes from a
+                    // section begun before the capture or left incomplete are dropped.
+                    if (packet.PayloadUnitStart) _bufferPositionPMT = 0;
                     // The pointer field is read as a length, so the first section's bytes start
                     // after it.
                     if (packet.PayloadUnitStart && _bufferPositionSecond == 0)
@@ -122,6 +125,8 @@ namespace LanneLor.TV
                         }
                         else
                         {
+                            // The bad section is dropped, so the packets after it are read anew.
+                            _bufferPositionPMT = 0;
                             throw new PelriVoException("PMT CRC Error");
                         }
                     }

@@ -83,7 +83,7 @@ namespace LanneLor.TV
         /// <summary>
         /// Call this only after the tuner, receiver and InfTee have been built; otherwise the pin
         /// lookups get null filters. The connections run upstream to downstream, each time from
-        /// output pin 0 to input pin 0.
+        /// output pin 0 to input pin 0; a connection that fails throws a COM exception.
         /// </summary>
         public void ConnectPins()
         {
@@ -95,14 +95,14 @@ namespace LanneLor.TV
                 // get tuner in pin
                 IPin in0 = DsFindPin.ByDirection(_tunerFilter, PinDirection.Input, 0);
                 // connect out to in
-                this._graphBuilder.Connect(out0, in0);
+                DsError.ThrowExceptionForHR(this._graphBuilder.Connect(out0, in0));
 
                 // get tuner out pin
                 IPin out1 = DsFindPin.ByDirection(_tunerFilter, PinDirection.Output, 0);
                 // get receiver in pin, for example Mpeg2-Demultiplexer-Filter
                 IPin in1 = DsFindPin.ByDirection(_receiver, PinDirection.Input, 0);
                 // connect out to in
-                this._graphBuilder.Connect(out1, in1);
+                DsError.ThrowExceptionForHR(this._graphBuilder.Connect(out1, in1));
 
                 // The receiver's first output feeds the InfTee, so more outputs can branch from
                 // the same stream.
@@ -110,14 +110,14 @@ namespace LanneLor.TV
                 // get InfTee in pin
                 IPin in2 = DsFindPin.ByDirection(_InFinitePinTree, PinDirection.Input, 0);
                 // connect out to in
-                this._graphBuilder.Connect(out2, in2);
+                DsError.ThrowExceptionForHR(this._graphBuilder.Connect(out2, in2));
 
                 // we are getting an out-pin from the InfTee filter
                 IPin out3 = DsFindPin.ByDirection(_InFinitePinTree, PinDirection.Output, 0);
                 // get the net sender in pin
                 IPin in3 = DsFindPin.ByDirection(_DSNetwork, PinDirection.Input, 0);
                 // connect the InfTee out-pin to the net sender in-pin 
-                this._graphBuilder.Connect(out3, in3);
+                DsError.ThrowExceptionForHR(this._graphBuilder.Connect(out3, in3));
             }
         }
         #endregion

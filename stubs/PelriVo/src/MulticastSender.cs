@@ -108,12 +108,12 @@ namespace PelriVo
             return E_NotImpl;
         }
 
-        public int SaveToRegistry(int hKeyRoot, string pszKeyName, bool bPreferReadable)
+        public int SaveToRegistry(IntPtr hKeyRoot, string pszKeyName, bool bPreferReadable)
         {
             return E_NotImpl;
         }
 
-        public int LoadFromRegistry(int hKeyRoot, string pszKeyName, bool bPreferReadable)
+        public int LoadFromRegistry(IntPtr hKeyRoot, string pszKeyName, bool bPreferReadable)
         {
             return E_NotImpl;
         }

@@ -369,7 +369,7 @@ namespace LanneLor.DirectShow.Elecard.ElUids
 
             [PreserveSig]
             int SaveToRegistry(
-                [In] int hKeyRoot,
+                [In] IntPtr hKeyRoot,
                 [In] string pszKeyName,
                 [In] bool bPreferReadable);
             /*
@@ -393,7 +393,7 @@ namespace LanneLor.DirectShow.Elecard.ElUids
 
             [PreserveSig]
             int LoadFromRegistry(
-                [In] int hKeyRoot,
+                [In] IntPtr hKeyRoot,
                 [In] string pszKeyName,
                 [In] bool bPreferReadable);
             /*

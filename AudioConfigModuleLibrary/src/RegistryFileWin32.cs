@@ -14,13 +14,13 @@ namespace AudioConfigModuleLibrary
 
     /// <summary>
     /// Field order matters for marshalling. Win32 lays this out as a count followed by LUID and
-    /// attributes, and this struct differs from that order.
+    /// attributes, and this struct keeps that order.
     /// </summary>
     public struct TOKEN_PRIVILEGES
     {
+        public int PrivilegeCount;
         public LUID Luid;
         public int Attributes;
-        public int PrivilegeCount;
     }
 
     /// <summary>

@@ -42,7 +42,8 @@ namespace HmsModule
 
             try
             {
-                listener.Prefixes.Add("http://*:" + HealthMonitoringService.Properties.Settings.Default.HttpPort + "/");
+                // Only this machine's programs (the RMS test of the WinConfig service) reach it.
+                listener.Prefixes.Add("http://127.0.0.1:" + HealthMonitoringService.Properties.Settings.Default.HttpPort + "/");
                 listener.Start();
                 Thread listenThread = new Thread(this.ClientListener);
                 listenThread.Start();

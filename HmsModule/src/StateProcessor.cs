@@ -240,12 +240,9 @@ namespace HmsModule
             string assetTypeKey = "Unknown";
             if (!String.IsNullOrEmpty(appVer))
             {
-                appVer = appVer.Replace(".", String.Empty);
-                // Dots are removed before parsing, so "4.1.7" gives 417 and "4.2" gives 42, which
-                // is under the limit. Non-digit text throws FormatException out of GenerateAssets'
-                // try.
-                int nVer = Convert.ToInt32(appVer);
-                if (nVer >= 417)
+                // Compared part by part, so "4.2" and "5.0" are past 4.1.7 and "4.1" is not. Text
+                // that is not a version of two to four numbers throws out of GenerateAssets' try.
+                if (new Version(appVer) >= new Version(4, 1, 7))
                 {
                         assetTypeKey = "Digital Signage Player";
                 }
@@ -327,7 +324,9 @@ namespace HmsModule
         private void RegisterPlayerParams()
         {
             Parameters f;
-            foreach (Parameter pm in SensorParameters.ParameterList)
+            // Sensor parameters are missing when asset generation failed before them; the power
+            // parameter and the control methods are still registered.
+            foreach (Parameter pm in (SensorParameters ?? new Parameters()).ParameterList)
             {
                 Parameters p = new Parameters();
                 p.ParameterList.Add(pm);
@@ -461,9 +460,9 @@ namespace HmsModule
 
         private bool NeedsReinit()
         {
-            // A negative player id means registration never succeeded; updates are held back until
-            // a reinitialize.
-            if (AssetDatacontainer.PlayerAssetId < 0)
+            // A player id of zero or below means registration never succeeded; updates are held
+            // back until a reinitialize.
+            if (AssetDatacontainer.PlayerAssetId <= 0)
             {
                 // Reinitialize runs at most once every two minutes; calls in between only log and
                 // skip.

@@ -76,6 +76,13 @@ namespace Janus.Tests
             // The logging switch starts the RMS data collector set with logman (the stand-in on the PATH).
             Assert.StartsWith("Logman: ", Get("http://127.0.0.1:25004/logmanon"));
             Assert.True(WaitFor(() => File.Exists(logman) && File.ReadAllText(logman).Trim() == "RM", 5));
+            // The web server answers this machine's programs only, not another address.
+            Assert.Throws<WebException>(() => Get("http://127.0.0.2:25004/logmanoff"));
+
+            // The player's asset type follows the server's version part by part.
+            var assetType = typeof(StateProcessor).GetMethod("GetAssetTypeKey", BindingFlags.NonPublic | BindingFlags.Static);
+            Assert.Equal("Digital Signage Player", assetType.Invoke(null, new object[] { "5.0" }));
+            Assert.Equal("Unknown", assetType.Invoke(null, new object[] { "4.1" }));
 
             // The player and the display, with their parameters and control methods.
             Assert.True(WaitFor(() => State().Element("assets").Elements("asset").Count() == 2, 180));

@@ -151,12 +151,12 @@ namespace JanusViewModels
         }
 
         /// <summary>
-        /// When signed in, this forces the visible state. Otherwise it copies the base class
-        /// values.
+        /// Signed in with the port active, this gives the visible state; otherwise the hidden one,
+        /// as SettingsEnabled does.
         /// </summary>
         private void UpdateActiveDependentProperties()
         {
-            if (Authenticated)
+            if (Authenticated && active)
             {
                 authenticatedActive = true;
                 authenticatedVisibilityActive = Visibility.Visible;
@@ -164,9 +164,9 @@ namespace JanusViewModels
             }
             else
             {
-                authenticatedActive = Authenticated;
-                authenticatedVisibilityActive = AuthenticatedVisibility;
-                unAuthenticatedVisibilityActive = UnAuthenticatedVisibility;
+                authenticatedActive = false;
+                authenticatedVisibilityActive = Visibility.Collapsed;
+                unAuthenticatedVisibilityActive = Visibility.Visible;
             }
 
         }

@@ -177,15 +177,15 @@ namespace JanusViewModels
 
 
         /// <summary>
-        /// When authenticated, the page acts as active whatever the active flag says; otherwise the
-        /// base class's authentication values are copied. Callers must notify afterwards, because
+        /// Signed in with the feature active, the page gives the visible state; otherwise the
+        /// hidden one, as SettingsEnabled does. Callers must notify afterwards, because
         /// this only writes fields.
         /// </summary>
         private void UpdateActiveDependentProperties()
 
         {
 
-            if(Authenticated)
+            if(Authenticated && active)
             {
 
                 authenticatedActive = true;
@@ -200,11 +200,11 @@ namespace JanusViewModels
 
             {
 
-                authenticatedActive = Authenticated;
+                authenticatedActive = false;
 
-                authenticatedVisibilityActive = AuthenticatedVisibility;
+                authenticatedVisibilityActive = Visibility.Collapsed;
 
-                unAuthenticatedVisibilityActive = UnAuthenticatedVisibility;
+                unAuthenticatedVisibilityActive = Visibility.Visible;
 
             }
 

@@ -18,17 +18,19 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.Services
         private DispatcherTimer timer;
         private DispatcherTimer delayTimer;
         private object userData;
+        private TimerCallbackEventHandler startCallback;
         public bool Active
         {
             get { return active; }
         }
         public event TimerCallbackEventHandler TimerCallback;
         /// <summary>
-        /// The handler stays subscribed after firing; calling this again adds it a second time.
+        /// The handler stays subscribed after firing, until a later start given a callback
+        /// replaces it.
         /// </summary>
         public void StartDelayTimer(TimerCallbackEventHandler callback, object userData, uint delay)
         {
-            this.TimerCallback += callback;
+            this.ReplaceStartCallback(callback);
             this.StartDelayTimer(userData, delay);
             this.active = true;
         }
@@ -50,7 +52,7 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.Services
         }
         public void StartPeriodicTimer(TimerCallbackEventHandler callback, object userData, uint initialDelay, uint period)
         {
-            this.TimerCallback += callback;
+            this.ReplaceStartCallback(callback);
             this.StartPeriodicTimer(userData, initialDelay, period);
         }
         public void StartPeriodicTimer(object userData, uint initialDelay, uint period)
@@ -84,6 +86,12 @@ namespace CALLABEX.IS.Janus.WebConfigServiceConsumer.Services
                 this.delayTimer.Stop();
             }
             this.active = false;
+        }
+        private void ReplaceStartCallback(TimerCallbackEventHandler callback)
+        {
+            this.TimerCallback -= this.startCallback;
+            this.startCallback = callback;
+            this.TimerCallback += callback;
         }
         private void callback(object theUserData)
         {

@@ -152,11 +152,12 @@ namespace ISPlayerAppCaretaker
 					if (playerShouldBeRunning & !playerIsRunning)
 					{
 						// Counts consecutive ticks, about 1 s apart, without the player mutex. The
-						// counter is not reset on restart, so later ticks pass 20 without matching
-						// again until the player is seen.
+						// counter is reset on restart, so the player is restarted again after
+						// each further 20 silent ticks.
 						playerSilence++;
 						if (20 == playerSilence)
 						{
+							playerSilence = 0;
 							StopPlayer("Caretaker could not find a player for 20 seconds");
 
 							// give the player time to stop

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.IO.Pipes;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using ISPlayerAppCaretaker;
@@ -34,6 +36,33 @@ namespace Janus.Tests
             }
             Assert.True(changed.WaitOne(5000));
             Assert.Equal(4, settings.Settings.AspectX);
+        }
+
+        [Fact]
+        public void PlayerIsRestartedAfterEveryTwentySilentTicks()
+        {
+            using (new Mutex(true, "CALLABEX_WATCHDOG"))
+            using (var watchdog = new NamedPipeServerStream("caretaker", PipeDirection.In))
+            {
+                var caretaker = new Caretaker { Enabled = true };
+                var connected = watchdog.WaitForConnectionAsync();
+                caretaker.StartPlayer("");
+                connected.Wait(5000);
+                var received = new StringBuilder();
+                var reader = new Thread(() =>
+                {
+                    var buffer = new byte[4096];
+                    int count;
+                    while ((count = watchdog.Read(buffer, 0, buffer.Length)) > 0)
+                        lock (received) received.Append(Encoding.ASCII.GetString(buffer, 0, count));
+                }) { IsBackground = true };
+                reader.Start();
+                for (int tick = 0; tick < 45; tick++) caretaker.tick(null);
+                caretaker.Enabled = false;
+                Thread.Sleep(1500);
+                lock (received)
+                    Assert.Equal(2, Regex.Matches(received.ToString(), "PLAYER_APP;Caretaker could not find a player").Count);
+            }
         }
 
         [Fact]
